@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace GameHost
+{
+    /// <summary>
+    /// Plays Unity's part: runs the player loop frame by frame, builds what the editor would (objects,
+    /// renderers, animations, components and their inspector fields) and reads typed commands.
+    /// </summary>
+    public class Host
+    {
+        public const float FrameTime = 1f / 30f;
+        private readonly TextWriter mOut;
+        private readonly Dictionary<string, Action<string[]>> mCommands;
+
+        public Host(TextWriter pOut)
+        {
+            mOut = pOut;
+            mCommands = new Dictionary<string, Action<string[]>>
+            {
+                { "wait", w => Wait(float.Parse(w[1], CultureInfo.InvariantCulture)) },
+                { "frame", w => Frames(w.Length > 1 ? int.Parse(w[1]) : 1) },
+                { "key", w => Input.SetKey(ParseKey(w[1]), true) },
+                { "keyup", w => Input.SetKey(ParseKey(w[1]), false) },
+                { "timescale", w => Time.timeScale = float.Parse(w[1], CultureInfo.InvariantCulture) },
+                { "look", w => mOut.Write(w.Length > 1 ? Look.Object(Need(w[1])) : Look.Screen()) },
+                { "new", w => NewObject(w[1], w.Length > 2 ? w[2] : null) },
+                { "material", w => AddMaterial(Need(w[1]), w[2], w.Skip(3).ToArray()) },
+                { "clips", w => AddClips(Need(w[1]), w.Skip(2).ToArray()) },
+                { "particles", w => AddParticles(Need(w[1]), w.Length > 2 ? float.Parse(w[2], CultureInfo.InvariantCulture) : 1f) },
+                { "add", w => Need(w[1]).AddComponent(Inspector.FindType(w[2])) },
+                { "set", w => Inspector.SetField(Need(w[1]).GetComponent(Inspector.FindType(w[2])), w[3], w.Skip(4).ToArray()) },
+                { "active", w => Need(w[1]).SetActive(bool.Parse(w[2])) },
+                { "call", w => Need(w[1]).SendMessage(w[2], w.Length > 3 ? (object)w[3] : null, SendMessageOptions.RequireReceiver) },
+            };
+        }
+
+        /// <summary>Starts like the Unity player: an empty scene with its main camera.</summary>
+        public void Start()
+        {
+            PlayerLoop.Reset();
+            Placeholders.Reset();
+            PlayerPrefs.Reload();
+        }
+
+        /// <summary>Runs one typed command; false for quit.</summary>
+        public bool Execute(string pLine)
+        {
+            string[] tWords = pLine.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (tWords.Length == 0 || tWords[0].StartsWith("#"))
+            {
+                return true;
+            }
+            if (tWords[0] == "quit")
+            {
+                return false;
+            }
+            Action<string[]> tCommand;
+            if (!mCommands.TryGetValue(tWords[0], out tCommand))
+            {
+                mOut.WriteLine("unknown command: " + tWords[0] + " (" + string.Join(", ", mCommands.Keys.OrderBy(k => k)) + ", quit)");
+                return true;
+            }
+            try
+            {
+                tCommand(tWords);
+            }
+            catch (Exception tException)
+            {
+                mOut.WriteLine("error: " + (tException.InnerException ?? tException).Message);
+            }
+            return true;
+        }
+
+        /// <summary>The player quits: the preferences are saved, as Unity does.</summary>
+        public void Quit()
+        {
+            PlayerPrefs.Save();
+        }
+
+        #region Time
+        public void Frames(int pCount)
+        {
+            for (int i = 0; i < pCount; i++)
+            {
+                PlayerLoop.Step(FrameTime);
+            }
+        }
+
+        public void Wait(float pSeconds)
+        {
+            Frames(Mathf.Max(1, Mathf.RoundToInt(pSeconds / FrameTime)));
+        }
+        #endregion
+
+        #region Editor
+        public static GameObject FindObject(string pName)
+        {
+            GameObject tFound = GameObject.Find(pName);
+            if (tFound != null)
+            {
+                return tFound;
+            }
+            string tLeaf = pName.Substring(pName.LastIndexOf('/') + 1);
+            return PlayerLoop.SceneObjects().FirstOrDefault(o => o.name == tLeaf && (tLeaf == pName || PathOf(o).EndsWith(pName)));
+        }
+
+        public static string PathOf(GameObject pObject)
+        {
+            Transform tParent = pObject.transform.parent;
+            return tParent == null ? pObject.name : PathOf(tParent.gameObject) + "/" + pObject.name;
+        }
+
+        private static GameObject Need(string pName)
+        {
+            GameObject tObject = FindObject(pName);
+            if (tObject == null)
+            {
+                throw new ArgumentException("no object " + pName);
+            }
+            return tObject;
+        }
+
+        private static KeyCode ParseKey(string pName)
+        {
+            return (KeyCode)Enum.Parse(typeof(KeyCode), pName, true);
+        }
+
+        public static GameObject NewObject(string pName, string pParent)
+        {
+            GameObject tObject = new GameObject(pName);
+            if (pParent != null)
+            {
+                tObject.transform.parent = Need(pParent).transform;
+            }
+            return tObject;
+        }
+
+        /// <summary>A renderer whose material's shader declares the given properties.</summary>
+        public static Material AddMaterial(GameObject pObject, string pShader, string[] pProperties)
+        {
+            MeshRenderer tRenderer = pObject.GetComponent<MeshRenderer>() ?? pObject.AddComponent<MeshRenderer>();
+            Material tMaterial = new Material(new Shader(pShader, pProperties));
+            tRenderer.sharedMaterial = tMaterial;
+            return tMaterial;
+        }
+
+        /// <summary>An animation with named clips ("name:length"); the first is the default clip.</summary>
+        public static Animation AddClips(GameObject pObject, string[] pClips)
+        {
+            Animation tAnimation = pObject.GetComponent<Animation>() ?? pObject.AddComponent<Animation>();
+            tAnimation.playAutomatically = false;
+            foreach (string tClip in pClips)
+            {
+                string[] tParts = tClip.Split(':');
+                float tLength = tParts.Length > 1 ? float.Parse(tParts[1], CultureInfo.InvariantCulture) : 1f;
+                tAnimation.AddClip(new AnimationClip(tParts[0], tLength), tParts[0]);
+            }
+            return tAnimation;
+        }
+
+        public static ParticleSystem AddParticles(GameObject pObject, float pDuration)
+        {
+            ParticleSystem tSystem = pObject.AddComponent<ParticleSystem>();
+            tSystem.duration = pDuration;
+            return tSystem;
+        }
+        #endregion
+    }
+}

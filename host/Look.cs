@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace GameHost
+{
+    /// <summary>What a person would see: the screen's objects, or one object in detail.</summary>
+    public static class Look
+    {
+        private static string F(float pValue)
+        {
+            return pValue.ToString("0.###", CultureInfo.InvariantCulture);
+        }
+
+        public static string V(Vector3 pValue)
+        {
+            return "(" + F(pValue.x) + ", " + F(pValue.y) + ", " + F(pValue.z) + ")";
+        }
+
+        public static string V(Vector2 pValue)
+        {
+            return "(" + F(pValue.x) + ", " + F(pValue.y) + ")";
+        }
+
+        public static string C(Color pValue)
+        {
+            return "RGBA(" + F(pValue.r) + ", " + F(pValue.g) + ", " + F(pValue.b) + ", " + F(pValue.a) + ")";
+        }
+
+        public static string Screen()
+        {
+            StringBuilder tText = new StringBuilder();
+            tText.AppendLine("level: " + (Application.loadedLevelName ?? "(none)") + "  time " + F(Time.time) + " s");
+            foreach (GameObject tRoot in PlayerLoop.SceneObjects().Where(o => o.transform.parent == null && o.activeInHierarchy))
+            {
+                Tree(tRoot.transform, 1, tText);
+            }
+            return tText.ToString();
+        }
+
+        private static void Tree(Transform pTrans, int pDepth, StringBuilder pText)
+        {
+            pText.Append(new string(' ', pDepth * 2)).AppendLine(Summary(pTrans.gameObject));
+            foreach (Transform tChild in pTrans)
+            {
+                if (tChild.gameObject.activeInHierarchy)
+                {
+                    Tree(tChild, pDepth + 1, pText);
+                }
+            }
+        }
+
+        private static string Summary(GameObject pObject)
+        {
+            List<string> tParts = new List<string> { pObject.name };
+            Animation tAnimation = pObject.animation;
+            if (tAnimation != null && tAnimation.isPlaying)
+            {
+                tParts.Add("playing " + string.Join(",", tAnimation.Cast<AnimationState>().Where(s => tAnimation.IsPlaying(s.name)).Select(s => s.name).ToArray()));
+            }
+            ParticleSystem tSystem = pObject.particleSystem;
+            if (tSystem != null && tSystem.isPlaying)
+            {
+                tParts.Add("particles playing");
+            }
+            return string.Join("  ", tParts.ToArray());
+        }
+
+        public static string Object(GameObject pObject)
+        {
+            StringBuilder tText = new StringBuilder();
+            Transform tTrans = pObject.transform;
+            tText.AppendLine(Host.PathOf(pObject) + ": " + (pObject.activeInHierarchy ? "active" : "inactive")
+                + ", position " + V(tTrans.localPosition) + ", scale " + V(tTrans.localScale) + ", rotation " + V(tTrans.localEulerAngles));
+            Renderer tRenderer = pObject.renderer;
+            if (tRenderer != null && tRenderer.sharedMaterial != null)
+            {
+                Material tMaterial = tRenderer.sharedMaterial;
+                tText.AppendLine("  material " + tMaterial.name + ": main texture offset " + V(tMaterial.mainTextureOffset));
+                foreach (KeyValuePair<string, Color> tColor in tMaterial.Colors)
+                {
+                    tText.AppendLine("    " + tColor.Key + " = " + C(tColor.Value));
+                }
+                foreach (KeyValuePair<string, Texture> tTexture in tMaterial.Textures)
+                {
+                    tText.AppendLine("    " + tTexture.Key + " = " + (tTexture.Value == null ? "none" : tTexture.Value.name));
+                }
+            }
+            Animation tAnimation = pObject.animation;
+            if (tAnimation != null)
+            {
+                foreach (AnimationState tState in tAnimation)
+                {
+                    tText.AppendLine("  clip " + tState.name + (tAnimation.IsPlaying(tState.name) ? " playing" : " stopped")
+                        + " at " + F(tState.time) + "/" + F(tState.length) + " s, speed " + F(tState.speed));
+                }
+            }
+            foreach (ParticleSystem tSystem in pObject.GetComponents<ParticleSystem>())
+            {
+                tText.AppendLine("  particles " + (tSystem.isPlaying ? "playing" : "stopped"));
+            }
+            foreach (Transform tChild in tTrans)
+            {
+                tText.AppendLine("  child " + tChild.name + (tChild.gameObject.activeSelf ? " (active)" : " (inactive)"));
+            }
+            return tText.ToString();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace GameHost
+{
+    public static class Program
+    {
+        public static int Main(string[] pArgs)
+        {
+            Host tHost = new Host(Console.Out);
+            tHost.Start();
+            string tLine;
+            while ((tLine = Console.ReadLine()) != null)
+            {
+                if (!tHost.Execute(tLine))
+                {
+                    break;
+                }
+            }
+            tHost.Quit();
+            return 0;
+        }
+    }
+}

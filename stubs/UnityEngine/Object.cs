@@ -1,0 +1,224 @@
+// Stand-in for Unity's UnityEngine.Object (engine stand-in, written from the game's callers).
+// Destroyed objects compare equal to null, as in Unity; Destroy takes effect at the end of the frame.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private static int sNextInstanceId = 1;
+        private readonly int mInstanceId = sNextInstanceId++;
+        private string mName = string.Empty;
+        internal bool mIsDestroyed;
+        internal bool mDestroyPending;
+
+        public string name
+        {
+            get { return mName; }
+            set { mName = value ?? string.Empty; }
+        }
+
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID()
+        {
+            return mInstanceId;
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().FullName + ")";
+        }
+
+        public override bool Equals(object pOther)
+        {
+            return this == (pOther as Object);
+        }
+
+        public override int GetHashCode()
+        {
+            return mInstanceId;
+        }
+
+        private static bool IsAlive(Object pObject)
+        {
+            return !ReferenceEquals(pObject, null) && !pObject.mIsDestroyed;
+        }
+
+        public static bool operator ==(Object pLeft, Object pRight)
+        {
+            bool tLeftAlive = IsAlive(pLeft);
+            bool tRightAlive = IsAlive(pRight);
+            if (!tLeftAlive || !tRightAlive)
+            {
+                return tLeftAlive == tRightAlive;
+            }
+            return ReferenceEquals(pLeft, pRight);
+        }
+
+        public static bool operator !=(Object pLeft, Object pRight)
+        {
+            return !(pLeft == pRight);
+        }
+
+        public static implicit operator bool(Object pObject)
+        {
+            return IsAlive(pObject);
+        }
+
+        #region Destroy
+        public static void Destroy(Object pObject)
+        {
+            Destroy(pObject, 0f);
+        }
+
+        public static void Destroy(Object pObject, float pDelay)
+        {
+            if (!IsAlive(pObject) || pObject.mDestroyPending)
+            {
+                return;
+            }
+            if (pDelay > 0f)
+            {
+                PlayerLoop.DestroyLater(pObject, Time.time + pDelay);
+                return;
+            }
+            pObject.mDestroyPending = true;
+            PlayerLoop.QueueDestroy(pObject);
+        }
+
+        public static void DestroyImmediate(Object pObject)
+        {
+            DestroyImmediate(pObject, false);
+        }
+
+        public static void DestroyImmediate(Object pObject, bool pAllowDestroyingAssets)
+        {
+            if (IsAlive(pObject))
+            {
+                pObject.DestroyNow();
+            }
+        }
+
+        internal virtual void DestroyNow()
+        {
+            mIsDestroyed = true;
+        }
+
+        public static void DontDestroyOnLoad(Object pObject)
+        {
+            GameObject tObject = pObject as GameObject;
+            if (tObject == null && pObject is Component)
+            {
+                tObject = ((Component)pObject).gameObject;
+            }
+            if (tObject != null)
+            {
+                tObject.transform.root.gameObject.mKeepOnLoad = true;
+            }
+        }
+        #endregion
+
+        #region Instantiate
+        public static Object Instantiate(Object pOriginal)
+        {
+            return Instantiator.Clone(pOriginal, null, null);
+        }
+
+        public static Object Instantiate(Object pOriginal, Vector3 pPosition, Quaternion pRotation)
+        {
+            return Instantiator.Clone(pOriginal, pPosition, pRotation);
+        }
+
+        public static T Instantiate<T>(T pOriginal) where T : Object
+        {
+            return (T)Instantiator.Clone(pOriginal, null, null);
+        }
+        #endregion
+
+        #region Find
+        public static Object FindObjectOfType(Type pType)
+        {
+            return FindObjectsOfType(pType).FirstOrDefault();
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+
+        public static Object[] FindObjectsOfType(Type pType)
+        {
+            List<Object> tFound = new List<Object>();
+            foreach (GameObject tObject in PlayerLoop.SceneObjects())
+            {
+                if (!tObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                if (pType.IsInstanceOfType(tObject))
+                {
+                    tFound.Add(tObject);
+                }
+                foreach (Component tComponent in tObject.mComponents)
+                {
+                    if (pType.IsInstanceOfType(tComponent))
+                    {
+                        tFound.Add(tComponent);
+                    }
+                }
+            }
+            return tFound.ToArray();
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        }
+        #endregion
+    }
+
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSave = 4,
+        NotEditable = 8,
+        HideAndDontSave = 13
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public RequireComponent(Type pType)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string pMenu)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute
+    {
+    }
+}

@@ -1,0 +1,31 @@
+// Stand-in for Unity's UnityEngine.Shader (engine stand-in, written from the game's callers).
+// A shader is only its name and the properties it declares; Material.HasProperty answers from them.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class Shader : Object
+    {
+        private static readonly Dictionary<string, Shader> sShaders = new Dictionary<string, Shader>();
+        internal readonly HashSet<string> Properties;
+
+        /// <summary>Not Unity: the host declares a shader and its properties; Shader.Find finds it by name.</summary>
+        public Shader(string pName, params string[] pProperties)
+        {
+            name = pName;
+            Properties = new HashSet<string>(pProperties);
+            sShaders[pName] = this;
+        }
+
+        public static Shader Find(string pName)
+        {
+            Shader tShader;
+            return sShaders.TryGetValue(pName, out tShader) ? tShader : null;
+        }
+
+        public static int PropertyToID(string pName)
+        {
+            return pName.GetHashCode();
+        }
+    }
+}

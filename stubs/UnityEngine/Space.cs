@@ -1,0 +1,9 @@
+// Stand-in for Unity's UnityEngine.Space (engine stand-in, written from the game's callers).
+namespace UnityEngine
+{
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+}

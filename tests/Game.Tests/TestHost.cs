@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using GameHost;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Starts the host on a fresh preferences folder and runs typed commands, as a person would.</summary>
+    public class TestHost
+    {
+        public readonly Host Host = new Host(TextWriter.Null);
+        public readonly StringWriter Output = new StringWriter();
+
+        public TestHost()
+        {
+            Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+            Host = new Host(Output);
+            Host.Start();
+        }
+
+        public TestHost Run(params string[] pLines)
+        {
+            foreach (string tLine in pLines)
+            {
+                Host.Execute(tLine);
+            }
+            return this;
+        }
+
+        public static GameObject Find(string pName)
+        {
+            return Host.FindObject(pName);
+        }
+    }
+}
