@@ -40,12 +40,21 @@ namespace GameHost
             };
         }
 
-        /// <summary>Starts like the Unity player: an empty scene with its main camera.</summary>
-        public void Start()
+        /// <summary>
+        /// Starts like the Unity player: loads the start level and runs its first frame. With no level the
+        /// scene stays empty, for building objects by hand (the editor's part).
+        /// </summary>
+        public void Start(string pLevel = Levels.StartLevel)
         {
             PlayerLoop.Reset();
             Placeholders.Reset();
             PlayerPrefs.Reload();
+            Levels.RegisterAll();
+            if (pLevel != null)
+            {
+                Application.LoadLevel(pLevel);
+                Frames(1);
+            }
         }
 
         /// <summary>Runs one typed command; false for quit.</summary>

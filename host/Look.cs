@@ -37,7 +37,23 @@ namespace GameHost
             {
                 Tree(tRoot.transform, 1, tText);
             }
+            if (UnityEngine.Object.FindObjectOfType<GameMainController>() != null)
+            {
+                Game(GameData.SharedData, tText);
+            }
             return tText.ToString();
+        }
+
+        /// <summary>The game's figures that the jobs change.</summary>
+        private static void Game(GameData pData, StringBuilder pText)
+        {
+            pText.AppendLine("game: first run " + pData.isFristOpenGame + ", record version " + PlayerPrefs.GetInt("record_version")
+                + ", invitations " + (pData.InvitationTimesLimitationIsReleased ? "unlimited" : pData.InvitationRemainingTimes.ToString())
+                + ", ads removed " + pData.AdsIsRemoved + ", face " + pData.SelectedFaceType);
+            pText.AppendLine("  scenes: " + string.Join(", ", new[] { GameSceneId.Spa, GameSceneId.Photo, GameSceneId.DanceDay, GameSceneId.DanceNight }
+                .Select(s => s + (pData.IsSceneAllowEnter(s) ? " open" : " locked")).ToArray()));
+            pText.AppendLine("  bought: " + string.Join(", ", pData.StoreProductDatas.Where(p => p.IsPurchased).Select(p => p.BundleId).DefaultIfEmpty("nothing").ToArray())
+                + "; next message " + pData.GetNextMessageType());
         }
 
         private static void Tree(Transform pTrans, int pDepth, StringBuilder pText)

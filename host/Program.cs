@@ -7,7 +7,7 @@ namespace GameHost
         public static int Main(string[] pArgs)
         {
             Host tHost = new Host(Console.Out);
-            tHost.Start();
+            tHost.Start(pArgs.Length > 0 && pArgs[0] == "--empty" ? null : Levels.StartLevel);
             string tLine;
             while ((tLine = Console.ReadLine()) != null)
             {

@@ -14,11 +14,11 @@ namespace Game.Tests
         public readonly Host Host = new Host(TextWriter.Null);
         public readonly StringWriter Output = new StringWriter();
 
-        public TestHost()
+        public TestHost(string pLevel = null)
         {
             Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
             Host = new Host(Output);
-            Host.Start();
+            Host.Start(pLevel);
         }
 
         public TestHost Run(params string[] pLines)
