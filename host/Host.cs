@@ -37,6 +37,12 @@ namespace GameHost
                 { "set", w => Inspector.SetField(Need(w[1]).GetComponent(Inspector.FindType(w[2])), w[3], w.Skip(4).ToArray()) },
                 { "active", w => Need(w[1]).SetActive(bool.Parse(w[2])) },
                 { "call", w => Need(w[1]).SendMessage(w[2], w.Length > 3 ? (object)w[3] : null, SendMessageOptions.RequireReceiver) },
+                { "tap", w => Touches.Tap(this, w[1]) },
+                { "press", w => Touches.Press(this, w[1]) },
+                { "release", w => Touches.Release(this) },
+                { "drag", w => Touches.Drag(this, w[1], float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture)) },
+                { "pinch", w => Touches.Pinch(this, float.Parse(w[1], CultureInfo.InvariantCulture)) },
+                { "back", w => Touches.Back(this) },
             };
         }
 

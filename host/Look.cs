@@ -81,6 +81,21 @@ namespace GameHost
             {
                 tParts.Add("particles playing");
             }
+            UILabel tLabel = pObject.GetComponent<UILabel>();
+            if (tLabel != null && tLabel.enabled)
+            {
+                tParts.Add("\"" + tLabel.text.Replace("\n", "\\n") + "\"");
+            }
+            UISprite tSprite = pObject.GetComponent<UISprite>();
+            if (tSprite != null && tSprite.enabled)
+            {
+                tParts.Add("sprite " + tSprite.spriteName);
+            }
+            UITexture tTexture = pObject.GetComponent<UITexture>();
+            if (tTexture != null && tTexture.enabled)
+            {
+                tParts.Add("texture " + (tTexture.mainTexture == null ? "none" : tTexture.mainTexture.name));
+            }
             return string.Join("  ", tParts.ToArray());
         }
 

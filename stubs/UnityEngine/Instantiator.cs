@@ -104,7 +104,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (tField.IsInitOnly && !tEngine)
+                    if ((tField.IsInitOnly && !tEngine) || typeof(Delegate).IsAssignableFrom(tField.FieldType))
                     {
                         continue;
                     }
