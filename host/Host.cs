@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace GameHost
@@ -66,7 +67,9 @@ namespace GameHost
         /// <summary>Runs one typed command; false for quit.</summary>
         public bool Execute(string pLine)
         {
-            string[] tWords = pLine.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            // Words are split at spaces; a name with spaces is written in double quotes.
+            string[] tWords = Regex.Matches(pLine, "\"([^\"]*)\"|\\S+").Cast<Match>()
+                .Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
             if (tWords.Length == 0 || tWords[0].StartsWith("#"))
             {
                 return true;

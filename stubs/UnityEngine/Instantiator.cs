@@ -51,9 +51,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject pSource, Transform pParent, Dictionary<Object, Object> pMap)
         {
-            bool tWasAssets = PlayerLoop.BuildingAssets;
             GameObject tClone = new GameObject(pSource.name);
-            tClone.mIsAsset = false;
             tClone.tag = pSource.tag;
             tClone.layer = pSource.layer;
             tClone.mActiveSelf = pSource.mActiveSelf;
@@ -75,6 +73,7 @@ namespace UnityEngine
                 }
                 Component tNew = (Component)Activator.CreateInstance(tComponent.GetType(), true);
                 tClone.AttachComponent(tNew);
+                PlayerLoop.ComponentAdded(tNew);
                 pMap[tComponent] = tNew;
             }
             foreach (Transform tChild in pSource.transform.Children.ToArray())
