@@ -44,6 +44,7 @@ namespace GameHost
                 { "drag", w => Touches.Drag(this, w[1], float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture)) },
                 { "pinch", w => Touches.Pinch(this, float.Parse(w[1], CultureInfo.InvariantCulture)) },
                 { "back", w => Touches.Back(this) },
+                { "gate", w => { ParentalGateStandIn.Answer(w[1]); Frames(1); } },
             };
         }
 

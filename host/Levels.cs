@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace GameHost
@@ -14,12 +15,58 @@ namespace GameHost
         public static void RegisterAll()
         {
             Application.RegisterLevel(StartLevel, BuildStart);
+            RegisterEmptyLevels();
+            RegisterMap();
+            RegisterDress();
         }
 
-        /// <summary>The start level: the main controller, which boots the game's records and keeps itself.</summary>
+        /// <summary>
+        /// The start level: the main controller, which boots the game's records and keeps itself, with its music
+        /// source, the store, the screen UI root and the main camera; the main character.
+        /// </summary>
         private static void BuildStart()
         {
-            new GameObject("GameMainController").AddComponent<GameMainController>();
+            GameObject tMain = new GameObject("GameMainController");
+            tMain.AddComponent<AudioSource>().playOnAwake = false;
+            tMain.AddComponent<GameStoreController>().miniStorePrefab = BuildMiniStore();
+            tMain.AddComponent<GameMainController>();
+            BuildScreenRoot(tMain.transform);
+            GameObject tCamera = new GameObject("Main Camera");
+            tCamera.tag = "MainCamera";
+            tCamera.transform.parent = tMain.transform;
+            tCamera.transform.position = new Vector3(0f, 1f, -5f);
+            tCamera.AddComponent<Camera>().cullingMask = ~(1 << UiLayer);
+            BuildMainCharacter();
+        }
+
+        /// <summary>
+        /// Each scene's level (GameData.mSceneName; Main and Map are named after the scene) as an empty level
+        /// that says its name, until a builder of its own is registered after this.
+        /// </summary>
+        private static void RegisterEmptyLevels()
+        {
+            GameData.SharedData.InitSceneNameInfos();
+            foreach (KeyValuePair<GameSceneId, string> tScene in GameData.SharedData.mSceneName)
+            {
+                string tLevel = string.IsNullOrEmpty(tScene.Value) ? tScene.Key.ToString() : tScene.Value;
+                Application.RegisterLevel(tLevel, () => new GameObject(tLevel).AddComponent<UILabel>().text = tLevel + " (empty level)");
+            }
+        }
+
+        /// <summary>The mini store: the product's title and the Buy, Restore and Close buttons, above the screen mask.</summary>
+        private static GameObject BuildMiniStore()
+        {
+            return Prefab(() =>
+            {
+                GameObject tStore = new GameObject("Mini Store");
+                tStore.layer = UiLayer;
+                Sprite(tStore.transform, "Sprite - Background", "ministore_bg", 0f, 0f, 700, 500, 60);
+                Label(tStore.transform, "Label - Title", string.Empty, 0f, 150f, 61);
+                TouchSprite(tStore.transform, "Button - Buy", "ministore_buy", 0f, -100f, 240, 90, 61);
+                TouchSprite(tStore.transform, "Button - Restore", "ministore_restore", -250f, -190f, 160, 60, 61);
+                TouchSprite(tStore.transform, "Button - Close", "ministore_close", 300f, 200f, 80, 80, 61);
+                return tStore;
+            });
         }
     }
 }

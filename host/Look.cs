@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using TallenorCommon.DressOrganization;
+using TallenorCommon.SceneManagement;
 using UnityEngine;
 
 namespace GameHost
@@ -41,7 +43,35 @@ namespace GameHost
             {
                 Game(GameData.SharedData, tText);
             }
+            if (ParentalGateStandIn.Question != null)
+            {
+                tText.AppendLine("parental gate asks: " + ParentalGateStandIn.Question);
+            }
+            Dress(tText);
             return tText.ToString();
+        }
+
+        /// <summary>The main character's dressed items by category, its skin colour and morph percentages.</summary>
+        private static void Dress(StringBuilder pText)
+        {
+            TallenorDressController tDress = UnityEngine.Object.FindObjectOfType<TallenorDressController>();
+            GameObject tCharacter = PlayerLoop.SceneObjects().FirstOrDefault(o => o.name == "Character" && o.transform.parent != null && o.transform.parent.name == "CharacterRoot");
+            if (tDress == null || tCharacter == null)
+            {
+                return;
+            }
+            List<string> tItems = new List<string>();
+            foreach (SkinnedMeshRenderer tRenderer in tCharacter.GetComponentsInChildren<SkinnedMeshRenderer>(true))
+            {
+                TallenorDressStyleCategoryItemData tData = tDress.GetDressStyleCategoryItemData(tRenderer.gameObject);
+                MegaMorph tMorph = tRenderer.GetComponent<MegaMorph>();
+                if (tData != null)
+                {
+                    tItems.Add(tData.StyleItemInfo.category + " " + tData.StyleItemInfo.name + (tData.StyleItemInfo.category == "body" ? " skin " + C(tRenderer.sharedMaterial.color) : "")
+                        + (tMorph == null ? "" : " morph " + F(tMorph.GetPercent(0)) + "/" + F(tMorph.GetPercent(1)) + "/" + F(tMorph.GetPercent(2))));
+                }
+            }
+            pText.AppendLine("character dress: " + string.Join(", ", tItems.ToArray()));
         }
 
         /// <summary>The game's figures that the jobs change.</summary>
@@ -53,7 +83,9 @@ namespace GameHost
             pText.AppendLine("  scenes: " + string.Join(", ", new[] { GameSceneId.Spa, GameSceneId.Photo, GameSceneId.DanceDay, GameSceneId.DanceNight }
                 .Select(s => s + (pData.IsSceneAllowEnter(s) ? " open" : " locked")).ToArray()));
             pText.AppendLine("  bought: " + string.Join(", ", pData.StoreProductDatas.Where(p => p.IsPurchased).Select(p => p.BundleId).DefaultIfEmpty("nothing").ToArray())
-                + "; next message " + pData.GetNextMessageType());
+                + "; news " + pData.HasNewMessage());
+            pText.AppendLine("  map gesture prompts used: drag " + pData.GestureIconIsUsed(GameSceneId.Map, TallenorGestureType.Drag)
+                + ", pinch " + pData.GestureIconIsUsed(GameSceneId.Map, TallenorGestureType.Pinch));
         }
 
         private static void Tree(Transform pTrans, int pDepth, StringBuilder pText)
@@ -80,6 +112,11 @@ namespace GameHost
             if (tSystem != null && tSystem.isPlaying)
             {
                 tParts.Add("particles playing");
+            }
+            AudioSource tAudio = pObject.audio;
+            if (tAudio != null && tAudio.isPlaying)
+            {
+                tParts.Add("audio " + tAudio.clip.name + " playing");
             }
             UILabel tLabel = pObject.GetComponent<UILabel>();
             if (tLabel != null && tLabel.enabled)

@@ -16,6 +16,7 @@ public class GameFaceController : MonoBehaviour
 	public enum PlayStatus  :int
 	{
 		Idle,
+		None = Idle,
 		UpDate,
 		WaitLoadAssets
 	}
@@ -76,8 +77,8 @@ public class GameFaceController : MonoBehaviour
 				mData = GameData.SharedData;
 			
 			    GameSelectFaceType pSelectFaceType = mData.SelectedFaceType;
-				// Invalid falls back to Face1.
-				if (pSelectFaceType == GameSelectFaceType.Invalid)
+				// Default (none chosen yet) and Invalid fall back to Face1.
+				if (pSelectFaceType == GameSelectFaceType.Invalid || pSelectFaceType == GameSelectFaceType.Default)
 				{
 					pSelectFaceType = GameSelectFaceType.Face1;
 				}

@@ -199,7 +199,7 @@ public class GameMapSceneManager : GameSceneManagerBase
         {
             // With no face chosen yet, the wobble on the news icon is stopped so that the tutorial
             // points only at role selection.
-            if (mData.SelectedFaceType == TallenorFaceController.FaceType.Blank)
+            if (mData.SelectedFaceType == GameSelectFaceType.Default)
             {
                 if (HasNewsObj != null)
                 {
@@ -911,7 +911,7 @@ public class GameMapSceneManager : GameSceneManagerBase
         //2.沒選過，需要顯示​教學步驟介面 => 顯示電話介面
         if (mData.isFristOpenGame)
         {
-            if (mData.SelectedFaceType == TallenorFaceController.FaceType.Blank)
+            if (mData.SelectedFaceType == GameSelectFaceType.Default)
             {
                 // When no face has been chosen, only the select-role step is shown. Otherwise only
                 // the phone step is shown. Both objects are assumed to exist in the prefab.

@@ -498,6 +498,10 @@ namespace UnityEngine
             foreach (GameObject tObject in sObjects.ToArray())
             {
                 tObject.mIsDestroyed = true;
+                foreach (Component tComponent in tObject.mComponents)
+                {
+                    tComponent.mIsDestroyed = true;
+                }
             }
             sObjects.Clear();
             sDestroyQueue.Clear();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using GameHost;
 using UnityEngine;
 using Xunit;
@@ -14,8 +15,10 @@ namespace Game.Tests
         public readonly Host Host = new Host(TextWriter.Null);
         public readonly StringWriter Output = new StringWriter();
 
+        // A fresh process: the preferences folder is new and GameData is created anew.
         public TestHost(string pLevel = null)
         {
+            typeof(GameData).GetField("mSharedInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
             Host = new Host(Output);
             Host.Start(pLevel);

@@ -1,11 +1,17 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
 
 namespace TallenorCommon.DressOrganization
 {
     /// <summary>
     /// Holds the dress catalogue's configuration: the UI categories, which model packs are locked
     /// and which of those a purchase has unlocked, the light-effect categories and the role's
-    /// dress pose animations.
+    /// dress pose animations; and the catalogue (StreamingAssets/dress_catalogue.json): the items
+    /// with their category, pack and model, the basic dress, the categories of a random outfit and
+    /// each category's focus framing.
     /// </summary>
     public class TallenorDressAssetManager
     {
@@ -22,6 +28,65 @@ namespace TallenorCommon.DressOrganization
                 }
                 return mSharedManager;
             }
+        }
+        #endregion
+
+        #region Catalogue
+        private Dictionary<string, TallenorDressStyleCategoryItemData> mStyleItemDatas = new Dictionary<string, TallenorDressStyleCategoryItemData>();
+        private Dictionary<string, TallenorDressGlobalCatetoryInfo> mCategoryInfos = new Dictionary<string, TallenorDressGlobalCatetoryInfo>();
+        private List<TallenorDressStyleCategoryItemData> mBasicDressItemDatas;
+        private string[] mRandomCategories;
+
+        private TallenorDressAssetManager()
+        {
+            JObject tCatalogue = JObject.Parse(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "dress_catalogue.json")));
+            string tModelFolder = (string)tCatalogue["modelFolder"];
+            foreach (JProperty tCategory in tCatalogue["items"])
+            {
+                foreach (JProperty tPack in tCategory.Value)
+                {
+                    foreach (string tName in tPack.Value.Values<string>())
+                    {
+                        mStyleItemDatas[tName] = new TallenorDressStyleCategoryItemData(new TallenorDressStyleItemInfo(tName, tCategory.Name, tPack.Name, tModelFolder + "/" + tName));
+                    }
+                }
+            }
+            foreach (JProperty tCategory in tCatalogue["framing"])
+            {
+                float[] tFraming = tCategory.Value.ToObject<float[]>();
+                mCategoryInfos[tCategory.Name] = new TallenorDressGlobalCatetoryInfo(new Vector3(tFraming[0], tFraming[1], tFraming[2]), tFraming[3], tFraming[4]);
+            }
+            mBasicDressItemDatas = tCatalogue["basicDress"].Values<string>().Select(n => mStyleItemDatas[n]).ToList();
+            mRandomCategories = tCatalogue["randomCategories"].ToObject<string[]>();
+        }
+
+        // Null for a name the catalogue does not hold.
+        public TallenorDressStyleCategoryItemData GetStyleCategoryItemData(string pItemName)
+        {
+            TallenorDressStyleCategoryItemData tItemData;
+            return mStyleItemDatas.TryGetValue(pItemName, out tItemData) ? tItemData : null;
+        }
+
+        public List<TallenorDressStyleCategoryItemData> GetStyleCategoryItemDatas(string pCategory)
+        {
+            return mStyleItemDatas.Values.Where(d => d.StyleItemInfo.category == pCategory).ToList();
+        }
+
+        // One item of each basic category (body, face, eyelash, eyecolor, eyebrow), face before the eye parts.
+        public List<TallenorDressStyleCategoryItemData> BasicDressItemDatas
+        {
+            get { return mBasicDressItemDatas; }
+        }
+
+        public string[] RandomCategories
+        {
+            get { return mRandomCategories; }
+        }
+
+        public TallenorDressGlobalCatetoryInfo GetDressCategoryInfo(string pCategory)
+        {
+            TallenorDressGlobalCatetoryInfo tInfo;
+            return mCategoryInfos.TryGetValue(pCategory, out tInfo) ? tInfo : null;
         }
         #endregion
 
@@ -93,6 +158,11 @@ namespace TallenorCommon.DressOrganization
         public void InitRoleAnimationConfigurationDatas(TallenorRoleIdleAnimPlayerData pAnimPlayerData)
         {
             mRoleAnimPlayerData = pAnimPlayerData;
+        }
+
+        public TallenorRoleIdleAnimPlayerData RoleAnimPlayerData
+        {
+            get { return mRoleAnimPlayerData; }
         }
         #endregion
     }

@@ -30,6 +30,14 @@ namespace TallenorCommon.GlobalCommon
             }
         }
 
+        // The device's version of a resource: a screen taller than 768 pixels takes the "_hd" art when
+        // there is one, else the resource itself.
+        public static T LoadResourceMatchDevice<T>(string pResourceName) where T : UnityEngine.Object
+        {
+            T tResource = UnityEngine.Screen.height > 768 ? UnityEngine.Resources.Load<T>(pResourceName + "_hd") : null;
+            return tResource ?? UnityEngine.Resources.Load<T>(pResourceName);
+        }
+
         private static string LoadDeviceId()
         {
             string tMachineId = File.Exists(MACHINE_ID_PATH) ? File.ReadAllText(MACHINE_ID_PATH).Trim() : string.Empty;
