@@ -1,5 +1,8 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using TallenorCommon.EmbeddedAdvertising;
 using UnityEngine;
 
 /// <summary>
@@ -20,6 +23,28 @@ public class TallenorAdRewardController
                 mSharedController = new TallenorAdRewardController();
             }
             return mSharedController;
+        }
+    }
+    #endregion
+
+    #region Reward Video
+    public bool IsAdReady()
+    {
+        return RewardVideoStandIn.IsReady;
+    }
+
+    // Shows a reward video and, once the ad network answers, tells pOnFinished whether it was watched.
+    public IEnumerator PlayRewardVideo(Action<bool> pOnFinished)
+    {
+        TallenorRewardVideoRequest tRequest = new TallenorRewardVideoRequest();
+        RewardVideoStandIn.Show(tRequest.Finish);
+        while (!tRequest.IsFinished)
+        {
+            yield return null;
+        }
+        if (pOnFinished != null)
+        {
+            pOnFinished(tRequest.Watched);
         }
     }
     #endregion
