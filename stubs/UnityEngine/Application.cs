@@ -19,7 +19,6 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; }
         public static bool runInBackground { get; set; }
-        public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
         public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
         public static string streamingAssetsPath { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets"); } }
         public static string persistentDataPath { get { return PlayerPrefs.Folder; } }

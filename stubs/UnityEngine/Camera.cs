@@ -129,36 +129,6 @@ namespace UnityEngine
         }
         #endregion
 
-        #region Matrices
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                Matrix4x4 tFlip = Matrix4x4.identity;
-                tFlip.m22 = -1f;
-                return tFlip * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-            }
-        }
-
-        public Matrix4x4 cameraToWorldMatrix
-        {
-            get { return worldToCameraMatrix.inverse; }
-        }
-
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (mOrthographic)
-                {
-                    float tHalfWidth = mOrthographicSize * aspect;
-                    return Matrix4x4.Ortho(-tHalfWidth, tHalfWidth, -mOrthographicSize, mOrthographicSize, mNearClipPlane, mFarClipPlane);
-                }
-                return Matrix4x4.Perspective(mFieldOfView, aspect, mNearClipPlane, mFarClipPlane);
-            }
-        }
-        #endregion
-
         #region Projection
         // Half the width and height of the view at the given distance in front of the camera.
         private Vector2 HalfExtents(float pDistance)

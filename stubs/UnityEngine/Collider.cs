@@ -16,11 +16,6 @@ namespace UnityEngine
         {
             get { return ComputeBounds(); }
         }
-
-        public Rigidbody attachedRigidbody
-        {
-            get { return null; }
-        }
         #endregion
 
         #region Raycast

@@ -57,16 +57,5 @@ namespace UnityEngine
             }
             mBounds = tBounds;
         }
-
-        internal Mesh Copy()
-        {
-            Mesh tCopy = new Mesh();
-            tCopy.name = name + " Instance";
-            tCopy.mVertices = (Vector3[])mVertices.Clone();
-            tCopy.mUv = (Vector2[])mUv.Clone();
-            tCopy.mTriangles = (int[])mTriangles.Clone();
-            tCopy.mBounds = mBounds;
-            return tCopy;
-        }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public Vector3 barycentricCoordinate { get { return mBarycentricCoordinate; } set { mBarycentricCoordinate = value; } }
         public Collider collider { get { return mCollider; } }
         public Transform transform { get { return mCollider == null ? null : mCollider.transform; } }
-        public Rigidbody rigidbody { get { return mCollider == null ? null : mCollider.attachedRigidbody; } }
         public Vector2 textureCoord { get { return mTextureCoord; } }
         public Vector2 textureCoord2 { get { return mTextureCoord2; } }
 

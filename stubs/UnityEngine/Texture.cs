@@ -95,11 +95,6 @@ namespace UnityEngine
             return tBlock;
         }
 
-        public Color32[] GetPixels32()
-        {
-            return Array.ConvertAll(mPixels, c => (Color32)c);
-        }
-
         public void SetPixels(Color[] pColors)
         {
             Array.Copy(pColors, mPixels, Math.Min(pColors.Length, mPixels.Length));
@@ -114,11 +109,6 @@ namespace UnityEngine
                     SetPixel(pX + x, pY + y, pColors[y * pBlockWidth + x]);
                 }
             }
-        }
-
-        public void SetPixels32(Color32[] pColors)
-        {
-            SetPixels(Array.ConvertAll(pColors, c => (Color)c));
         }
 
         public void Apply()

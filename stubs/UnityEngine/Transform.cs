@@ -227,16 +227,6 @@ namespace UnityEngine
         {
             return Quaternion.Inverse(rotation) * pDirection;
         }
-
-        public Matrix4x4 localToWorldMatrix
-        {
-            get { return Matrix4x4.TRS(position, rotation, lossyScale); }
-        }
-
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
-        }
         #endregion
 
         #region Moving
