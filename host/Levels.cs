@@ -18,6 +18,7 @@ namespace GameHost
             RegisterEmptyLevels();
             RegisterMap();
             RegisterDress();
+            RegisterRole();
         }
 
         /// <summary>

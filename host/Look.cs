@@ -63,15 +63,22 @@ namespace GameHost
             List<string> tItems = new List<string>();
             foreach (SkinnedMeshRenderer tRenderer in tCharacter.GetComponentsInChildren<SkinnedMeshRenderer>(true))
             {
-                TallenorDressStyleCategoryItemData tData = tDress.GetDressStyleCategoryItemData(tRenderer.gameObject);
-                MegaMorph tMorph = tRenderer.GetComponent<MegaMorph>();
-                if (tData != null)
+                string tItem = DressItem(tDress, tRenderer);
+                if (tItem != null)
                 {
-                    tItems.Add(tData.StyleItemInfo.category + " " + tData.StyleItemInfo.name + (tData.StyleItemInfo.category == "body" ? " skin " + C(tRenderer.sharedMaterial.color) : "")
-                        + (tMorph == null ? "" : " morph " + F(tMorph.GetPercent(0)) + "/" + F(tMorph.GetPercent(1)) + "/" + F(tMorph.GetPercent(2))));
+                    tItems.Add(tItem);
                 }
             }
             pText.AppendLine("character dress: " + string.Join(", ", tItems.ToArray()));
+        }
+
+        /// <summary>A dressed item: its category and name, the body's skin colour, the morph percentages; null if not dressed.</summary>
+        private static string DressItem(TallenorDressController pDress, SkinnedMeshRenderer pRenderer)
+        {
+            TallenorDressStyleCategoryItemData tData = pDress.GetDressStyleCategoryItemData(pRenderer.gameObject);
+            MegaMorph tMorph = pRenderer.GetComponent<MegaMorph>();
+            return tData == null ? null : tData.StyleItemInfo.category + " " + tData.StyleItemInfo.name + (tData.StyleItemInfo.category == "body" ? " skin " + C(pRenderer.sharedMaterial.color) : "")
+                + (tMorph == null ? "" : " morph " + F(tMorph.GetPercent(0)) + "/" + F(tMorph.GetPercent(1)) + "/" + F(tMorph.GetPercent(2)));
         }
 
         /// <summary>The game's figures that the jobs change.</summary>
@@ -117,6 +124,14 @@ namespace GameHost
             if (tAudio != null && tAudio.isPlaying)
             {
                 tParts.Add("audio " + tAudio.clip.name + " playing");
+            }
+            // A dressed item on any character (the main one is also summed up under "character dress").
+            SkinnedMeshRenderer tSkinned = pObject.GetComponent<SkinnedMeshRenderer>();
+            TallenorDressController tDress = tSkinned == null ? null : UnityEngine.Object.FindObjectOfType<TallenorDressController>();
+            string tItem = tDress == null ? null : DressItem(tDress, tSkinned);
+            if (tItem != null)
+            {
+                tParts.Add("item " + tItem);
             }
             UILabel tLabel = pObject.GetComponent<UILabel>();
             if (tLabel != null && tLabel.enabled)
