@@ -41,6 +41,7 @@ namespace GameHost
                 { "tap", w => Touches.Tap(this, w[1]) },
                 { "press", w => Touches.Press(this, w[1]) },
                 { "release", w => Touches.Release(this) },
+                { "move", w => Touches.Move(this, float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)) },
                 { "drag", w => Touches.Drag(this, w[1], float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture)) },
                 { "pinch", w => Touches.Pinch(this, float.Parse(w[1], CultureInfo.InvariantCulture)) },
                 { "back", w => Touches.Back(this) },

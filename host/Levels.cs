@@ -19,6 +19,9 @@ namespace GameHost
             RegisterMap();
             RegisterDress();
             RegisterRole();
+            RegisterMakeup();
+
+
         }
 
         /// <summary>

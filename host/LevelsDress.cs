@@ -13,7 +13,7 @@ namespace GameHost
             + " entrance1_c:2 entrance2_c:2 entrance3_c:2 face_headdown:1 face_headdown0:1 face_headup:1 face_headup0:1"
             + " face_closeeyes:1 face_openeyes:1 face_see:1.5 face_pain:1.5 face_perfume:1.5 face_zhengmian:1.5 face_zhengmian0:1.5"
             + " dazhaohu:1.5 dazhaohu2:1.5 shang:1.5 xia:1.5 feiwen:1.5 bumanyi:1.5 face_look:1.5 face_no:1.5 face_sing:1.5"
-            + " face_nod:1.5 face_happylook:1.5 face_hi:1.5 pose1:2 pose2:2 pose3:2").Split(' ');
+            + " face_nod:1.5 face_happylook:1.5 face_hi:1.5 pose1:2 pose2:2 pose3:2 daduan:2 banjiang:4").Split(' ');
 
         // Blank placeholders for the dress catalogue's models (read from the game's own catalogue file)
         // and for the roles' voice clips (3.1 ... 3.19).
@@ -40,19 +40,34 @@ namespace GameHost
         }
 
         // An item's model: "character_<category>" with a skinned renderer and a material (_MainTex,
-        // _Color); the face parts with a three-channel MegaMorph.
+        // _Color); the face parts with a three-channel MegaMorph; the face with a head mesh.
         private static GameObject DressModel(string pCategory, bool pMorph)
         {
             GameObject tModel = new GameObject("character_" + pCategory);
             Material tMaterial = new Material(new Shader("Character/Dress", "_MainTex", "_Color"));
             tMaterial.color = Color.white;
-            tMaterial.mainTexture = Placeholders.Texture("Dress/" + pCategory);
-            tModel.AddComponent<SkinnedMeshRenderer>().sharedMaterial = tMaterial;
+            tMaterial.mainTexture = pCategory == "face" ? FaceTexture() : Placeholders.Texture("Dress/" + pCategory);
+            SkinnedMeshRenderer tRenderer = tModel.AddComponent<SkinnedMeshRenderer>();
+            tRenderer.sharedMaterial = tMaterial;
+            if (pCategory == "face")
+            {
+                // The head: 0.25 x 0.3 x 0.2 at 0.55 up the character, its texture mapped over the front.
+                tRenderer.sharedMesh = new Mesh { vertices = new[] { new Vector3(-0.125f, 0.4f, -0.1f), new Vector3(0.125f, 0.7f, 0.1f) } };
+            }
             if (pMorph)
             {
                 tModel.AddComponent<MegaMorph>().SetPercent(2, 0f);
             }
             return tModel;
+        }
+
+        // The face's texture: 64 x 64 skin-coloured pixels, so painting on it can be counted.
+        private static Texture2D FaceTexture()
+        {
+            Texture2D tTexture = Placeholders.Texture("Dress/face", 64, 64);
+            tTexture.SetPixels(Enumerable.Repeat(new Color(1f, 0.85f, 0.75f, 1f), 64 * 64).ToArray());
+            tTexture.Apply();
+            return tTexture;
         }
 
         // The main character, kept across levels: "CharacterRoot" (turned by WindowAutoYaw) holding

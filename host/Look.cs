@@ -48,6 +48,7 @@ namespace GameHost
                 tText.AppendLine("parental gate asks: " + ParentalGateStandIn.Question);
             }
             Dress(tText);
+            Levels.LookMakeup(tText);
             return tText.ToString();
         }
 
@@ -93,6 +94,11 @@ namespace GameHost
                 + "; news " + pData.HasNewMessage());
             pText.AppendLine("  map gesture prompts used: drag " + pData.GestureIconIsUsed(GameSceneId.Map, TallenorGestureType.Drag)
                 + ", pinch " + pData.GestureIconIsUsed(GameSceneId.Map, TallenorGestureType.Pinch));
+            GameScoreManager tScore = GameScoreManager.SharedScore;
+            pText.AppendLine("  scene scores: spa " + tScore.SceneScore(GameSceneNames.SPA) + ", makeup " + tScore.SceneScore(GameSceneNames.MakeUp)
+                + ", dressup " + tScore.SceneScore(GameSceneNames.DressUp));
+            pText.AppendLine("  dance: high score " + PlayerPrefs.GetInt("HighScore") + ", next daily present "
+                + (pData.NextDailyPresentCanUnlocked ? "due" : "in " + pData.UnlockRemainingTimespan.ToString(@"h\:mm")));
         }
 
         private static void Tree(Transform pTrans, int pDepth, StringBuilder pText)

@@ -43,6 +43,23 @@ namespace GameHost
             Lift();
         }
 
+        /// <summary>The pressed finger moves DX, DY pixels over ten frames and stays down.</summary>
+        public static void Move(Host pHost, float pDx, float pDy)
+        {
+            if (sHeld == null)
+            {
+                throw new InvalidOperationException("no finger is pressed");
+            }
+            Vector2 tStart = sHeld.Value;
+            Vector2 tMove = new Vector2(pDx, pDy);
+            for (int i = 1; i <= MoveFrames; i++)
+            {
+                Fingers(pHost, TouchPhase.Moved, tStart + tMove * ((float)i / MoveFrames));
+            }
+            sHeld = tStart + tMove;
+            Input.SetTouches(new[] { new Touch(0, sHeld.Value, Vector2.zero, Host.FrameTime, 1, TouchPhase.Stationary) });
+        }
+
         /// <summary>From the object (or the screen centre for "-"), DX, DY pixels over ten frames, then up.</summary>
         public static void Drag(Host pHost, string pName, float pDx, float pDy)
         {

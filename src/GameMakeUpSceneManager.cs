@@ -4,6 +4,7 @@ using System;
 using UnityEngine;
 using TallenorCommon.DressOrganization;
 using TallenorCommon.GlobalCommon;
+using TallenorCommon.MakeupSalon;
 using TallenorCommon.SceneManagement;
 
 /// <summary>

@@ -82,7 +82,6 @@ namespace UnityEngine
         internal override void AfterClone()
         {
             mAutoPlayed = false;
-            sAnimations.Add(this);
             List<AnimationState> tStates = mStates;
             mStates = new List<AnimationState>();
             foreach (AnimationState tState in tStates)

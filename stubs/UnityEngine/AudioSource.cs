@@ -46,7 +46,6 @@ namespace UnityEngine
             mPlaying = false;
             mPaused = false;
             mAutoPlayed = false;
-            sSources.Add(this);
         }
 
         public bool isPlaying

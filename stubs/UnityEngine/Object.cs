@@ -14,10 +14,26 @@ namespace UnityEngine
         internal bool mIsDestroyed;
         internal bool mDestroyPending;
 
+        // A component's name is its object's, as in Unity.
         public string name
         {
-            get { return mName; }
-            set { mName = value ?? string.Empty; }
+            get
+            {
+                Component tComponent = this as Component;
+                return tComponent != null && tComponent.mGameObject != null ? tComponent.mGameObject.name : mName;
+            }
+            set
+            {
+                Component tComponent = this as Component;
+                if (tComponent != null && tComponent.mGameObject != null)
+                {
+                    tComponent.mGameObject.name = value;
+                }
+                else
+                {
+                    mName = value ?? string.Empty;
+                }
+            }
         }
 
         public HideFlags hideFlags { get; set; }

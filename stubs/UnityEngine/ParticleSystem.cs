@@ -32,7 +32,6 @@ namespace UnityEngine
             mPlaying = false;
             mPaused = false;
             mAutoPlayed = false;
-            sSystems.Add(this);
         }
 
         public bool isPlaying { get { return mPlaying && !mPaused; } }

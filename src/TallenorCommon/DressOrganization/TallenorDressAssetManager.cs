@@ -10,7 +10,8 @@ namespace TallenorCommon.DressOrganization
     /// Holds the dress catalogue's configuration: the UI categories, which model packs are locked
     /// and which of those a purchase has unlocked, the light-effect categories and the role's
     /// dress pose animations; and the catalogue (StreamingAssets/dress_catalogue.json): the items
-    /// with their category, pack and model, the basic dress, the categories of a random outfit and
+    /// with their category, pack and model (its texture in textureFolder, its icon in the category's
+    /// atlas iconAtlasPrefix + category), the basic dress, the categories of a random outfit and
     /// each category's focus framing.
     /// </summary>
     public class TallenorDressAssetManager
@@ -36,20 +37,41 @@ namespace TallenorCommon.DressOrganization
         private Dictionary<string, TallenorDressGlobalCatetoryInfo> mCategoryInfos = new Dictionary<string, TallenorDressGlobalCatetoryInfo>();
         private List<TallenorDressStyleCategoryItemData> mBasicDressItemDatas;
         private string[] mRandomCategories;
+        private Dictionary<string, List<TallenorDressCategoryItemPackData>> mCategoryItemPackDatas = new Dictionary<string, List<TallenorDressCategoryItemPackData>>();
+        private Dictionary<string, TallenorDressModelPackBundleRefData> mModelPacks = new Dictionary<string, TallenorDressModelPackBundleRefData>();
+        private List<TallenorDressIconPackBundleRefData> mIconPacks = new List<TallenorDressIconPackBundleRefData>();
 
         private TallenorDressAssetManager()
         {
             JObject tCatalogue = JObject.Parse(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "dress_catalogue.json")));
             string tModelFolder = (string)tCatalogue["modelFolder"];
+            string tTextureFolder = (string)tCatalogue["textureFolder"];
+            string tIconAtlasPrefix = (string)tCatalogue["iconAtlasPrefix"];
             foreach (JProperty tCategory in tCatalogue["items"])
             {
+                List<TallenorDressCategoryItemPackData> tPackDatas = new List<TallenorDressCategoryItemPackData>();
                 foreach (JProperty tPack in tCategory.Value)
                 {
+                    TallenorDressModelPackBundleRefData tModelPack;
+                    if (!mModelPacks.TryGetValue(tPack.Name, out tModelPack))
+                    {
+                        tModelPack = new TallenorDressModelPackBundleRefData();
+                        mModelPacks.Add(tPack.Name, tModelPack);
+                    }
+                    TallenorDressIconPackBundleRefData tIconPack = new TallenorDressIconPackBundleRefData(new TallenorDressStylePackInfo(tPack.Name), tIconAtlasPrefix + tCategory.Name);
+                    mIconPacks.Add(tIconPack);
+                    TallenorDressCategoryItemPackData tPackData = new TallenorDressCategoryItemPackData(tCategory.Name, tIconPack);
+                    int tId = 0;
                     foreach (string tName in tPack.Value.Values<string>())
                     {
-                        mStyleItemDatas[tName] = new TallenorDressStyleCategoryItemData(new TallenorDressStyleItemInfo(tName, tCategory.Name, tPack.Name, tModelFolder + "/" + tName));
+                        TallenorDressStyleItemInfo tInfo = new TallenorDressStyleItemInfo(tName, tCategory.Name, tPack.Name, tModelFolder + "/" + tName, tId++, tIconAtlasPrefix + tCategory.Name);
+                        TallenorDressModelItemInfo tModelInfo = new TallenorDressModelItemInfo(new TallenorDressMaterialInfo(new TallenorDressMaterialPropertyInfo(tTextureFolder + "/" + tName)));
+                        mStyleItemDatas[tName] = new TallenorDressStyleCategoryItemData(tInfo, tIconPack, tModelPack, tModelInfo);
+                        tPackData.ItemDatas[tName] = mStyleItemDatas[tName];
                     }
+                    tPackDatas.Add(tPackData);
                 }
+                mCategoryItemPackDatas[tCategory.Name] = tPackDatas;
             }
             foreach (JProperty tCategory in tCatalogue["framing"])
             {
@@ -91,14 +113,37 @@ namespace TallenorCommon.DressOrganization
         #endregion
 
         #region UI Categories
-        private Dictionary<string, TallenorUIDressStyleCategoryData> mUICategoryDatas = new Dictionary<string, TallenorUIDressStyleCategoryData>();
+        private Dictionary<string, TallenorUIDressCategoryData> mUICategoryDatas = new Dictionary<string, TallenorUIDressCategoryData>();
 
         /// <summary>
-        /// Adds a UI category; one of the same name is replaced.
+        /// Adds a UI category, with the item packs of its catalogue categories; one of the same name is replaced.
         /// </summary>
-        public void AddUICategoryData(TallenorUIDressStyleCategoryData pCategoryData)
+        public void AddUICategoryData(TallenorUIDressCategoryData pCategoryData)
         {
+            pCategoryData.CategoryItemPackDatas = pCategoryData.Categories.Where(c => mCategoryItemPackDatas.ContainsKey(c))
+                .SelectMany(c => mCategoryItemPackDatas[c]).ToList();
             mUICategoryDatas[pCategoryData.Name] = pCategoryData;
+        }
+
+        // Null for a name never added.
+        public TallenorUIDressCategoryData DressUICategoryData(string pName)
+        {
+            TallenorUIDressCategoryData tCategoryData;
+            return mUICategoryDatas.TryGetValue(pName, out tCategoryData) ? tCategoryData : null;
+        }
+
+        // The icon atlases and model textures no icon button or painting uses any more are let go.
+        public void CleanAllUnusedUiAtlasDatas()
+        {
+            mIconPacks.ForEach(p => p.CleanAllUnusedDatas());
+        }
+
+        public void CleanAllUnusedModelDatas()
+        {
+            foreach (TallenorDressModelPackBundleRefData tModelPack in mModelPacks.Values)
+            {
+                tModelPack.CleanAllUnusedDatas();
+            }
         }
         #endregion
 
@@ -134,6 +179,31 @@ namespace TallenorCommon.DressOrganization
         public void UnlockDressModelPack(string pModelPackName)
         {
             mUnlockedModelPacks.Add(pModelPackName);
+        }
+
+        public bool DressModelPackIsHidden(string pModelPackName)
+        {
+            TallenorDressModelPackConfigurationData tConfigurationData;
+            return !string.IsNullOrEmpty(pModelPackName) && mModelPackConfigurationDatas.TryGetValue(pModelPackName, out tConfigurationData) && tConfigurationData.IsHidden;
+        }
+
+        // An item of a locked pack that a purchase has unlocked is new until the player first takes it
+        // (kept in the preferences).
+        public bool DressStylePackIsItemNewUnlocked(TallenorDressStylePackInfo pPackInfo, int pItemId)
+        {
+            TallenorDressModelPackConfigurationData tConfigurationData;
+            return mModelPackConfigurationDatas.TryGetValue(pPackInfo.name, out tConfigurationData) && tConfigurationData.IsLocked
+                && !DressModelPackIsLocked(pPackInfo.name) && PlayerPrefs.GetInt(NewUnlockKey(pPackInfo, pItemId)) == 0;
+        }
+
+        public void DressStylePackCancelNewUnlockFlag(TallenorDressStylePackInfo pPackInfo, int pItemId)
+        {
+            PlayerPrefs.SetInt(NewUnlockKey(pPackInfo, pItemId), 1);
+        }
+
+        private static string NewUnlockKey(TallenorDressStylePackInfo pPackInfo, int pItemId)
+        {
+            return "dress_new_seen_" + pPackInfo.name + "_" + pItemId;
         }
         #endregion
 

@@ -164,6 +164,7 @@ namespace TallenorCommon.DressOrganization
 
         public void PrepareAddStyleItem(string pItemName, TallenorDressStyleCategoryItemData pItemData)
         {
+            mPreparedItemNames[pItemName] = pItemData;
             mWillRemovedStyleItems.Remove(pItemData.StyleItemInfo.name);
             mWillAddedStyleItems[pItemData.StyleItemInfo.category] = pItemData;
             string tModel = pItemData.StyleItemInfo.modelItem;
@@ -368,6 +369,106 @@ namespace TallenorCommon.DressOrganization
                 tPlayer.StopAnimation();
                 tPlayer.enabled = tPlayer.enabled && !pDisablePlayer;
             }
+        }
+        #endregion
+    
+
+        #region UI Categories, Skins And Reward Unlocks
+        // The prepared items by the names their callers prepared them under (an icon's name may differ
+        // from its item's).
+        private Dictionary<string, TallenorDressStyleCategoryItemData> mPreparedItemNames = new Dictionary<string, TallenorDressStyleCategoryItemData>();
+        private TallenorDressSkinCategoryItemData mWillSwitchSkin;
+        private Texture mWillSwitchSkinTexture;
+        private bool mWillSwitchSkinLoaded = true;
+        private string mSkinnedItemName;
+        private HashSet<string> mRewardUnlockedItems = new HashSet<string>();
+
+        // Takes back a prepared item, by the name it was prepared under, before it is put on.
+        public void removePrepareAddStyleItem(string pItemName)
+        {
+            TallenorDressStyleCategoryItemData tItemData;
+            TallenorDressStyleCategoryItemData tWillAdded;
+            if (mPreparedItemNames.TryGetValue(pItemName, out tItemData)
+                && mWillAddedStyleItems.TryGetValue(tItemData.StyleItemInfo.category, out tWillAdded) && tWillAdded == tItemData)
+            {
+                mWillAddedStyleItems.Remove(tItemData.StyleItemInfo.category);
+            }
+            mPreparedItemNames.Remove(pItemName);
+        }
+
+        // Everything the character wears or is to get of the UI category's catalogue categories comes off
+        // at the next UpdateStyleItems.
+        public void PrepareRemoveStyleItemsByUICategory(TallenorUIDressCategoryData pUICategoryData)
+        {
+            foreach (string tCategory in pUICategoryData.Categories)
+            {
+                mWillAddedStyleItems.Remove(tCategory);
+                string tItemName = DressedItemOfCategory(tCategory);
+                if (tItemName != null)
+                {
+                    mWillRemovedStyleItems.Add(tItemName);
+                }
+            }
+        }
+
+        // Loads the icon atlases of the UI category's item packs; true once all are there.
+        public bool UiCategoryIconUiAtlasesIsReady(TallenorUIDressCategoryData pUICategoryData)
+        {
+            return pUICategoryData == null || pUICategoryData.CategoryItemPackDatas.TrueForAll(d => d.IconPack.PrepareUiAtlas());
+        }
+
+        public void PrepareSwitchSkin(TallenorDressSkinCategoryItemData pItemData)
+        {
+            mWillSwitchSkin = pItemData;
+            mWillSwitchSkinLoaded = false;
+            StartCoroutine(LoadSkin(pItemData));
+        }
+
+        private IEnumerator LoadSkin(TallenorDressSkinCategoryItemData pItemData)
+        {
+            yield return null;
+            if (mWillSwitchSkin == pItemData)
+            {
+                mWillSwitchSkinTexture = Resources.Load<Texture>(pItemData.skinTexture);
+                mWillSwitchSkinLoaded = true;
+            }
+        }
+
+        public bool AllWillSwitchSkinItemsIsReady
+        {
+            get { return mWillSwitchSkinLoaded; }
+        }
+
+        // Puts the prepared skin's texture on the body (the first item of the basic dress).
+        public void UpdateDressSkin()
+        {
+            if (mWillSwitchSkin == null || !mWillSwitchSkinLoaded)
+            {
+                return;
+            }
+            string tBody = DressedItemOfCategory(mAssetManager.BasicDressItemDatas[0].StyleItemInfo.category);
+            if (tBody != null && mWillSwitchSkinTexture != null)
+            {
+                mDressedSytleItemLinkedRenderers[tBody].material.mainTexture = mWillSwitchSkinTexture;
+                mSkinnedItemName = mWillSwitchSkin.SkinItemInfo.name;
+            }
+            mWillSwitchSkin = null;
+        }
+
+        public bool StyleItemIsSkinned(string pSkinName)
+        {
+            return mSkinnedItemName == pSkinName;
+        }
+
+        // Items a watched reward video unlocked, by model, for this run.
+        public void AddRewardUnlockDressItem(string pModelItem)
+        {
+            mRewardUnlockedItems.Add(pModelItem);
+        }
+
+        public bool DressItemIsRewardUnlocked(string pModelItem)
+        {
+            return mRewardUnlockedItems.Contains(pModelItem);
         }
         #endregion
     }

@@ -1,13 +1,23 @@
 namespace TallenorCommon.DressOrganization
 {
-    // A catalogue item as the dress controller prepares and dresses it.
-    public class TallenorDressStyleCategoryItemData
+    // A catalogue item as the dress controller prepares and dresses it; its model pack's assets and its
+    // model's materials.
+    public class TallenorDressStyleCategoryItemData : TallenorDressIconCategoryItemData
     {
-        public TallenorDressStyleCategoryItemData(TallenorDressStyleItemInfo pStyleItemInfo)
+        public TallenorDressModelPackBundleRefData linkedModelPackBundleData;
+        public TallenorDressModelItemInfo linkedModelItemInfo;
+
+        public TallenorDressStyleCategoryItemData(TallenorDressStyleItemInfo pStyleItemInfo, TallenorDressIconPackBundleRefData pIconPack = null,
+            TallenorDressModelPackBundleRefData pModelPack = null, TallenorDressModelItemInfo pModelItemInfo = null)
+            : base(pStyleItemInfo, pIconPack)
         {
-            StyleItemInfo = pStyleItemInfo;
+            linkedModelPackBundleData = pModelPack;
+            linkedModelItemInfo = pModelItemInfo;
         }
 
-        public TallenorDressStyleItemInfo StyleItemInfo { get; private set; }
+        public TallenorDressStyleItemInfo StyleItemInfo
+        {
+            get { return (TallenorDressStyleItemInfo)itemInfo; }
+        }
     }
 }

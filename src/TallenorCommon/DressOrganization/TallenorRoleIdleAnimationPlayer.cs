@@ -7,7 +7,8 @@ namespace TallenorCommon.DressOrganization
     // Plays a role's idle clip on the object's Animation and switches to the data's special (pose) clips
     // by its AnimSwitchMode: when an idle play ends after SwitchInterval seconds of idle (a negative
     // interval: only on SwitchAnimation(true)); a special clip ends back in the idle clip. Each clip's
-    // sound plays on the object's AudioSource while the music is on. Does nothing while disabled.
+    // sound plays on the object's AudioSource while the music is on. A clip another plays on the Animation is
+    // let finish first. Does nothing while disabled.
     public class TallenorRoleIdleAnimationPlayer : MonoBehaviour
     {
         #region Animation Datas
@@ -89,6 +90,10 @@ namespace TallenorCommon.DressOrganization
             if (mCurrAnimData != null && animation.IsPlaying(mCurrAnimData.AnimName))
             {
                 mIdleTime += mCurrAnimData == tIdle ? Time.deltaTime : 0f;
+                return;
+            }
+            if (animation.isPlaying)
+            {
                 return;
             }
             bool tSwitch = mCurrAnimData == tIdle && mAnimDatas.SwitchInterval >= 0f && mIdleTime >= mAnimDatas.SwitchInterval;

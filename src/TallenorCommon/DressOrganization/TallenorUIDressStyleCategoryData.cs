@@ -3,35 +3,13 @@ using TallenorCommon.GlobalCommon;
 namespace TallenorCommon.DressOrganization
 {
     /// <summary>
-    /// A dress-style UI category: its name, the sprites of its category button and the catalogue
-    /// categories it shows.
+    /// A dress-style UI category: one whose items are dressed on the character.
     /// </summary>
-    public class TallenorUIDressStyleCategoryData
+    public class TallenorUIDressStyleCategoryData : TallenorUIDressCategoryData
     {
-        private string mName;
-        private TallenorUIFrameSpriteButtonData mButtonData;
-        private string[] mCategories;
-
         public TallenorUIDressStyleCategoryData(string pName, TallenorUIFrameSpriteButtonData pButtonData, string[] pCategories)
+            : base(pName, pButtonData, pCategories)
         {
-            mName = pName;
-            mButtonData = pButtonData;
-            mCategories = pCategories;
-        }
-
-        public string Name
-        {
-            get { return mName; }
-        }
-
-        public TallenorUIFrameSpriteButtonData ButtonData
-        {
-            get { return mButtonData; }
-        }
-
-        public string[] Categories
-        {
-            get { return mCategories; }
         }
     }
 }

@@ -51,6 +51,7 @@ namespace TallenorCommon.SceneManagement
         protected Transform mBackgroundRootTrans;
         protected Transform mCharacterRootTrans;
         protected Transform mCharacterTrans;
+        protected TallenorRoleIdleAnimationPlayer mCharacterAnimationPlayer;
         protected Camera mMainCamera;
         protected float mBackgroundDistance;
         private readonly List<GameObject> mDynamicChildObjects = new List<GameObject>();
@@ -62,6 +63,7 @@ namespace TallenorCommon.SceneManagement
                 mMainController = value;
                 mCharacterTrans = value.CharacterTrans;
                 mCharacterRootTrans = mCharacterTrans.parent;
+                mCharacterAnimationPlayer = mCharacterTrans.GetComponent<TallenorRoleIdleAnimationPlayer>();
                 mMainCamera = Camera.main;
             }
         }
@@ -152,7 +154,8 @@ namespace TallenorCommon.SceneManagement
 
         protected virtual bool IsSceneReadyForInitialization
         {
-            get { return mMainController != null; }
+            // A level the scene loads itself (the dance's 3D level) is in place first.
+            get { return mMainController != null && !Application.isLoadingLevel; }
         }
 
         protected virtual void ProcessWhenSceneInited()
@@ -288,8 +291,13 @@ namespace TallenorCommon.SceneManagement
             }
         }
 
+        // An animation without a sound (null) plays none.
         protected void PlayAudio(TallenorRoleIdleAnimAudioData pAudioData)
         {
+            if (pAudioData == null)
+            {
+                return;
+            }
             AudioSource tSource = audio ?? gameObject.AddComponent<AudioSource>();
             tSource.clip = Resources.Load<AudioClip>(pAudioData.AudioResName);
             tSource.loop = pAudioData.IsLooped;
