@@ -20,8 +20,8 @@ namespace GameHost
             RegisterDress();
             RegisterRole();
             RegisterMakeup();
-
-
+            RegisterDance();
+            RegisterSpa();
         }
 
         /// <summary>

@@ -44,7 +44,9 @@ namespace GameHost
         private static GameObject DressModel(string pCategory, bool pMorph)
         {
             GameObject tModel = new GameObject("character_" + pCategory);
-            Material tMaterial = new Material(new Shader("Character/Dress", "_MainTex", "_Color"));
+            // The face's shader also takes the spa's detail texture (_DetailTex1).
+            Material tMaterial = new Material(pCategory == "face" ? new Shader("Character/Dress", "_MainTex", "_Color", "_DetailTex1")
+                : new Shader("Character/Dress", "_MainTex", "_Color"));
             tMaterial.color = Color.white;
             tMaterial.mainTexture = pCategory == "face" ? FaceTexture() : Placeholders.Texture("Dress/" + pCategory);
             SkinnedMeshRenderer tRenderer = tModel.AddComponent<SkinnedMeshRenderer>();

@@ -248,12 +248,15 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		mDressController = TallenorDressController.SharedController;
 		
 		mGameMainController.CopyDressStartPrepared = false;
+		// The UI level's root (this manager) stays while the 3D dance level replaces the level.
+		DontDestroyOnLoad(gameObject);
 		Application.LoadLevel(DanceLevelName);
 	}
 	
 	protected override void Clean()
 	{
 		Application.LoadLevel("Empty");
+		Destroy(gameObject);
 		base.Clean();
 	}
 	

@@ -957,7 +957,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
     {
         base.InitSceneGestureTypes();
 
-        mValidGestureTypes |= (TallenorGestureType.Tap | TallenorGestureType.Down | TallenorGestureType.Up);
+        mValidGestureTypes |= (TallenorGestureType.Tap | TallenorGestureType.Drag | TallenorGestureType.Down | TallenorGestureType.Up);
     }
 
     protected override void InitSceneGestureMaps()

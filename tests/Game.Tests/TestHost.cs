@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using GameHost;
 using UnityEngine;
@@ -15,10 +16,15 @@ namespace Game.Tests
         public readonly Host Host = new Host(TextWriter.Null);
         public readonly StringWriter Output = new StringWriter();
 
-        // A fresh process: the preferences folder is new and GameData is created anew.
+        // A fresh process: the preferences folder is new and GameData (and the scores of the play) are created anew.
         public TestHost(string pLevel = null)
         {
             typeof(GameData).GetField("mSharedInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(GameScoreManager).GetField("mSharedScore", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // No scene object of an earlier run listens to the dance buttons any more (a test's own listener stays).
+            FieldInfo tSendScore = typeof(DanceSceneButton).GetField("sendScore", BindingFlags.NonPublic | BindingFlags.Static);
+            Delegate tListeners = (Delegate)tSendScore.GetValue(null);
+            tSendScore.SetValue(null, tListeners == null ? null : Delegate.Combine(tListeners.GetInvocationList().Where(d => !(d.Target is UnityEngine.Object)).ToArray()));
             Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
             Host = new Host(Output);
             Host.Start(pLevel);
