@@ -128,12 +128,7 @@ namespace GameHost
             Button(tRoot.transform, "Button - Map", GameButtonId.Common_Map, -450f, 320f, 100, 80, 20).gameObject.AddComponent<UIPlaySound>();
             Button(tRoot.transform, "Button - Next", GameButtonId.Common_Next, 330f, 330f, 100, 60, 20).gameObject.AddComponent<UIPlaySound>();
             GameObject tCamera = UiObject(tRoot.transform, "Camera", 0f, 0f);
-            Camera tUiCamera = tCamera.AddComponent<Camera>();
-            tUiCamera.orthographic = true;
-            tUiCamera.orthographicSize = 1f;
-            tUiCamera.nearClipPlane = -10f;
-            tUiCamera.farClipPlane = 10f;
-            tUiCamera.cullingMask = 1 << UiLayer;
+            UiCamera(tCamera);
             GameObject tCategoryPanel = UiObject(tCamera.transform, "Panel - Dress Category", 460f, 280f);
             tCategoryPanel.tag = "UIPanel_DressCategory";
             tCategoryPanel.AddComponent<UIPanel>();

@@ -74,17 +74,24 @@ namespace GameHost
             return PlayerLoop.Build(pBuilder, true);
         }
 
-        /// <summary>The main controller's screen UI root: the UI camera, the screen mask and the app shelf.</summary>
-        private static void BuildScreenRoot(Transform pParent)
+        /// <summary>An NGUI camera: orthographic over the UI layer, clipping planes around the widgets.</summary>
+        public static Camera UiCamera(GameObject pObject)
         {
-            GameObject tRoot = UiObject(pParent, "Screen UI Root", 0f, 0f);
-            tRoot.transform.localScale = Vector3.one * UiScale;
-            Camera tCamera = tRoot.AddComponent<Camera>();
+            Camera tCamera = pObject.AddComponent<Camera>();
             tCamera.orthographic = true;
             tCamera.orthographicSize = 1f;
             tCamera.nearClipPlane = -10f;
             tCamera.farClipPlane = 10f;
             tCamera.cullingMask = 1 << UiLayer;
+            return tCamera;
+        }
+
+        /// <summary>The main controller's screen UI root: the UI camera, the screen mask and the app shelf.</summary>
+        private static void BuildScreenRoot(Transform pParent)
+        {
+            GameObject tRoot = UiObject(pParent, "Screen UI Root", 0f, 0f);
+            tRoot.transform.localScale = Vector3.one * UiScale;
+            Camera tCamera = UiCamera(tRoot);
             tCamera.depth = 1f;
             tCamera.clearFlags = CameraClearFlags.Depth;
             tRoot.AddComponent<UICamera>().eventReceiverMask = 1 << UiLayer;

@@ -1,8 +1,7 @@
 // Stand-in for FingerGestures's ContinuousGesturePhase (plug-in stand-in, written from the game's callers).
 public enum ContinuousGesturePhase
 {
-    None,
-    Started,
-    Updated,
-    Ended
+    Started = 1,
+    Updated = 2,
+    Ended = 3
 }

@@ -59,34 +59,9 @@ public class UICamera : MonoBehaviour
         get { return list.FirstOrDefault(); }
     }
 
-    public static Camera mainCamera
-    {
-        get
-        {
-            UICamera tHandler = eventHandler;
-            return tHandler == null ? null : tHandler.cachedCamera;
-        }
-    }
-
-    /// <summary>The fingers now down on the UI.</summary>
-    public static int touchCount
-    {
-        get
-        {
-            UICamera tHandler = eventHandler;
-            return tHandler == null ? 0 : tHandler.mTouches.Count;
-        }
-    }
-
     public Camera cachedCamera
     {
         get { return GetComponent<Camera>() ?? GetComponentInChildren<Camera>(); }
-    }
-
-    public static bool IsPressed(GameObject pObject)
-    {
-        UICamera tHandler = eventHandler;
-        return tHandler != null && tHandler.mTouches.Values.Any(t => t.pressed == pObject);
     }
 
     public static UICamera FindCameraForLayer(int pLayer)

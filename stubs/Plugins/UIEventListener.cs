@@ -9,7 +9,6 @@ public class UIEventListener : MonoBehaviour
     public delegate void VectorDelegate(GameObject pObject, Vector2 pDelta);
     public delegate void ObjectDelegate(GameObject pObject, GameObject pDragged);
 
-    public object parameter;
     public VoidDelegate onClick;
     public BoolDelegate onPress;
     public VoidDelegate onDragStart;

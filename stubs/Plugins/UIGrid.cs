@@ -29,12 +29,6 @@ public class UIGrid : MonoBehaviour
     public bool hideInactive = true;
     public bool repositionNow;
 
-    public bool sorted
-    {
-        get { return sorting == Sorting.Alphabetic; }
-        set { sorting = value ? Sorting.Alphabetic : Sorting.None; }
-    }
-
     private void Start()
     {
         Reposition();

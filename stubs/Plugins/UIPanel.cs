@@ -14,7 +14,6 @@ public class UIPanel : MonoBehaviour
     public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
-    public Vector4 clipRange { get { return mClipRange; } set { mClipRange = value; } }
     public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
     public Vector2 clipSoftness { get { return mClipSoftness; } set { mClipSoftness = value; } }
 

@@ -5,7 +5,6 @@ using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
-    public Vector3 currentMomentum = Vector3.zero;
     private bool mHasStart;
     private Vector3 mStartPosition;
     private Vector2 mStartOffset;
@@ -28,27 +27,5 @@ public class UIScrollView : MonoBehaviour
             mStartPosition = transform.localPosition;
             mStartOffset = panel.clipOffset;
         }
-    }
-
-    public void MoveRelative(Vector3 pRelative)
-    {
-        transform.localPosition += pRelative;
-        UIPanel tPanel = panel;
-        if (tPanel != null)
-        {
-            tPanel.clipOffset -= new Vector2(pRelative.x, pRelative.y);
-        }
-    }
-
-    public void ResetPosition()
-    {
-        Remember();
-        currentMomentum = Vector3.zero;
-        SpringPanel tSpring = GetComponent<SpringPanel>();
-        if (tSpring != null)
-        {
-            tSpring.enabled = false;
-        }
-        MoveRelative(mStartPosition - transform.localPosition);
     }
 }

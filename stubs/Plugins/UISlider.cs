@@ -3,11 +3,4 @@ using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-    [SerializeField] private float mValue = 1f;
-
-    public float value
-    {
-        get { return mValue; }
-        set { mValue = Mathf.Clamp01(value); }
-    }
 }

@@ -17,9 +17,4 @@ public class UISprite : UIWidget
         get { return mSpriteName; }
         set { mSpriteName = value ?? string.Empty; }
     }
-
-    public override Texture mainTexture
-    {
-        get { return mAtlas == null ? null : mAtlas.texture; }
-    }
 }

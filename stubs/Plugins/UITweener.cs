@@ -3,7 +3,6 @@
 // ignoreTimeScale), shaped by method, in the direction last played; Once stops at the end, disables itself and
 // runs onFinished; Loop starts over; PingPong turns round.
 using System.Collections.Generic;
-using AnimationOrTween;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -47,17 +46,6 @@ public abstract class UITweener : MonoBehaviour
             float tAmount = duration > 0f ? 1f / duration : 1000f;
             return mAmountPerDelta < 0f ? -tAmount : tAmount;
         }
-    }
-
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
-    public Direction direction
-    {
-        get { return mAmountPerDelta < 0f ? Direction.Reverse : Direction.Forward; }
     }
     #endregion
 
@@ -125,16 +113,6 @@ public abstract class UITweener : MonoBehaviour
         mStarted = false;
         mFactor = mAmountPerDelta < 0f ? 1f : 0f;
         Sample(mFactor, false);
-    }
-
-    public void SetOnFinished(EventDelegate.Callback pCallback)
-    {
-        EventDelegate.Set(onFinished, pCallback);
-    }
-
-    public void AddOnFinished(EventDelegate.Callback pCallback)
-    {
-        EventDelegate.Add(onFinished, pCallback);
     }
     #endregion
 

@@ -29,7 +29,6 @@ public class iTween : MonoBehaviour
     public enum LoopType
     {
         none,
-        loop,
         pingPong
     }
 
@@ -70,15 +69,8 @@ public class iTween : MonoBehaviour
     }
 
     public static void MoveTo(GameObject pTarget, Hashtable pArgs) { Launch(pTarget, pArgs, Kind.Move, false); }
-    public static void MoveTo(GameObject pTarget, Vector3 pPosition, float pTime) { MoveTo(pTarget, Hash("position", pPosition, "time", pTime)); }
     public static void MoveFrom(GameObject pTarget, Hashtable pArgs) { Launch(pTarget, pArgs, Kind.Move, true); }
-    public static void ScaleTo(GameObject pTarget, Hashtable pArgs) { Launch(pTarget, pArgs, Kind.Scale, false); }
-    public static void ScaleTo(GameObject pTarget, Vector3 pScale, float pTime) { ScaleTo(pTarget, Hash("scale", pScale, "time", pTime)); }
     public static void ScaleFrom(GameObject pTarget, Hashtable pArgs) { Launch(pTarget, pArgs, Kind.Scale, true); }
-    public static void RotateTo(GameObject pTarget, Hashtable pArgs) { Launch(pTarget, pArgs, Kind.Rotate, false); }
-    public static void RotateTo(GameObject pTarget, Vector3 pRotation, float pTime) { RotateTo(pTarget, Hash("rotation", pRotation, "time", pTime)); }
-    public static void LookTo(GameObject pTarget, Hashtable pArgs) { Launch(pTarget, pArgs, Kind.Rotate, false); }
-    public static void ValueTo(GameObject pTarget, Hashtable pArgs) { Launch(pTarget, pArgs, Kind.Value, false); }
 
     private static void Launch(GameObject pTarget, Hashtable pArgs, Kind pKind, bool pFromMode)
     {
@@ -117,22 +109,6 @@ public class iTween : MonoBehaviour
             return (T)pValue;
         }
         return pValue is string ? (T)Enum.Parse(typeof(T), (string)pValue, true) : pDefault;
-    }
-
-    public static void Stop()
-    {
-        foreach (iTween tTween in FindObjectsOfType<iTween>())
-        {
-            tTween.Halt();
-        }
-    }
-
-    public static void Stop(GameObject pTarget)
-    {
-        foreach (iTween tTween in pTarget.GetComponents<iTween>())
-        {
-            tTween.Halt();
-        }
     }
 
     private void Halt()

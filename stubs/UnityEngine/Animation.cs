@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public float length { get; private set; }
         public WrapMode wrapMode;
-        public float frameRate = 30f;
 
         public AnimationClip()
         {
@@ -31,7 +30,6 @@ namespace UnityEngine
         public string name { get; internal set; }
         public float speed = 1f;
         public float time;
-        public float weight = 1f;
         public bool enabled;
         public int layer;
         public WrapMode wrapMode;
@@ -52,12 +50,6 @@ namespace UnityEngine
     {
         StopSameLayer = 0,
         StopAll = 4
-    }
-
-    public enum QueueMode
-    {
-        CompleteOthers = 0,
-        PlayNow = 2
     }
 
     public sealed class Animation : Behaviour, IEnumerable
@@ -100,16 +92,6 @@ namespace UnityEngine
             }
         }
 
-        public void RemoveClip(string pName)
-        {
-            mStates.RemoveAll(s => s.name == pName);
-        }
-
-        public int GetClipCount()
-        {
-            return mStates.Count;
-        }
-
         public AnimationClip GetClip(string pName)
         {
             AnimationState tState = this[pName];
@@ -135,11 +117,6 @@ namespace UnityEngine
         public bool Play()
         {
             return clip != null && Play(clip.name);
-        }
-
-        public bool Play(PlayMode pMode)
-        {
-            return Play();
         }
 
         public bool Play(string pName)
@@ -171,32 +148,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string pName)
-        {
-            Play(pName);
-        }
-
-        public void CrossFade(string pName, float pFadeLength)
-        {
-            Play(pName);
-        }
-
-        public void CrossFade(string pName, float pFadeLength, PlayMode pMode)
-        {
-            Play(pName, pMode);
-        }
-
-        public AnimationState PlayQueued(string pName)
-        {
-            return PlayQueued(pName, QueueMode.CompleteOthers);
-        }
-
-        public AnimationState PlayQueued(string pName, QueueMode pMode)
-        {
-            Play(pName);
-            return this[pName];
-        }
-
         public void Stop()
         {
             foreach (AnimationState tState in mStates)
@@ -219,18 +170,6 @@ namespace UnityEngine
             pState.mPlaying = false;
             pState.enabled = false;
             pState.time = 0f;
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState tState in mStates)
-            {
-                tState.time = 0f;
-            }
-        }
-
-        public void Sample()
-        {
         }
 
         public IEnumerator GetEnumerator()

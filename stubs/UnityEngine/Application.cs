@@ -13,16 +13,8 @@ namespace UnityEngine
         private static string sPendingLevel;
 
         public static string loadedLevelName { get; private set; }
-        public static int loadedLevel { get { return sLevelOrder.IndexOf(loadedLevelName); } }
         public static bool isLoadingLevel { get { return sPendingLevel != null; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
-        public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
         public static string streamingAssetsPath { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets"); } }
-        public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
         /// <summary>Not Unity: the host registers how each level is built.</summary>
         public static void RegisterLevel(string pName, Action pBuilder)
@@ -44,17 +36,6 @@ namespace UnityEngine
             sPendingLevel = pName;
         }
 
-        public static void LoadLevel(int pIndex)
-        {
-            LoadLevel(sLevelOrder[pIndex]);
-        }
-
-        public static AsyncOperation LoadLevelAsync(string pName)
-        {
-            LoadLevel(pName);
-            return new AsyncOperation { isDone = true };
-        }
-
         internal static void LoadPendingLevel()
         {
             if (sPendingLevel == null)
@@ -65,7 +46,6 @@ namespace UnityEngine
             sPendingLevel = null;
             PlayerLoop.ClearLevel();
             loadedLevelName = tName;
-            Time.LevelLoadTime = Time.time;
             Debug.Log("Level loaded: " + tName);
             PlayerLoop.Build<object>(() =>
             {
@@ -83,20 +63,9 @@ namespace UnityEngine
             loadedLevelName = null;
         }
 
-        public static void OpenURL(string pUrl)
-        {
-            Debug.Log("Application.OpenURL: " + pUrl);
-        }
-
         public static void CaptureScreenshot(string pFileName)
         {
             Debug.Log("Application.CaptureScreenshot: " + pFileName);
-        }
-
-        public static void Quit()
-        {
-            PlayerPrefs.Save();
-            Debug.Log("Application.Quit");
         }
     }
 }

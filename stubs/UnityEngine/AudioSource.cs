@@ -18,8 +18,6 @@ namespace UnityEngine
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume = 1f;
-        public static bool pause;
     }
 
     public sealed class AudioSource : Behaviour
@@ -30,7 +28,6 @@ namespace UnityEngine
         private bool mAutoPlayed;
         public AudioClip clip;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public float volume = 1f;
         public float pitch = 1f;
@@ -58,11 +55,6 @@ namespace UnityEngine
             time = 0f;
             mPlaying = clip != null;
             mPaused = false;
-        }
-
-        public void Play(ulong pDelay)
-        {
-            Play();
         }
 
         public void PlayOneShot(AudioClip pClip, float pVolumeScale = 1f)

@@ -9,10 +9,7 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        Depth = 3
     }
 
     public class Camera : Behaviour
@@ -27,19 +24,16 @@ namespace UnityEngine
         private float mDepth;
         private int mCullingMask = -1;
         private CameraClearFlags mClearFlags = CameraClearFlags.Skybox;
-        private Color mBackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
         private Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
         #region Settings
         public bool orthographic { get { return mOrthographic; } set { mOrthographic = value; } }
         public float orthographicSize { get { return mOrthographicSize; } set { mOrthographicSize = value; } }
-        public float fieldOfView { get { return mFieldOfView; } set { mFieldOfView = value; } }
         public float nearClipPlane { get { return mNearClipPlane; } set { mNearClipPlane = value; } }
         public float farClipPlane { get { return mFarClipPlane; } set { mFarClipPlane = value; } }
         public float depth { get { return mDepth; } set { mDepth = value; } }
         public int cullingMask { get { return mCullingMask; } set { mCullingMask = value; } }
         public CameraClearFlags clearFlags { get { return mClearFlags; } set { mClearFlags = value; } }
-        public Color backgroundColor { get { return mBackgroundColor; } set { mBackgroundColor = value; } }
 
         /// <summary>Width over height of the camera's pixel rect, unless a script set it.</summary>
         public float aspect
@@ -60,25 +54,10 @@ namespace UnityEngine
             }
         }
 
-        public void ResetAspect()
-        {
-            mAspectSet = false;
-        }
-
-        /// <summary>The normalized viewport rect (0..1 of the screen).</summary>
-        public Rect rect { get { return mRect; } set { mRect = value; } }
-
         public Rect pixelRect
         {
             get { return new Rect(mRect.x * Screen.width, mRect.y * Screen.height, mRect.width * Screen.width, mRect.height * Screen.height); }
             set { mRect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
-        }
-
-        public int pixelWidth { get { return Mathf.RoundToInt(pixelRect.width); } }
-        public int pixelHeight { get { return Mathf.RoundToInt(pixelRect.height); } }
-
-        public void Render()
-        {
         }
         #endregion
 
@@ -104,11 +83,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-
-        public static Camera current
-        {
-            get { return null; }
         }
 
         /// <summary>Every enabled camera on an active object, in drawing order (depth).</summary>

@@ -6,7 +6,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         private bool mEnabled = true;
-        public bool isTrigger;
 
         #region Properties
         public bool enabled { get { return mEnabled; } set { mEnabled = value; } }

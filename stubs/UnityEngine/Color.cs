@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Color (engine stand-in, written from the game's callers).
-using System;
 using System.Globalization;
 
 namespace UnityEngine
@@ -34,12 +33,6 @@ namespace UnityEngine
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-        public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-        public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-        public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
         #endregion
 
@@ -52,12 +45,7 @@ namespace UnityEngine
         #endregion
 
         #region Operators
-        public static Color operator +(Color pA, Color pB) { return new Color(pA.r + pB.r, pA.g + pB.g, pA.b + pB.b, pA.a + pB.a); }
-        public static Color operator -(Color pA, Color pB) { return new Color(pA.r - pB.r, pA.g - pB.g, pA.b - pB.b, pA.a - pB.a); }
         public static Color operator *(Color pA, Color pB) { return new Color(pA.r * pB.r, pA.g * pB.g, pA.b * pB.b, pA.a * pB.a); }
-        public static Color operator *(Color pA, float pD) { return new Color(pA.r * pD, pA.g * pD, pA.b * pD, pA.a * pD); }
-        public static Color operator *(float pD, Color pA) { return new Color(pA.r * pD, pA.g * pD, pA.b * pD, pA.a * pD); }
-        public static Color operator /(Color pA, float pD) { return new Color(pA.r / pD, pA.g / pD, pA.b / pD, pA.a / pD); }
 
         public static bool operator ==(Color pLhs, Color pRhs)
         {
@@ -72,11 +60,6 @@ namespace UnityEngine
         public static implicit operator Vector4(Color pC)
         {
             return new Vector4(pC.r, pC.g, pC.b, pC.a);
-        }
-
-        public static implicit operator Color(Vector4 pV)
-        {
-            return new Color(pV.x, pV.y, pV.z, pV.w);
         }
         #endregion
 

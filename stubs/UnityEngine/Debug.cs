@@ -19,14 +19,8 @@ namespace UnityEngine
         }
 
         public static void Log(object pMessage) { Write("", pMessage); }
-        public static void Log(object pMessage, Object pContext) { Write("", pMessage); }
         public static void LogWarning(object pMessage) { Write("Warning: ", pMessage); }
-        public static void LogWarning(object pMessage, Object pContext) { Write("Warning: ", pMessage); }
         public static void LogError(object pMessage) { Write("Error: ", pMessage); }
-        public static void LogError(object pMessage, Object pContext) { Write("Error: ", pMessage); }
         public static void LogException(Exception pException) { Write("Exception: ", pException); }
-        public static void DrawLine(Vector3 pStart, Vector3 pEnd, Color pColor = default(Color), float pDuration = 0f) { }
-        public static void DrawRay(Vector3 pStart, Vector3 pDirection, Color pColor = default(Color), float pDuration = 0f) { }
-        public static bool isDebugBuild { get { return true; } }
     }
 }

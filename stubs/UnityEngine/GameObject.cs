@@ -63,12 +63,6 @@ namespace UnityEngine
             }
         }
 
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool pValue)
         {
             if (mActiveSelf == pValue)
@@ -81,11 +75,6 @@ namespace UnityEngine
             {
                 PlayerLoop.ActivityChanged(this, activeInHierarchy);
             }
-        }
-
-        public bool CompareTag(string pTag)
-        {
-            return tag == pTag;
         }
         #endregion
 
@@ -110,11 +99,6 @@ namespace UnityEngine
             return tComponent;
         }
 
-        public Component AddComponent(string pTypeName)
-        {
-            return AddComponent(PlayerLoop.FindType(pTypeName));
-        }
-
         public T GetComponent<T>()
         {
             return (T)(object)GetComponent(typeof(T));
@@ -125,18 +109,6 @@ namespace UnityEngine
             foreach (Component tComponent in mComponents)
             {
                 if (pType.IsInstanceOfType(tComponent) && !tComponent.mIsDestroyed)
-                {
-                    return tComponent;
-                }
-            }
-            return null;
-        }
-
-        public Component GetComponent(string pTypeName)
-        {
-            foreach (Component tComponent in mComponents)
-            {
-                if (tComponent.GetType().Name == pTypeName && !tComponent.mIsDestroyed)
                 {
                     return tComponent;
                 }
@@ -228,37 +200,9 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public T[] GetComponentsInParent<T>(bool pIncludeInactive = false)
-        {
-            List<T> tFound = new List<T>();
-            for (Transform tTrans = mTransform; tTrans != null; tTrans = tTrans.parent)
-            {
-                if (pIncludeInactive || tTrans.gameObject.activeInHierarchy)
-                {
-                    tFound.AddRange(tTrans.gameObject.GetComponents<T>());
-                }
-            }
-            return tFound.ToArray();
-        }
         #endregion
 
         #region Messages
-        public void SendMessage(string pMethodName)
-        {
-            SendMessage(pMethodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string pMethodName, object pValue)
-        {
-            SendMessage(pMethodName, pValue, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string pMethodName, SendMessageOptions pOptions)
-        {
-            SendMessage(pMethodName, null, pOptions);
-        }
-
         public void SendMessage(string pMethodName, object pValue, SendMessageOptions pOptions)
         {
             bool tReceived = false;
@@ -275,27 +219,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + pMethodName + " has no receiver!");
             }
         }
-
-        public void SendMessageUpwards(string pMethodName, object pValue = null, SendMessageOptions pOptions = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform tTrans = mTransform; tTrans != null; tTrans = tTrans.parent)
-            {
-                tTrans.gameObject.SendMessage(pMethodName, pValue, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        public void BroadcastMessage(string pMethodName, object pValue = null, SendMessageOptions pOptions = SendMessageOptions.RequireReceiver)
-        {
-            if (!activeInHierarchy)
-            {
-                return;
-            }
-            SendMessage(pMethodName, pValue, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform tChild in mTransform)
-            {
-                tChild.gameObject.BroadcastMessage(pMethodName, pValue, pOptions);
-            }
-        }
         #endregion
 
         #region Shortcuts
@@ -304,7 +227,6 @@ namespace UnityEngine
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
         #endregion
 
         #region Find
@@ -339,11 +261,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string pTag)
         {
             return PlayerLoop.SceneObjects().FirstOrDefault(o => o.tag == pTag && o.activeInHierarchy);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string pTag)
-        {
-            return PlayerLoop.SceneObjects().Where(o => o.tag == pTag && o.activeInHierarchy).ToArray();
         }
         #endregion
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         private static Touch[] sTouches = new Touch[0];
 
         public static Vector3 mousePosition { get; private set; }
-        public static bool multiTouchEnabled { get; set; }
 
         /// <summary>Not Unity: the host presses (true) or releases (false) a key.</summary>
         public static void SetKey(KeyCode pKey, bool pDown)
@@ -65,14 +64,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode pKey) { return sHeld.Contains(pKey); }
         public static bool GetKeyDown(KeyCode pKey) { return sDown.Contains(pKey); }
         public static bool GetKeyUp(KeyCode pKey) { return sUp.Contains(pKey); }
-        public static bool anyKey { get { return sHeld.Count > 0; } }
-        public static bool anyKeyDown { get { return sDown.Count > 0; } }
         public static bool GetMouseButton(int pButton) { return GetKey(KeyCode.Mouse0 + pButton); }
         public static bool GetMouseButtonDown(int pButton) { return GetKeyDown(KeyCode.Mouse0 + pButton); }
         public static bool GetMouseButtonUp(int pButton) { return GetKeyUp(KeyCode.Mouse0 + pButton); }
-        public static int touchCount { get { return sTouches.Length; } }
         public static Touch[] touches { get { return sTouches.ToArray(); } }
-        public static Touch GetTouch(int pIndex) { return sTouches[pIndex]; }
-        public static float GetAxis(string pAxis) { return 0f; }
     }
 }

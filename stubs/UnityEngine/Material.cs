@@ -8,10 +8,8 @@ namespace UnityEngine
     {
         private Shader mShader;
         internal readonly Dictionary<string, Color> mColors = new Dictionary<string, Color>();
-        internal readonly Dictionary<string, float> mFloats = new Dictionary<string, float>();
         internal readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
         internal readonly Dictionary<string, Vector2> mOffsets = new Dictionary<string, Vector2>();
-        internal readonly Dictionary<string, Vector2> mScales = new Dictionary<string, Vector2>();
         public int renderQueue = 2000;
 
         public Material(Shader pShader)
@@ -28,12 +26,6 @@ namespace UnityEngine
             renderQueue = pSource.renderQueue;
         }
 
-        public Shader shader
-        {
-            get { return mShader; }
-            set { mShader = value; }
-        }
-
         public bool HasProperty(string pName)
         {
             return mShader != null && mShader.Properties.Contains(pName);
@@ -42,10 +34,8 @@ namespace UnityEngine
         public void CopyPropertiesFromMaterial(Material pSource)
         {
             Copy(pSource.mColors, mColors);
-            Copy(pSource.mFloats, mFloats);
             Copy(pSource.mTextures, mTextures);
             Copy(pSource.mOffsets, mOffsets);
-            Copy(pSource.mScales, mScales);
         }
 
         private static void Copy<T>(Dictionary<string, T> pFrom, Dictionary<string, T> pTo)
@@ -65,22 +55,16 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public void SetColor(string pName, Color pColor) { mColors[pName] = pColor; }
         public Color GetColor(string pName) { return Get(mColors, pName, new Color(0f, 0f, 0f, 0f)); }
-        public void SetFloat(string pName, float pValue) { mFloats[pName] = pValue; }
-        public float GetFloat(string pName) { return Get(mFloats, pName, 0f); }
         public void SetTexture(string pName, Texture pTexture) { mTextures[pName] = pTexture; }
         public Texture GetTexture(string pName) { return Get(mTextures, pName, null); }
         public void SetTextureOffset(string pName, Vector2 pOffset) { mOffsets[pName] = pOffset; }
         public Vector2 GetTextureOffset(string pName) { return Get(mOffsets, pName, Vector2.zero); }
-        public void SetTextureScale(string pName, Vector2 pScale) { mScales[pName] = pScale; }
-        public Vector2 GetTextureScale(string pName) { return Get(mScales, pName, Vector2.one); }
 
         /// <summary>Not Unity: the names of the properties that hold a value, for the host's look.</summary>
         public IEnumerable<KeyValuePair<string, Color>> Colors { get { return mColors; } }
         public IEnumerable<KeyValuePair<string, Texture>> Textures { get { return mTextures; } }
-        public IEnumerable<KeyValuePair<string, Vector2>> Offsets { get { return mOffsets; } }
     }
 }

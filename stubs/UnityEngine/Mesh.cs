@@ -5,8 +5,6 @@ namespace UnityEngine
     public sealed class Mesh : Object
     {
         private Vector3[] mVertices = new Vector3[0];
-        private Vector2[] mUv = new Vector2[0];
-        private int[] mTriangles = new int[0];
         private Bounds mBounds;
 
         public Mesh()
@@ -26,18 +24,6 @@ namespace UnityEngine
                     RecalculateBounds();
                 }
             }
-        }
-
-        public Vector2[] uv
-        {
-            get { return (Vector2[])mUv.Clone(); }
-            set { mUv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-        }
-
-        public int[] triangles
-        {
-            get { return (int[])mTriangles.Clone(); }
-            set { mTriangles = value == null ? new int[0] : (int[])value.Clone(); }
         }
 
         /// <summary>The box around the vertices, in the mesh's own space.</summary>

@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool mStarted;
         internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator pRoutine)
         {
             Coroutine tCoroutine = new Coroutine(this, pRoutine);
@@ -22,90 +20,12 @@ namespace UnityEngine
             return tCoroutine;
         }
 
-        public Coroutine StartCoroutine(string pMethodName)
-        {
-            return StartCoroutine(pMethodName, null);
-        }
-
-        public Coroutine StartCoroutine(string pMethodName, object pValue)
-        {
-            IEnumerator tRoutine = PlayerLoop.InvokeForResult(this, pMethodName, pValue) as IEnumerator;
-            if (tRoutine == null)
-            {
-                Debug.LogError("Coroutine '" + pMethodName + "' couldn't be started!");
-                return null;
-            }
-            Coroutine tCoroutine = StartCoroutine(tRoutine);
-            tCoroutine.MethodName = pMethodName;
-            return tCoroutine;
-        }
-
-        public void StopCoroutine(string pMethodName)
-        {
-            foreach (Coroutine tCoroutine in mCoroutines.ToArray())
-            {
-                if (tCoroutine.MethodName == pMethodName)
-                {
-                    tCoroutine.Stop();
-                }
-            }
-        }
-
-        public void StopCoroutine(IEnumerator pRoutine)
-        {
-            foreach (Coroutine tCoroutine in mCoroutines.ToArray())
-            {
-                if (tCoroutine.Routine == pRoutine)
-                {
-                    tCoroutine.Stop();
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine pCoroutine)
-        {
-            if (pCoroutine != null)
-            {
-                pCoroutine.Stop();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine tCoroutine in mCoroutines.ToArray())
             {
                 tCoroutine.Stop();
             }
-        }
-
-        public void Invoke(string pMethodName, float pTime)
-        {
-            PlayerLoop.AddInvoke(this, pMethodName, pTime, -1f);
-        }
-
-        public void InvokeRepeating(string pMethodName, float pTime, float pRepeatRate)
-        {
-            PlayerLoop.AddInvoke(this, pMethodName, pTime, pRepeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            PlayerLoop.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string pMethodName)
-        {
-            PlayerLoop.CancelInvoke(this, pMethodName);
-        }
-
-        public bool IsInvoking(string pMethodName)
-        {
-            return PlayerLoop.IsInvoking(this, pMethodName);
-        }
-
-        public static void print(object pMessage)
-        {
-            Debug.Log(pMessage);
         }
     }
 
@@ -127,15 +47,10 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour Owner;
         internal readonly IEnumerator Routine;
-        internal string MethodName;
         internal bool Done;
         internal object Waiting;
         internal float ResumeTime;
@@ -221,7 +136,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; }
     }
 }

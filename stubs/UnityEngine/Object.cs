@@ -36,8 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID()
         {
             return mInstanceId;
@@ -79,11 +77,6 @@ namespace UnityEngine
             return !(pLeft == pRight);
         }
 
-        public static implicit operator bool(Object pObject)
-        {
-            return IsAlive(pObject);
-        }
-
         #region Destroy
         public static void Destroy(Object pObject)
         {
@@ -103,19 +96,6 @@ namespace UnityEngine
             }
             pObject.mDestroyPending = true;
             PlayerLoop.QueueDestroy(pObject);
-        }
-
-        public static void DestroyImmediate(Object pObject)
-        {
-            DestroyImmediate(pObject, false);
-        }
-
-        public static void DestroyImmediate(Object pObject, bool pAllowDestroyingAssets)
-        {
-            if (IsAlive(pObject))
-            {
-                pObject.DestroyNow();
-            }
         }
 
         internal virtual void DestroyNow()
@@ -196,33 +176,9 @@ namespace UnityEngine
         #endregion
     }
 
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSave = 4,
-        NotEditable = 8,
-        HideAndDontSave = 13
-    }
-
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type pType)
-        {
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -231,10 +187,5 @@ namespace UnityEngine
         public AddComponentMenu(string pMenu)
         {
         }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute
-    {
     }
 }

@@ -13,14 +13,7 @@ namespace UnityEngine
         public float duration = 5f;
         public bool loop;
         public bool playOnAwake;
-        public bool enableEmission = true;
-        public float emissionRate = 10f;
         public float time;
-        public float startDelay;
-        public float startSize = 1f;
-        public float startSpeed = 5f;
-        public float startLifetime = 5f;
-        public Color startColor = Color.white;
 
         public ParticleSystem()
         {
@@ -35,7 +28,6 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { return mPlaying && !mPaused; } }
-        public bool isPaused { get { return mPaused; } }
         public bool isStopped { get { return !mPlaying; } }
 
         public void Play()
@@ -68,38 +60,6 @@ namespace UnityEngine
                 tSystem.mPlaying = false;
                 tSystem.mPaused = false;
             }
-        }
-
-        public void Pause(bool pWithChildren = true)
-        {
-            foreach (ParticleSystem tSystem in Systems(pWithChildren))
-            {
-                tSystem.mPaused = tSystem.mPlaying;
-            }
-        }
-
-        public void Clear(bool pWithChildren = true)
-        {
-            foreach (ParticleSystem tSystem in Systems(pWithChildren))
-            {
-                tSystem.time = 0f;
-            }
-        }
-
-        public void Emit(int pCount)
-        {
-        }
-
-        public bool IsAlive(bool pWithChildren = true)
-        {
-            foreach (ParticleSystem tSystem in Systems(pWithChildren))
-            {
-                if (tSystem.mPlaying)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         private IEnumerable<ParticleSystem> Systems(bool pWithChildren)

@@ -10,24 +10,11 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
 
         #region Raycast
-        public static bool Raycast(Vector3 pOrigin, Vector3 pDirection, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
-        {
-            RaycastHit tHit;
-            return Raycast(new Ray(pOrigin, pDirection), out tHit, pDistance, pLayerMask);
-        }
-
         public static bool Raycast(Vector3 pOrigin, Vector3 pDirection, out RaycastHit pHitInfo, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
         {
             return Raycast(new Ray(pOrigin, pDirection), out pHitInfo, pDistance, pLayerMask);
-        }
-
-        public static bool Raycast(Ray pRay, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
-        {
-            RaycastHit tHit;
-            return Raycast(pRay, out tHit, pDistance, pLayerMask);
         }
 
         /// <summary>The nearest hit along the ray.</summary>
@@ -40,11 +27,6 @@ namespace UnityEngine
         #endregion
 
         #region RaycastAll
-        public static RaycastHit[] RaycastAll(Vector3 pOrigin, Vector3 pDirection, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
-        {
-            return RaycastAll(new Ray(pOrigin, pDirection), pDistance, pLayerMask);
-        }
-
         /// <summary>Every hit along the ray, nearest first.</summary>
         public static RaycastHit[] RaycastAll(Ray pRay, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
         {

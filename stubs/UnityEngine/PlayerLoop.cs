@@ -13,18 +13,9 @@ namespace UnityEngine
         private static readonly List<GameObject> sObjects = new List<GameObject>();
         private static readonly List<Object> sDestroyQueue = new List<Object>();
         private static readonly List<KeyValuePair<Object, float>> sDelayedDestroys = new List<KeyValuePair<Object, float>>();
-        private static readonly List<InvokeEntry> sInvokes = new List<InvokeEntry>();
         private static readonly Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
         private static List<Component> sDeferred;
         private static int sAssetDepth;
-
-        private class InvokeEntry
-        {
-            public MonoBehaviour Owner;
-            public string Method;
-            public float Time;
-            public float Repeat;
-        }
 
         #region Objects
         internal static bool BuildingAssets
@@ -196,7 +187,6 @@ namespace UnityEngine
                     Invoke(tBehaviour, "OnDestroy", null);
                 }
                 tBehaviour.StopAllCoroutines();
-                CancelInvoke(tBehaviour, null);
             }
         }
 
@@ -208,19 +198,6 @@ namespace UnityEngine
         internal static void DestroyLater(Object pObject, float pTime)
         {
             sDelayedDestroys.Add(new KeyValuePair<Object, float>(pObject, pTime));
-        }
-
-        internal static Type FindType(string pName)
-        {
-            foreach (Assembly tAssembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type tType = tAssembly.GetType(pName, false);
-                if (tType != null)
-                {
-                    return tType;
-                }
-            }
-            return null;
         }
         #endregion
 
@@ -341,23 +318,6 @@ namespace UnityEngine
         }
         #endregion
 
-        #region Invoke
-        internal static void AddInvoke(MonoBehaviour pOwner, string pMethod, float pTime, float pRepeat)
-        {
-            sInvokes.Add(new InvokeEntry { Owner = pOwner, Method = pMethod, Time = Time.time + pTime, Repeat = pRepeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour pOwner, string pMethod)
-        {
-            sInvokes.RemoveAll(e => e.Owner == pOwner && (pMethod == null || e.Method == pMethod));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour pOwner, string pMethod)
-        {
-            return sInvokes.Any(e => e.Owner == pOwner && e.Method == pMethod);
-        }
-        #endregion
-
         #region Frame
         /// <summary>Runs one frame of the player loop with the given real time step.</summary>
         public static void Step(float pDeltaTime)
@@ -390,25 +350,6 @@ namespace UnityEngine
                 if (tBehaviour.mStarted && IsLive(tBehaviour))
                 {
                     Invoke(tBehaviour, "Update", null);
-                }
-            }
-
-            foreach (InvokeEntry tEntry in sInvokes.ToArray())
-            {
-                if (tEntry.Time <= Time.time && sInvokes.Contains(tEntry))
-                {
-                    if (tEntry.Repeat > 0f)
-                    {
-                        tEntry.Time += tEntry.Repeat;
-                    }
-                    else
-                    {
-                        sInvokes.Remove(tEntry);
-                    }
-                    if (!tEntry.Owner.mIsDestroyed && tEntry.Owner.mGameObject.activeInHierarchy)
-                    {
-                        Invoke(tEntry.Owner, tEntry.Method, null);
-                    }
                 }
             }
 
@@ -506,7 +447,6 @@ namespace UnityEngine
             sObjects.Clear();
             sDestroyQueue.Clear();
             sDelayedDestroys.Clear();
-            sInvokes.Clear();
             sDeferred = null;
             sAssetDepth = 0;
             Time.time = 0f;

@@ -111,19 +111,12 @@ namespace UnityEngine
         }
 
         public static void SetInt(string pKey, int pValue) { Values[pKey] = pValue; }
-        public static void SetFloat(string pKey, float pValue) { Values[pKey] = pValue; }
         public static void SetString(string pKey, string pValue) { Values[pKey] = pValue ?? string.Empty; }
 
         public static int GetInt(string pKey, int pDefault = 0)
         {
             object tValue;
             return Values.TryGetValue(pKey, out tValue) && tValue is int ? (int)tValue : pDefault;
-        }
-
-        public static float GetFloat(string pKey, float pDefault = 0f)
-        {
-            object tValue;
-            return Values.TryGetValue(pKey, out tValue) && tValue is float ? (float)tValue : pDefault;
         }
 
         public static string GetString(string pKey, string pDefault = "")
@@ -133,7 +126,5 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string pKey) { return Values.ContainsKey(pKey); }
-        public static void DeleteKey(string pKey) { Values.Remove(pKey); }
-        public static void DeleteAll() { Values.Clear(); }
     }
 }

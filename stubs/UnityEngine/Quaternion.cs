@@ -46,19 +46,6 @@ namespace UnityEngine
             return Euler(pEuler.x, pEuler.y, pEuler.z);
         }
 
-        public static Quaternion AngleAxis(float pAngle, Vector3 pAxis)
-        {
-            float tMagnitude = pAxis.magnitude;
-            if (tMagnitude < Vector3.kEpsilon)
-            {
-                return identity;
-            }
-            Vector3 tAxis = pAxis / tMagnitude;
-            float tHalf = pAngle * Mathf.Deg2Rad * 0.5f;
-            float tSin = Mathf.Sin(tHalf);
-            return new Quaternion(tAxis.x * tSin, tAxis.y * tSin, tAxis.z * tSin, Mathf.Cos(tHalf));
-        }
-
         public static Quaternion LookRotation(Vector3 pForward)
         {
             return LookRotation(pForward, Vector3.up);
@@ -218,12 +205,6 @@ namespace UnityEngine
             return pA.x * pB.x + pA.y * pB.y + pA.z * pB.z + pA.w * pB.w;
         }
 
-        public static float Angle(Quaternion pA, Quaternion pB)
-        {
-            float tDot = Dot(pA, pB);
-            return Mathf.Acos(Mathf.Min(Mathf.Abs(tDot), 1f)) * 2f * Mathf.Rad2Deg;
-        }
-
         public static Quaternion Inverse(Quaternion pRotation)
         {
             float tSqr = Dot(pRotation, pRotation);
@@ -232,20 +213,6 @@ namespace UnityEngine
                 return pRotation;
             }
             return new Quaternion(-pRotation.x / tSqr, -pRotation.y / tSqr, -pRotation.z / tSqr, pRotation.w / tSqr);
-        }
-
-        public static Quaternion Lerp(Quaternion pFrom, Quaternion pTo, float pT)
-        {
-            pT = Mathf.Clamp01(pT);
-            if (Dot(pFrom, pTo) < 0f)
-            {
-                pTo = new Quaternion(-pTo.x, -pTo.y, -pTo.z, -pTo.w);
-            }
-            return Normalize(new Quaternion(
-                pFrom.x + (pTo.x - pFrom.x) * pT,
-                pFrom.y + (pTo.y - pFrom.y) * pT,
-                pFrom.z + (pTo.z - pFrom.z) * pT,
-                pFrom.w + (pTo.w - pFrom.w) * pT));
         }
 
         public static Quaternion Slerp(Quaternion pFrom, Quaternion pTo, float pT)
@@ -281,17 +248,6 @@ namespace UnityEngine
                 pFrom.z * tScaleFrom + pTo.z * tScaleTo,
                 pFrom.w * tScaleFrom + pTo.w * tScaleTo));
         }
-
-        public static Quaternion RotateTowards(Quaternion pFrom, Quaternion pTo, float pMaxDegreesDelta)
-        {
-            float tAngle = Angle(pFrom, pTo);
-            if (tAngle == 0f)
-            {
-                return pTo;
-            }
-            float tT = Mathf.Min(1f, pMaxDegreesDelta / tAngle);
-            return SlerpUnclamped(pFrom, pTo, tT);
-        }
         #endregion
 
         #region Operators
@@ -322,16 +278,6 @@ namespace UnityEngine
                 (1f - (tYY + tZZ)) * pPoint.x + (tXY - tWZ) * pPoint.y + (tXZ + tWY) * pPoint.z,
                 (tXY + tWZ) * pPoint.x + (1f - (tXX + tZZ)) * pPoint.y + (tYZ - tWX) * pPoint.z,
                 (tXZ - tWY) * pPoint.x + (tYZ + tWX) * pPoint.y + (1f - (tXX + tYY)) * pPoint.z);
-        }
-
-        public static bool operator ==(Quaternion pLhs, Quaternion pRhs)
-        {
-            return Dot(pLhs, pRhs) > 0.999999f;
-        }
-
-        public static bool operator !=(Quaternion pLhs, Quaternion pRhs)
-        {
-            return !(pLhs == pRhs);
         }
         #endregion
 

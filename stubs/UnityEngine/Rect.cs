@@ -18,19 +18,6 @@ namespace UnityEngine
             mWidth = pWidth;
             mHeight = pHeight;
         }
-
-        public Rect(Rect pSource)
-        {
-            mXMin = pSource.mXMin;
-            mYMin = pSource.mYMin;
-            mWidth = pSource.mWidth;
-            mHeight = pSource.mHeight;
-        }
-
-        public static Rect MinMaxRect(float pLeft, float pTop, float pRight, float pBottom)
-        {
-            return new Rect(pLeft, pTop, pRight - pLeft, pBottom - pTop);
-        }
         #endregion
 
         #region Properties
@@ -38,62 +25,6 @@ namespace UnityEngine
         public float y { get { return mYMin; } set { mYMin = value; } }
         public float width { get { return mWidth; } set { mWidth = value; } }
         public float height { get { return mHeight; } set { mHeight = value; } }
-
-        public Vector2 center
-        {
-            get { return new Vector2(mXMin + mWidth / 2f, mYMin + mHeight / 2f); }
-            set
-            {
-                mXMin = value.x - mWidth / 2f;
-                mYMin = value.y - mHeight / 2f;
-            }
-        }
-
-        public float xMin
-        {
-            get { return mXMin; }
-            set
-            {
-                float tXMax = xMax;
-                mXMin = value;
-                mWidth = tXMax - mXMin;
-            }
-        }
-
-        public float yMin
-        {
-            get { return mYMin; }
-            set
-            {
-                float tYMax = yMax;
-                mYMin = value;
-                mHeight = tYMax - mYMin;
-            }
-        }
-
-        public float xMax
-        {
-            get { return mWidth + mXMin; }
-            set { mWidth = value - mXMin; }
-        }
-
-        public float yMax
-        {
-            get { return mHeight + mYMin; }
-            set { mHeight = value - mYMin; }
-        }
-        #endregion
-
-        #region Functions
-        public bool Contains(Vector2 pPoint)
-        {
-            return pPoint.x >= xMin && pPoint.x < xMax && pPoint.y >= yMin && pPoint.y < yMax;
-        }
-
-        public bool Contains(Vector3 pPoint)
-        {
-            return pPoint.x >= xMin && pPoint.x < xMax && pPoint.y >= yMin && pPoint.y < yMax;
-        }
         #endregion
 
         #region Operators

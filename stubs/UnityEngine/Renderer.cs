@@ -6,11 +6,6 @@ namespace UnityEngine
     {
         private Material[] mSharedMaterials = new Material[0];
         private bool mInstanced;
-        public bool enabled = true;
-        public bool castShadows;
-        public bool receiveShadows;
-        public int sortingOrder;
-        public int lightmapIndex = -1;
 
         public Material sharedMaterial
         {
@@ -26,16 +21,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])mSharedMaterials.Clone(); }
-            set
-            {
-                mSharedMaterials = value == null ? new Material[0] : (Material[])value.Clone();
-                mInstanced = false;
-            }
-        }
-
         /// <summary>As in Unity, the first use gives this renderer its own copies of its materials.</summary>
         public Material material
         {
@@ -45,16 +30,6 @@ namespace UnityEngine
                 return sharedMaterial;
             }
             set { sharedMaterial = value; mInstanced = true; }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                Instance();
-                return sharedMaterials;
-            }
-            set { sharedMaterials = value; mInstanced = true; }
         }
 
         private void Instance()
@@ -80,16 +55,6 @@ namespace UnityEngine
             mSharedMaterials = (Material[])mSharedMaterials.Clone();
             mInstanced = false;
         }
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
-
-        public Bounds bounds
-        {
-            get { return new Bounds(transform.position, transform.lossyScale); }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -101,7 +66,5 @@ namespace UnityEngine
         public Mesh sharedMesh;
         public Transform rootBone;
         public Transform[] bones = new Transform[0];
-        public bool updateWhenOffscreen;
-        public Bounds localBounds;
     }
 }

@@ -68,12 +68,6 @@ namespace UnityEngine
             return new AsyncOperation { isDone = true };
         }
 
-        /// <summary>Not Unity: the paths loaded now (for the host's look).</summary>
-        public static IEnumerable<string> LoadedPaths
-        {
-            get { return sLoaded.Keys; }
-        }
-
         internal static void Reset()
         {
             sFactories.Clear();

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public sealed class Shader : Object
     {
-        private static readonly Dictionary<string, Shader> sShaders = new Dictionary<string, Shader>();
         internal readonly HashSet<string> Properties;
 
         /// <summary>Not Unity: the host declares a shader and its properties; Shader.Find finds it by name.</summary>
@@ -14,18 +13,6 @@ namespace UnityEngine
         {
             name = pName;
             Properties = new HashSet<string>(pProperties);
-            sShaders[pName] = this;
-        }
-
-        public static Shader Find(string pName)
-        {
-            Shader tShader;
-            return sShaders.TryGetValue(pName, out tShader) ? tShader : null;
-        }
-
-        public static int PropertyToID(string pName)
-        {
-            return pName.GetHashCode();
         }
     }
 }

@@ -9,9 +9,6 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public TextureWrapMode wrapMode;
-        public FilterMode filterMode = FilterMode.Bilinear;
-        public int anisoLevel = 1;
-        public float mipMapBias;
     }
 
     public class Texture2D : Texture
@@ -56,19 +53,6 @@ namespace UnityEngine
             return mPixels[Index(pX, pY)];
         }
 
-        public Color GetPixelBilinear(float pU, float pV)
-        {
-            float tX = pU * mWidth - 0.5f;
-            float tY = pV * mHeight - 0.5f;
-            int tX0 = Mathf.FloorToInt(tX);
-            int tY0 = Mathf.FloorToInt(tY);
-            float tFx = tX - tX0;
-            float tFy = tY - tY0;
-            Color tBottom = Color.Lerp(GetPixel(tX0, tY0), GetPixel(tX0 + 1, tY0), tFx);
-            Color tTop = Color.Lerp(GetPixel(tX0, tY0 + 1), GetPixel(tX0 + 1, tY0 + 1), tFx);
-            return Color.Lerp(tBottom, tTop, tFy);
-        }
-
         public void SetPixel(int pX, int pY, Color pColor)
         {
             if (pX >= 0 && pY >= 0 && pX < mWidth && pY < mHeight)
@@ -80,19 +64,6 @@ namespace UnityEngine
         public Color[] GetPixels()
         {
             return (Color[])mPixels.Clone();
-        }
-
-        public Color[] GetPixels(int pX, int pY, int pBlockWidth, int pBlockHeight)
-        {
-            Color[] tBlock = new Color[pBlockWidth * pBlockHeight];
-            for (int y = 0; y < pBlockHeight; y++)
-            {
-                for (int x = 0; x < pBlockWidth; x++)
-                {
-                    tBlock[y * pBlockWidth + x] = GetPixel(pX + x, pY + y);
-                }
-            }
-            return tBlock;
         }
 
         public void SetPixels(Color[] pColors)
@@ -123,36 +94,17 @@ namespace UnityEngine
 
         /// <summary>Not Unity: how many times the pixels were uploaded (Apply), for checks.</summary>
         public int AppliedCount { get; private set; }
-
-        public bool Resize(int pWidth, int pHeight)
-        {
-            mWidth = pWidth;
-            mHeight = pHeight;
-            mPixels = new Color[pWidth * pHeight];
-            return true;
-        }
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5,
         RGB565 = 7
     }
 
     public enum TextureWrapMode
     {
-        Repeat = 0,
-        Clamp = 1
-    }
-
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Repeat = 0
     }
 }

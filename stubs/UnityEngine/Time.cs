@@ -8,16 +8,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad { get { return time - LevelLoadTime; } }
         public static int frameCount { get; internal set; }
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333333f;
-        internal static float LevelLoadTime;
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
     }
 }

@@ -22,9 +22,6 @@ namespace UnityEngine
 
         public int fingerId { get { return mFingerId; } }
         public Vector2 position { get { return mPosition; } }
-        public Vector2 deltaPosition { get { return mDeltaPosition; } }
-        public float deltaTime { get { return mDeltaTime; } }
-        public int tapCount { get { return mTapCount; } }
         public TouchPhase phase { get { return mPhase; } }
     }
 }

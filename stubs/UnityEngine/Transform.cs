@@ -21,11 +21,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform pParent)
-        {
-            SetParent(pParent, true);
-        }
-
         public void SetParent(Transform pParent, bool pWorldPositionStays)
         {
             if (ReferenceEquals(mParent, pParent))
@@ -68,39 +63,6 @@ namespace UnityEngine
             get { return mParent == null ? this : mParent.root; }
         }
 
-        public int childCount
-        {
-            get { return Children.Count; }
-        }
-
-        public Transform GetChild(int pIndex)
-        {
-            return Children[pIndex];
-        }
-
-        public int GetSiblingIndex()
-        {
-            return mParent == null ? 0 : mParent.Children.IndexOf(this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (mParent != null)
-            {
-                mParent.Children.Remove(this);
-                mParent.Children.Add(this);
-            }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (mParent != null)
-            {
-                mParent.Children.Remove(this);
-                mParent.Children.Insert(0, this);
-            }
-        }
-
         public Transform Find(string pName)
         {
             Transform tCurrent = this;
@@ -127,26 +89,6 @@ namespace UnityEngine
         public Transform FindChild(string pName)
         {
             return Find(pName);
-        }
-
-        public bool IsChildOf(Transform pParent)
-        {
-            for (Transform tTrans = this; tTrans != null; tTrans = tTrans.mParent)
-            {
-                if (tTrans == pParent)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform tChild in Children.ToArray())
-            {
-                tChild.parent = null;
-            }
         }
 
         public IEnumerator GetEnumerator()
@@ -191,16 +133,6 @@ namespace UnityEngine
             set { rotation = Quaternion.LookRotation(value); }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
         public Vector3 TransformPoint(Vector3 pPoint)
         {
             return position + rotation * Vector3.Scale(lossyScale, pPoint);
@@ -217,39 +149,9 @@ namespace UnityEngine
             Vector3 tScale = lossyScale;
             return new Vector3(Divide(tLocal.x, tScale.x), Divide(tLocal.y, tScale.y), Divide(tLocal.z, tScale.z));
         }
-
-        public Vector3 TransformDirection(Vector3 pDirection)
-        {
-            return rotation * pDirection;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 pDirection)
-        {
-            return Quaternion.Inverse(rotation) * pDirection;
-        }
         #endregion
 
         #region Moving
-        public void Translate(Vector3 pTranslation)
-        {
-            Translate(pTranslation, Space.Self);
-        }
-
-        public void Translate(Vector3 pTranslation, Space pRelativeTo)
-        {
-            position += pRelativeTo == Space.Self ? TransformDirection(pTranslation) : pTranslation;
-        }
-
-        public void Translate(float pX, float pY, float pZ)
-        {
-            Translate(new Vector3(pX, pY, pZ), Space.Self);
-        }
-
-        public void Rotate(Vector3 pEulerAngles)
-        {
-            Rotate(pEulerAngles, Space.Self);
-        }
-
         public void Rotate(Vector3 pEulerAngles, Space pRelativeTo)
         {
             Quaternion tRotation = Quaternion.Euler(pEulerAngles);
@@ -268,44 +170,9 @@ namespace UnityEngine
             Rotate(new Vector3(pX, pY, pZ), Space.Self);
         }
 
-        public void Rotate(float pX, float pY, float pZ, Space pRelativeTo)
-        {
-            Rotate(new Vector3(pX, pY, pZ), pRelativeTo);
-        }
-
-        public void Rotate(Vector3 pAxis, float pAngle)
-        {
-            Rotate(pAxis, pAngle, Space.Self);
-        }
-
-        public void Rotate(Vector3 pAxis, float pAngle, Space pRelativeTo)
-        {
-            Quaternion tRotation = Quaternion.AngleAxis(pAngle, pAxis);
-            if (pRelativeTo == Space.Self)
-            {
-                localRotation = localRotation * tRotation;
-            }
-            else
-            {
-                rotation = tRotation * rotation;
-            }
-        }
-
-        public void RotateAround(Vector3 pPoint, Vector3 pAxis, float pAngle)
-        {
-            Quaternion tRotation = Quaternion.AngleAxis(pAngle, pAxis);
-            position = pPoint + tRotation * (position - pPoint);
-            rotation = tRotation * rotation;
-        }
-
         public void LookAt(Transform pTarget)
         {
             LookAt(pTarget.position, Vector3.up);
-        }
-
-        public void LookAt(Vector3 pWorldPosition)
-        {
-            LookAt(pWorldPosition, Vector3.up);
         }
 
         public void LookAt(Vector3 pWorldPosition, Vector3 pWorldUp)

@@ -20,13 +20,6 @@ namespace UnityEngine
             z = pZ;
         }
 
-        public Vector3(float pX, float pY)
-        {
-            x = pX;
-            y = pY;
-            z = 0f;
-        }
-
         public float this[int pIndex]
         {
             get
@@ -50,24 +43,14 @@ namespace UnityEngine
                 }
             }
         }
-
-        public void Set(float pX, float pY, float pZ)
-        {
-            x = pX;
-            y = pY;
-            z = pZ;
-        }
         #endregion
 
         #region Constants
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
         #endregion
 
         #region Length
@@ -88,11 +71,6 @@ namespace UnityEngine
             }
             return zero;
         }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
         #endregion
 
         #region Static functions
@@ -100,17 +78,6 @@ namespace UnityEngine
         {
             pT = Mathf.Clamp01(pT);
             return new Vector3(pFrom.x + (pTo.x - pFrom.x) * pT, pFrom.y + (pTo.y - pFrom.y) * pT, pFrom.z + (pTo.z - pFrom.z) * pT);
-        }
-
-        public static Vector3 MoveTowards(Vector3 pCurrent, Vector3 pTarget, float pMaxDistanceDelta)
-        {
-            Vector3 tDelta = pTarget - pCurrent;
-            float tMagnitude = tDelta.magnitude;
-            if (tMagnitude <= pMaxDistanceDelta || tMagnitude == 0f)
-            {
-                return pTarget;
-            }
-            return pCurrent + tDelta / tMagnitude * pMaxDistanceDelta;
         }
 
         public static Vector3 Scale(Vector3 pA, Vector3 pB)
@@ -135,33 +102,9 @@ namespace UnityEngine
             return pA.x * pB.x + pA.y * pB.y + pA.z * pB.z;
         }
 
-        public static Vector3 Project(Vector3 pVector, Vector3 pOnNormal)
-        {
-            float tSqrMagnitude = Dot(pOnNormal, pOnNormal);
-            if (tSqrMagnitude < Mathf.Epsilon)
-            {
-                return zero;
-            }
-            return pOnNormal * Dot(pVector, pOnNormal) / tSqrMagnitude;
-        }
-
-        public static float Angle(Vector3 pFrom, Vector3 pTo)
-        {
-            return Mathf.Acos(Mathf.Clamp(Dot(pFrom.normalized, pTo.normalized), -1f, 1f)) * Mathf.Rad2Deg;
-        }
-
         public static float Distance(Vector3 pA, Vector3 pB)
         {
             return (pA - pB).magnitude;
-        }
-
-        public static Vector3 ClampMagnitude(Vector3 pVector, float pMaxLength)
-        {
-            if (pVector.sqrMagnitude > pMaxLength * pMaxLength)
-            {
-                return pVector.normalized * pMaxLength;
-            }
-            return pVector;
         }
 
         public static Vector3 Min(Vector3 pA, Vector3 pB)
@@ -178,9 +121,7 @@ namespace UnityEngine
         #region Operators
         public static Vector3 operator +(Vector3 pA, Vector3 pB) { return new Vector3(pA.x + pB.x, pA.y + pB.y, pA.z + pB.z); }
         public static Vector3 operator -(Vector3 pA, Vector3 pB) { return new Vector3(pA.x - pB.x, pA.y - pB.y, pA.z - pB.z); }
-        public static Vector3 operator -(Vector3 pA) { return new Vector3(-pA.x, -pA.y, -pA.z); }
         public static Vector3 operator *(Vector3 pA, float pD) { return new Vector3(pA.x * pD, pA.y * pD, pA.z * pD); }
-        public static Vector3 operator *(float pD, Vector3 pA) { return new Vector3(pA.x * pD, pA.y * pD, pA.z * pD); }
         public static Vector3 operator /(Vector3 pA, float pD) { return new Vector3(pA.x / pD, pA.y / pD, pA.z / pD); }
 
         public static bool operator ==(Vector3 pLhs, Vector3 pRhs)
@@ -213,12 +154,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-        }
-
-        public string ToString(string pFormat)
-        {
-            return string.Format("({0}, {1}, {2})", x.ToString(pFormat, CultureInfo.InvariantCulture),
-                y.ToString(pFormat, CultureInfo.InvariantCulture), z.ToString(pFormat, CultureInfo.InvariantCulture));
         }
         #endregion
     }
