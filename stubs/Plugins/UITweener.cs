@@ -1,8 +1,7 @@
 // Stand-in for NGUI's UITweener (plug-in stand-in, written from the game's callers).
 // The base of the tweens: while enabled, after delay, the factor runs 0..1 over duration (in real time when
-// ignoreTimeScale), shaped by method, in the direction last played; Once stops at the end, disables itself and
-// runs onFinished; Loop starts over; PingPong turns round.
-using System.Collections.Generic;
+// ignoreTimeScale), shaped by method, in the direction last played; Once stops at the end and disables itself;
+// Loop starts over; PingPong turns round.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -24,14 +23,12 @@ public abstract class UITweener : MonoBehaviour
         PingPong
     }
 
-    public static UITweener current;
     public Method method = Method.Linear;
     public Style style = Style.Once;
     public bool ignoreTimeScale = true;
     public float delay;
     public float duration = 1f;
     public int tweenGroup;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     private bool mStarted;
     private float mStartTime;
@@ -78,10 +75,6 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            UITweener tBefore = current;
-            current = this;
-            EventDelegate.Execute(onFinished);
-            current = tBefore;
             return;
         }
         Sample(mFactor, false);

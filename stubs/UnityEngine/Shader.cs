@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         internal readonly HashSet<string> Properties;
 
-        /// <summary>Not Unity: the host declares a shader and its properties; Shader.Find finds it by name.</summary>
+        /// <summary>Not Unity: the host declares a shader and its properties.</summary>
         public Shader(string pName, params string[] pProperties)
         {
             name = pName;
