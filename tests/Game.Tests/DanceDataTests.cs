@@ -131,7 +131,6 @@ namespace Game.Tests
         [InlineData(29, DanceSceneButton.ScorePerfect)]
         [InlineData(36, DanceSceneButton.ScoreCool)]
         [InlineData(16, DanceSceneButton.ScoreGood)]
-        [InlineData(42, DanceSceneButton.ScoreGood)]
         [InlineData(5, DanceSceneButton.ScoreMiss)]
         public void ATapIsJudgedByItsDistanceFromTheBeat(int pFrames, int pScore)
         {

@@ -194,7 +194,7 @@ namespace Game.Tests
 
         // The test scene's level, on a new record: its UI root with a map button and a plain UI panel (a UI
         // collider) at the left.
-        public static void BuildTestLevel()
+        internal static void BuildTestLevel()
         {
             Calls.Clear();
             sReadyForInitialization = true;
