@@ -11,24 +11,11 @@ namespace Game.Tests
 {
     // Jobs G28-G31: the dance, entered from the map as the host joins it. dance_normal.json has 20 beats, so the
     // best total is 50 + 50 + 50 (spa, makeup, dressup) + 3 x 20.
-    public class DanceTests : IDisposable
+    public class DanceTests : SceneTest
     {
         private const int BestTotal = 210;
         private const string Click = "UI - Sprite Button - Dance - Click(Clone)";
         private const string DoubleClick = "UI - Sprite Button - Dance - DoubleClick(Clone)";
-        private readonly List<string> mLog = new List<string>();
-        private TestHost mHost;
-
-        public DanceTests()
-        {
-            Debug.onLog += mLog.Add;
-        }
-
-        public void Dispose()
-        {
-            Debug.onLog -= mLog.Add;
-            BillingStandIn.NextPurchasePaid = false;
-        }
 
         #region Helpers
         // The first run (with a face chosen, the map's tutorial offers the phone's invitation) or a later one, in

@@ -10,18 +10,12 @@ namespace Game.Tests
     // The scene framework's rules the map and the scenes rest on, through a scene of the framework's own
     // that the main controller enters from the map: the life cycle's order, touch gating and gesture
     // inferiority, and the purchase lock.
-    public class FrameworkTests : IDisposable
+    public class FrameworkTests : SceneTest
     {
         public static readonly List<string> Calls = new List<string>();
         private static bool sReadyForInitialization;
         private static bool sReadyForExit;
         private static bool sHoldTouch;
-        private TestHost mHost;
-
-        public void Dispose()
-        {
-            BillingStandIn.NextPurchasePaid = false;
-        }
 
         #region Test Scene
         // Records its life cycle, gestures, clicks and store events. It owns every element, takes taps,

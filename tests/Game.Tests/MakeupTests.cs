@@ -9,22 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
     // Jobs E21-E26: the makeup scene entered from the map's Makeup button and played through the host's commands.
-    public class MakeupTests : IDisposable
+    public class MakeupTests : SceneTest
     {
-        private readonly List<string> mLog = new List<string>();
-        private TestHost mHost;
-
-        public MakeupTests()
-        {
-            Debug.onLog += mLog.Add;
-        }
-
-        public void Dispose()
-        {
-            Debug.onLog -= mLog.Add;
-            RewardVideoStandIn.IsReady = true;
-        }
-
         #region Helpers
         // From the map (past the first run) into the makeup scene, its panels shown.
         private void Enter()

@@ -10,22 +10,8 @@ namespace Game.Tests
 {
     // Jobs C13-C18: the host starts the game, the main controller enters the map, and the map is played
     // through the host's commands.
-    public class MapTests : IDisposable
+    public class MapTests : SceneTest
     {
-        private readonly List<string> mLog = new List<string>();
-        private TestHost mHost;
-
-        public MapTests()
-        {
-            Debug.onLog += mLog.Add;
-        }
-
-        public void Dispose()
-        {
-            Debug.onLog -= mLog.Add;
-            BillingStandIn.NextPurchasePaid = false;
-        }
-
         #region Helpers
         // The host on fresh preferences (the first run), or on those of a player past the first run, on a
         // fresh GameData as in a new process; pBeforeMap runs before the map's first frame.

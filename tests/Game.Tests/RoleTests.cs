@@ -7,21 +7,9 @@ using Xunit;
 namespace Game.Tests
 {
     // Jobs D19-D20: the role scene entered from the map's Role button, and the select-face button.
-    public class RoleTests : IDisposable
+    public class RoleTests : SceneTest
     {
         private const string RoleLevel = "Tallenor's Home Scene";
-        private readonly List<string> mLog = new List<string>();
-        private TestHost mHost;
-
-        public RoleTests()
-        {
-            Debug.onLog += mLog.Add;
-        }
-
-        public void Dispose()
-        {
-            Debug.onLog -= mLog.Add;
-        }
 
         #region Helpers
         // Past the first run, with this face stored: the map's Role button, then the roles built.

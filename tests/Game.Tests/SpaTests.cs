@@ -11,24 +11,11 @@ namespace Game.Tests
 {
     // Job F27: the spa from the map's Spa button. It is locked until bought; the tests reach its steps through a
     // purchase of their own (the billing stand-in pays only then) and work them with the tray items and the nozzle.
-    public class SpaTests : IDisposable
+    public class SpaTests : SceneTest
     {
         // The skin of the face's texture (the host's), under the dirt.
         private static readonly Color sSkin = new Color(1f, 0.85f, 0.75f, 1f);
-        private readonly List<string> mLog = new List<string>();
-        private TestHost mHost;
         private Vector2 mFinger;
-
-        public SpaTests()
-        {
-            Debug.onLog += mLog.Add;
-        }
-
-        public void Dispose()
-        {
-            Debug.onLog -= mLog.Add;
-            BillingStandIn.NextPurchasePaid = false;
-        }
 
         #region Helpers
         // The game past its first run, in the spa from the map, bought through the lock's mini store.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -42,6 +43,25 @@ namespace Game.Tests
         public static GameObject Find(string pName)
         {
             return Host.FindObject(pName);
+        }
+    }
+
+    /// <summary>A scene test: the lines its run logged, and the stand-ins' test switches set back after it.</summary>
+    public abstract class SceneTest : IDisposable
+    {
+        protected readonly List<string> mLog = new List<string>();
+        protected TestHost mHost;
+
+        protected SceneTest()
+        {
+            Debug.onLog += mLog.Add;
+        }
+
+        public void Dispose()
+        {
+            Debug.onLog -= mLog.Add;
+            BillingStandIn.NextPurchasePaid = false;
+            RewardVideoStandIn.IsReady = true;
         }
     }
 }
