@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -37,7 +38,7 @@ namespace GameHost
                 { "add", w => Need(w[1]).AddComponent(Inspector.FindType(w[2])) },
                 { "set", w => Inspector.SetField(Need(w[1]).GetComponent(Inspector.FindType(w[2])), w[3], w.Skip(4).ToArray()) },
                 { "active", w => Need(w[1]).SetActive(bool.Parse(w[2])) },
-                { "call", w => Need(w[1]).SendMessage(w[2], w.Length > 3 ? (object)w[3] : null, SendMessageOptions.RequireReceiver) },
+                { "call", w => Call(Need(w[1]), w[2], w.Length > 3 ? w[3] : null) },
                 { "tap", w => Touches.Tap(this, w[1]) },
                 { "press", w => Touches.Press(this, w[1]) },
                 { "release", w => Touches.Release(this) },
@@ -149,6 +150,21 @@ namespace GameHost
         private static KeyCode ParseKey(string pName)
         {
             return (KeyCode)Enum.Parse(typeof(KeyCode), pName, true);
+        }
+
+        /// <summary>SendMessage, with the typed argument read as the type the receiving method takes.</summary>
+        private static void Call(GameObject pObject, string pMethod, string pArgument)
+        {
+            object tValue = pArgument;
+            foreach (MonoBehaviour tBehaviour in pObject.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo tMethod = tBehaviour.GetType().GetMethod(pMethod, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (pArgument != null && tMethod != null && tMethod.GetParameters().Length == 1)
+                {
+                    tValue = Inspector.Parse(tMethod.GetParameters()[0].ParameterType, pArgument);
+                }
+            }
+            pObject.SendMessage(pMethod, tValue, SendMessageOptions.RequireReceiver);
         }
 
         public static GameObject NewObject(string pName, string pParent)

@@ -163,6 +163,11 @@ namespace GameHost
             Transform tTrans = pObject.transform;
             tText.AppendLine(Host.PathOf(pObject) + ": " + (pObject.activeInHierarchy ? "active" : "inactive")
                 + ", position " + V(tTrans.localPosition) + ", scale " + V(tTrans.localScale) + ", rotation " + V(tTrans.localEulerAngles));
+            string tShown = Summary(pObject).Substring(pObject.name.Length).Trim();
+            if (tShown.Length > 0)
+            {
+                tText.AppendLine("  " + tShown);
+            }
             Renderer tRenderer = pObject.renderer;
             if (tRenderer != null && tRenderer.sharedMaterial != null)
             {

@@ -77,6 +77,8 @@ namespace GameHost
         /// <summary>Two fingers either side of the screen centre whose gap changes by DELTA pixels over ten frames.</summary>
         public static void Pinch(Host pHost, float pDelta)
         {
+            // Two fingers do not pass through each other: they come at most to 10 pixels apart.
+            pDelta = Mathf.Max(pDelta, 10f - PinchGap);
             Vector2 tCentre = Centre();
             Fingers(pHost, TouchPhase.Began, Pair(tCentre, PinchGap));
             for (int i = 1; i <= MoveFrames; i++)
