@@ -19,6 +19,7 @@ namespace GameHost
         public const float FrameTime = 1f / 30f;
         private readonly TextWriter mOut;
         private readonly Dictionary<string, Action<string[]>> mCommands;
+        private readonly HashSet<GameObject> mHandMade = new HashSet<GameObject>();
 
         public Host(TextWriter pOut)
         {
@@ -31,14 +32,14 @@ namespace GameHost
                 { "keyup", w => Input.SetKey(ParseKey(w[1]), false) },
                 { "timescale", w => Time.timeScale = float.Parse(w[1], CultureInfo.InvariantCulture) },
                 { "look", w => mOut.Write(w.Length > 1 ? Look.Object(Need(w[1])) : Look.Screen()) },
-                { "new", w => NewObject(w[1], w.Length > 2 ? w[2] : null) },
-                { "material", w => AddMaterial(Need(w[1]), w[2], w.Skip(3).ToArray()) },
-                { "clips", w => AddClips(Need(w[1]), w.Skip(2).ToArray()) },
-                { "particles", w => AddParticles(Need(w[1]), w.Length > 2 ? float.Parse(w[2], CultureInfo.InvariantCulture) : 1f) },
-                { "add", w => Need(w[1]).AddComponent(Inspector.FindType(w[2])) },
-                { "set", w => Inspector.SetField(Need(w[1]).GetComponent(Inspector.FindType(w[2])), w[3], w.Skip(4).ToArray()) },
-                { "active", w => Need(w[1]).SetActive(bool.Parse(w[2])) },
-                { "call", w => Call(Need(w[1]), w[2], w.Length > 3 ? w[3] : null) },
+                { "new", w => mHandMade.Add(NewObject(w[1], w.Length > 2 ? HandMade(w[2]).name : null)) },
+                { "material", w => AddMaterial(HandMade(w[1]), w[2], w.Skip(3).ToArray()) },
+                { "clips", w => AddClips(HandMade(w[1]), w.Skip(2).ToArray()) },
+                { "particles", w => AddParticles(HandMade(w[1]), w.Length > 2 ? float.Parse(w[2], CultureInfo.InvariantCulture) : 1f) },
+                { "add", w => HandMade(w[1]).AddComponent(Inspector.FindType(w[2])) },
+                { "set", w => Inspector.SetField(HandMade(w[1]).GetComponent(Inspector.FindType(w[2])), w[3], w.Skip(4).ToArray()) },
+                { "active", w => HandMade(w[1]).SetActive(bool.Parse(w[2])) },
+                { "call", w => Call(HandMade(w[1]), w[2], w.Length > 3 ? w[3] : null) },
                 { "tap", w => Touches.Tap(this, w[1]) },
                 { "press", w => Touches.Press(this, w[1]) },
                 { "release", w => Touches.Release(this) },
@@ -135,6 +136,21 @@ namespace GameHost
         {
             Transform tParent = pObject.transform.parent;
             return tParent == null ? pObject.name : PathOf(tParent.gameObject) + "/" + pObject.name;
+        }
+
+        // The editor's commands change only the objects built by hand (new): the game's own objects, and so
+        // its purchase locks, are the game's to change.
+        private GameObject HandMade(string pName)
+        {
+            GameObject tObject = Need(pName);
+            for (Transform tTrans = tObject.transform; tTrans != null; tTrans = tTrans.parent)
+            {
+                if (mHandMade.Contains(tTrans.gameObject))
+                {
+                    return tObject;
+                }
+            }
+            throw new ArgumentException(pName + " is the game's, not built by hand");
         }
 
         private static GameObject Need(string pName)

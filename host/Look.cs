@@ -163,6 +163,14 @@ namespace GameHost
             Transform tTrans = pObject.transform;
             tText.AppendLine(Host.PathOf(pObject) + ": " + (pObject.activeInHierarchy ? "active" : "inactive")
                 + ", position " + V(tTrans.localPosition) + ", scale " + V(tTrans.localScale) + ", rotation " + V(tTrans.localEulerAngles));
+            try
+            {
+                tText.AppendLine("  on screen at " + V(Touches.ScreenPositionOf(pObject)) + (pObject.collider != null ? " (its collider's centre)" : ""));
+            }
+            catch (System.InvalidOperationException)
+            {
+                // No camera sees it.
+            }
             string tShown = Summary(pObject).Substring(pObject.name.Length).Trim();
             if (tShown.Length > 0)
             {

@@ -18,6 +18,11 @@ namespace Game.Tests
         private const string DoubleClick = "UI - Sprite Button - Dance - DoubleClick(Clone)";
 
         #region Helpers
+        private static GameDanceSceneManager DanceManager()
+        {
+            return TestHost.Find("UI Root (Dance)").GetComponent<GameDanceSceneManager>();
+        }
+
         // The first run (with a face chosen, the map's tutorial offers the phone's invitation) or a later one, in
         // the dance until the difficulty choice shows.
         private void EnterDance(bool pFirstRun, Action pBeforeMap = null)
@@ -294,7 +299,8 @@ namespace Game.Tests
                 PlayerPrefs.SetInt("HighScore", 11);
             });
             Assert.True(WaitFor("UI Panel - Popup DanceHardSelect", 5f));
-            mHost.Run("set \"UI Root (Dance)\" GameDanceSceneManager mDanceOrder1 breathe", "tap \"Button - Beginner\"");
+            Inspector.SetField(DanceManager(), "mDanceOrder1", new[] { "breathe" });
+            mHost.Run("tap \"Button - Beginner\"");
 
             // Past the first run a rival's step is the player's score -2..+2 (-2..+1 for the second), kept in 0..3.
             DanceSceneButton.SendScoreHandler tSend = (DanceSceneButton.SendScoreHandler)typeof(DanceSceneButton)
@@ -308,7 +314,7 @@ namespace Game.Tests
                 Assert.InRange(Score("Dancer2") - tBefore[1], Math.Max(0, tScore - 2), Math.Min(3, tScore + 1));
             }
 
-            mHost.Run("set \"UI Root (Dance)\" GameDanceSceneManager mDancerScores 0 1000 500");
+            Inspector.SetField(DanceManager(), "mDancerScores", new[] { "0", "1000", "500" });
             Assert.True(WaitFor("UI - GameObject - ScoreTotal - NO3(Clone)", 15f));
             mHost.Run("wait 1");
             Assert.Equal(new[] { "1000", "500", "0" }, new[] { 1, 2, 3 }.Select(r => PanelText(r, "ScoreDance")));

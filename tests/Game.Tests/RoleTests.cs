@@ -110,12 +110,14 @@ namespace Game.Tests
         public void OneLeaveSequenceAtATimeConfirmWaitsForTheFaceAndTheMapButtonWaitsWithIt()
         {
             EnterRole(GameSelectFaceType.Face2);
-            mHost.Run("set GameFaceController GameFaceController enabled false", "tap \"Role Content 2\"", "tap \"Button - Confirm\"", "wait 0.3",
+            GameFaceController.SharedController.enabled = false;
+            mHost.Run("tap \"Role Content 2\"", "tap \"Button - Confirm\"", "wait 0.3",
                 "tap \"Button - Map\"", "wait 0.3");
             Assert.Equal(RoleLevel, Application.loadedLevelName);
             Assert.Equal(GameSelectFaceType.Face3, GameData.SharedData.SelectedFaceType);
 
-            Assert.Equal("Map", MapTests.LevelAfter(mHost, "set GameFaceController GameFaceController enabled true"));
+            GameFaceController.SharedController.enabled = true;
+            Assert.Equal("Map", MapTests.LevelAfter(mHost));
             Assert.Contains("hair hair_015", MapTests.Look(mHost));
         }
     }
