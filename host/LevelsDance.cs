@@ -110,13 +110,10 @@ namespace GameHost
             Label(tSelect, "Label - Hint", "dance_tutorial_choose", 0f, 120f, 61);
             Button(tSelect, "Button - Beginner", GameButtonId.Dance_Beginner, -150f, 0f, 240, 120, 61);
             Button(tSelect, "Button - Master", GameButtonId.Dance_Master, 150f, 0f, 240, 120, 61);
-            foreach (string tPopup in new[] { "UI Panel - Popup DanceContinue", "UI Panel - Popup DanceContinue_01" })
-            {
-                Transform tContinue = DancePopup(tRoot.transform, tPopup);
-                Button(tContinue, "Button - Try Again", GameButtonId.Dance_TryAgain, -150f, 0f, 240, 120, 61).GetComponent<UISprite>().spriteName
-                    = tPopup.EndsWith("_01") ? "dance_tryagain" : "dance_tryagain_video";
-                Button(tContinue, "Button - Map", GameButtonId.Dance_Map, 150f, 0f, 240, 120, 61);
-            }
+            Transform tContinue = DancePopup(tRoot.transform, "UI Panel - Popup DanceContinue");
+            Button(tContinue, "Button - Try Again", GameButtonId.Dance_TryAgain, -150f, 0f, 240, 120, 61).GetComponent<UISprite>().spriteName = "dance_tryagain_video";
+            Button(tContinue, "Button - Map", GameButtonId.Dance_Map, 150f, 0f, 240, 120, 61);
+            Button(DancePopup(tRoot.transform, "UI Panel - Popup DanceContinue_01"), "Button - Map", GameButtonId.Dance_Map, 0f, 0f, 240, 120, 61);
         }
 
         private static Transform DancePopup(Transform pRoot, string pName)

@@ -927,9 +927,9 @@ public class GameDanceSceneManager : GameSceneManagerBase
         // 0.9, which plays five stars.
         float tFristStarValue = (float)tFristTotalScore / tTotalHighScore;
         Animation tFristStarAni = mNo1ScoreTotalObj.transform.FindChild("UI - Obj - Stars").GetComponent<Animation>();
-        if(tFristStarValue >= 0.9)
+        if(tFristStarValue >= 0.9f)
             tFristStarAni.Play("Dance_UI_Star5");
-        else if(tFristStarValue >= 0.7)
+        else if(tFristStarValue >= 0.7f)
             tFristStarAni.Play("Dance_UI_Star4_5");
         else
             tFristStarAni.Play("Dance_UI_Star4");
@@ -961,9 +961,9 @@ public class GameDanceSceneManager : GameSceneManagerBase
         yield return new WaitForSeconds(1f);
         float tScondStarValue = (float)tScondTotalScore / tTotalHighScore;
         Animation tScondStarAni = mNo2ScoreTotalObj.transform.FindChild("UI - Obj - Stars").GetComponent<Animation>();
-        if (tScondStarValue >= 0.7)
+        if (tScondStarValue >= 0.7f)
             tScondStarAni.Play("Dance_UI_Star3_5");
-        else if (tScondStarValue >= 0.4)
+        else if (tScondStarValue >= 0.4f)
             tScondStarAni.Play("Dance_UI_Star3");
         else
             tScondStarAni.Play("Dance_UI_Star2_5");
@@ -992,9 +992,9 @@ public class GameDanceSceneManager : GameSceneManagerBase
         yield return new WaitForSeconds(1f);
         float tThirdStarValue = (float)tThirdTotalScore / tTotalHighScore;
         Animation tThirdStarAni = mNo3ScoreTotalObj.transform.FindChild("UI - Obj - Stars").GetComponent<Animation>();
-        if (tThirdStarValue >= 0.7)
+        if (tThirdStarValue >= 0.7f)
             tThirdStarAni.Play("Dance_UI_Star2");
-        else if (tThirdStarValue >= 0.4)
+        else if (tThirdStarValue >= 0.4f)
             tThirdStarAni.Play("Dance_UI_Star1_5");
         else
             tThirdStarAni.Play("Dance_UI_Star1");

@@ -525,7 +525,6 @@ public class GameData
         // ***** 允许清除和显示套装的UI分类 *****
         mDressAllowCleanUICategories = new HashSet<string>();
         mDressAllowShowSuitUICategories = new HashSet<string>();
-        mDressAllowCleanUICategories.Add(mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.painting]);
 
         // ***** 允许化妆的UI分类 *****
         mDressAllowMakuupCategories = new HashSet<string>();

@@ -77,8 +77,8 @@ public class GameFaceController : MonoBehaviour
 				mData = GameData.SharedData;
 			
 			    GameSelectFaceType pSelectFaceType = mData.SelectedFaceType;
-				// Default (none chosen yet) and Invalid fall back to Face1.
-				if (pSelectFaceType == GameSelectFaceType.Invalid || pSelectFaceType == GameSelectFaceType.Default)
+				// Invalid falls back to Face1.
+				if (pSelectFaceType == GameSelectFaceType.Invalid)
 				{
 					pSelectFaceType = GameSelectFaceType.Face1;
 				}

@@ -1,3 +1,4 @@
+using System.Collections;
 using TallenorCommon.DressOrganization;
 using TallenorCommon.GlobalCommon;
 using TallenorCommon.SceneManagement;
@@ -34,7 +35,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
 
     private void Start()
     {
-        DressMainCharacter();
+        StartCoroutine(DressMainCharacter());
         EnterGameScene(GameSceneId.Map);
     }
 
@@ -47,19 +48,24 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
     }
 
     #region Main Character Dress
-    // The start level's main character is dressed at start: the basic dress, then the face
-    // controller's cycle puts on the selected face preset (Face1 when none).
-    private void DressMainCharacter()
+    // The start level's main character is dressed at start: the basic dress once it is loaded, and the
+    // face controller's cycle puts on the selected face preset (none until a role is confirmed).
+    private IEnumerator DressMainCharacter()
     {
         GameObject tCharacter = GameObject.Find("CharacterRoot/Character");
         if (tCharacter == null || GameFaceController.SharedController == null)
         {
-            return;
+            yield break;
         }
         mCharacterTrans = tCharacter.transform;
         TallenorDressController.SharedController.SetDressCharacter(tCharacter.transform, GameData.SharedData.CharacterRootBoneName);
         TallenorDressController.SharedController.PrepareBasicDress();
         GameFaceController.SharedController.ChanceFaceType = GameFaceController.PlayStatus.UpDate;
+        while (!TallenorDressController.SharedController.AllBasicDressPrepareIsReady)
+        {
+            yield return null;
+        }
+        TallenorDressController.SharedController.UpdateStyleItems(false, false, true);
     }
 
     public Transform CharacterTrans

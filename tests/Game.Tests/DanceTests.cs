@@ -289,6 +289,21 @@ namespace Game.Tests
             Assert.DoesNotContain(mLog, l => l.StartsWith("Exception"));
         }
 
+        // With no video ready a loss offers only the map (the try-again popup is the one with a video).
+        [Fact]
+        public void ALossWithNoVideoReadyOffersOnlyTheMap()
+        {
+            RewardVideoStandIn.IsReady = false;
+            EnterDance(false);
+            Assert.True(WaitFor("UI Panel - Popup DanceHardSelect", 5f));
+            Inspector.SetField(DanceManager(), "mDanceOrder1", new[] { "breathe" });
+            mHost.Run("tap \"Button - Beginner\"");
+            DanceToTheScores(false);
+            Assert.True(WaitFor("UI Panel - Popup DanceContinue_01", 15f));
+            Assert.False(Shows("UI Panel - Popup DanceContinue") || Shows("Button - Try Again"));
+            Assert.Equal("Map", MapTests.LevelAfter(mHost, "tap \"Button - Map\""));
+        }
+
         // The rules under the final score, on a dance shortened (in the inspector) to one 2 s clip.
         [Fact]
         public void RivalStepsAreClampedRanksFollowTheTotalsStarsFollowTheRatioAndALowerTotalKeepsTheHighScore()
@@ -296,7 +311,7 @@ namespace Game.Tests
             EnterDance(false, () =>
             {
                 GameScoreManager.SharedScore.setModelWithoutItem(GameSceneNames.SPA, 10);
-                PlayerPrefs.SetInt("HighScore", 11);
+                PlayerPrefs.SetInt("HighScore", 200);
             });
             Assert.True(WaitFor("UI Panel - Popup DanceHardSelect", 5f));
             Inspector.SetField(DanceManager(), "mDanceOrder1", new[] { "breathe" });
@@ -314,11 +329,13 @@ namespace Game.Tests
                 Assert.InRange(Score("Dancer2") - tBefore[1], Math.Max(0, tScore - 2), Math.Min(3, tScore + 1));
             }
 
-            Inspector.SetField(DanceManager(), "mDancerScores", new[] { "0", "1000", "500" });
+            // The player's total, second, is exactly on its 3.5-star edge: 147 / 210 = 0.7.
+            Inspector.SetField(DanceManager(), "mDancerScores", new[] { "137", "1000", "-100" });
             Assert.True(WaitFor("UI - GameObject - ScoreTotal - NO3(Clone)", 15f));
             mHost.Run("wait 1");
-            Assert.Equal(new[] { "1000", "500", "0" }, new[] { 1, 2, 3 }.Select(r => PanelText(r, "ScoreDance")));
-            Assert.Equal("10", PanelText(3, "ScoreTotal"));
+            Assert.Equal(new[] { "1000", "137", "-100" }, new[] { 1, 2, 3 }.Select(r => PanelText(r, "ScoreDance")));
+            Assert.Equal("147", PanelText(2, "ScoreTotal"));
+            Assert.True(Playing(Panel(2, "UI - Obj - Stars"), "Dance_UI_Star3_5"));
             string[][] tStars = { new[] { "5", "4_5", "4" }, new[] { "3_5", "3", "2_5" }, new[] { "2", "1_5", "1" } };
             float[][] tBands = { new[] { 0.9f, 0.7f }, new[] { 0.7f, 0.4f }, new[] { 0.7f, 0.4f } };
             for (int r = 1; r <= 3; r++)
@@ -327,8 +344,8 @@ namespace Game.Tests
                 string tStar = tStars[r - 1][tRatio >= tBands[r - 1][0] ? 0 : tRatio >= tBands[r - 1][1] ? 1 : 2];
                 Assert.True(Playing(Panel(r, "UI - Obj - Stars"), "Dance_UI_Star" + tStar), "rank " + r + " ratio " + tRatio);
             }
-            Assert.False(Shows(Panel(3, "UI - Sprite - NewHigh")));
-            Assert.Contains("dance: high score 11", MapTests.Look(mHost));
+            Assert.False(Shows(Panel(2, "UI - Sprite - NewHigh")));
+            Assert.Contains("dance: high score 200", MapTests.Look(mHost));
         }
 
         [Fact]

@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The dressing parts of C13 and D19: the main character as the host starts the game, dressed by the
-    // face controller's cycle through the dress controller.
+    // The dressing parts of C13 and D19: the main character as the host starts the game, in its basic dress,
+    // and in a face preset by the face controller's cycle through the dress controller.
     public class DressTests
     {
         private readonly TestHost mHost;
@@ -53,11 +53,11 @@ namespace Game.Tests
         #endregion
 
         [Fact]
-        public void C13_TheStartDressesTheMainCharacterOnlyOnceItsItemsAreLoaded()
+        public void C13_TheStartDressesTheMainCharacterInItsBasicDressOnceItIsLoaded()
         {
             Transform tCharacter = TestHost.Find("CharacterRoot/Character").transform;
             mHost.Host.Frames(1);
-            Assert.Equal(GameFaceController.PlayStatus.WaitLoadAssets, Face.ChanceFaceType);
+            Assert.Equal(GameFaceController.PlayStatus.None, Face.ChanceFaceType);
             Assert.False(Dress.AllBasicDressPrepareIsReady);
             Assert.False(Dress.AllWillAddedStyleItemsIsReady);
             Assert.Null(Worn(tCharacter, "body"));
@@ -65,9 +65,8 @@ namespace Game.Tests
             mHost.Run("wait 0.3");
             Assert.True(Dress.AllBasicDressPrepareIsReady);
             Assert.True(Dress.AllWillAddedStyleItemsIsReady);
-            Assert.Equal(GameFaceController.PlayStatus.None, Face.ChanceFaceType);
-            Assert.Equal("character dress: body body_001 skin RGBA(1, 0.867, 0.812, 0), face face_001 morph 0/0/0, eyelash eyelash_001 morph 0/0/0, "
-                + "eyecolor eyecolor_004 morph 0/0/0, eyebrow eyebrow_010 morph 0/0/0, hair hair_001, swimwear swimwear_011", LookDress().TrimEnd());
+            Assert.Equal("character dress: body body_001 skin RGBA(1, 1, 1, 1), face face_001 morph 0/0/0, eyelash eyelash_001 morph 0/0/0, "
+                + "eyecolor eyecolor_001 morph 0/0/0, eyebrow eyebrow_001 morph 0/0/0", LookDress().TrimEnd());
             Assert.True(tCharacter.animation.IsPlaying("breathe"));
         }
 

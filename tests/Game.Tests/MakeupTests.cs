@@ -75,9 +75,14 @@ namespace Game.Tests
             Assert.Contains("eyelash eyelash_001 morph 40/0/0", Line("character dress:"));
             Assert.Contains("_eyebrow_002  sprite eyebrow_002\n            Sprite - Selected", Look().Replace("\r", ""));
 
-            // (The scene's eye-morph step then finds no eyebrow and logs a NullReferenceException.)
+            // Taken off, the eyebrow gives way to the basic one, which takes the face's morph too; a painting comes off.
             mHost.Run("tap _eyebrow_002", "wait 0.5");
-            Assert.DoesNotContain("eyebrow", Line("character dress:"));
+            Assert.Contains("eyebrow eyebrow_001 morph 40/0/0", Line("character dress:"));
+            mHost.Run("tap \"Category - painting\"", "wait 1", "tap _painting_001", "wait 0.5");
+            Assert.Contains("painting painting_001", Line("character dress:"));
+            mHost.Run("tap _painting_001", "wait 0.5");
+            Assert.DoesNotContain("painting", Line("character dress:"));
+            AssertNoException();
         }
 
         [Fact]
@@ -99,13 +104,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E24_TheClearButtonRemovesTheCategorysItemsAndDraggingTheCharacterTurnsIt()
+        public void E24_DraggingTheCharacterTurnsItAndNoCategoryShowsTheClearButton()
         {
             Enter();
-            mHost.Run("tap \"Category - painting\"", "wait 1", "tap _painting_001", "wait 0.5");
-            Assert.Contains("painting painting_001", Line("character dress:"));
-            mHost.Run("tap __Clear", "wait 0.5");
-            Assert.DoesNotContain("painting", Line("character dress:"));
+            mHost.Run("tap \"Category - painting\"", "wait 1");
+            Assert.DoesNotContain("__Clear", Look());
 
             Transform tCharacter = TestHost.Find("CharacterRoot/Character").transform;
             mHost.Run("wait 2", "drag - 100 0", "wait 0.5");
@@ -153,6 +156,21 @@ namespace Game.Tests
         }
 
         #region Rules
+        // The main camera lives on across scenes: a scene begins with it where the start level placed it, wherever
+        // the last scene (the dance) left it.
+        [Fact]
+        public void TheSceneBeginsWithTheMainCameraWhereTheStartLevelPlacedIt()
+        {
+            mHost = MapTests.StartGame(false);
+            Transform tCamera = Camera.main.transform;
+            Vector3 tStart = tCamera.position;
+            tCamera.position = new Vector3(0f, 1.3f, -3.5f);
+            tCamera.Rotate(4.9f, 0f, 0f);
+            Enter();
+            Assert.Equal(tStart, tCamera.position);
+            Assert.Equal(Quaternion.identity, tCamera.rotation);
+        }
+
         // Painting counts for this visit only; a dress-style category, once used, counts on every visit.
         [Fact]
         public void TheScoreCountsThisVisitsPaintingAndEveryDressCategoryUsed()

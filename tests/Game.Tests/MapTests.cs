@@ -167,6 +167,17 @@ namespace Game.Tests
             Assert.Contains("map gesture prompts used: drag True, pinch True", Look(mHost));
         }
 
+        // Whether a drag began on a building is decided when it begins: one from open map runs on over a building.
+        [Fact]
+        public void ADragFromOpenMapRunsToItsEndWhenABuildingSlidesUnderItsStart()
+        {
+            mHost = StartGame(false);
+            mHost.Run("pinch 1000", "drag - 0 -300", "drag - 0 -300");
+            float tX = PanelPosition().x;
+            mHost.Run("drag - 300 0");
+            Assert.Equal(tX + 270f, PanelPosition().x, 0);
+        }
+
         [Fact]
         public void C16_IdleTimeRaisesTheNewsAndTheRatingPromptShowsOnceAfterADance()
         {

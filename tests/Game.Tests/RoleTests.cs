@@ -61,8 +61,10 @@ namespace Game.Tests
             Assert.Equal("Map", MapTests.LevelAfter(mHost, "tap \"Button - Confirm\""));
             Assert.Equal(GameSelectFaceType.Face3, GameData.SharedData.SelectedFaceType);
             tScreen = MapTests.Look(mHost);
-            Assert.Contains("character dress: body body_001 skin RGBA(0.961, 0.78, 0.804, 0), face face_001 morph 0/100/0", tScreen);
-            Assert.Contains("eyebrow eyebrow_004 morph 0/100/0, swimwear swimwear_024, hair hair_015", tScreen);
+            foreach (string tWorn in new[] { "body body_001 skin RGBA(0.961, 0.78, 0.804, 0)", "face face_001 morph 0/100/0", "eyebrow eyebrow_004 morph 0/100/0", "swimwear swimwear_024", "hair hair_015" })
+            {
+                Assert.Contains(tWorn, tScreen);
+            }
             Assert.DoesNotContain(mLog, l => l.StartsWith("Exception"));
         }
 

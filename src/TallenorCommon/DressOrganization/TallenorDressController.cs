@@ -182,6 +182,12 @@ namespace TallenorCommon.DressOrganization
                 mWillAddedStyleItems.Remove(pItemData.StyleItemInfo.category);
             }
             mWillRemovedStyleItems.Add(pItemData.StyleItemInfo.name);
+            // A basic-dress category keeps an item: its basic item goes back on.
+            TallenorDressStyleCategoryItemData tBasicItemData = mAssetManager.BasicDressItemDatas.Find(d => d.StyleItemInfo.category == pItemData.StyleItemInfo.category);
+            if (tBasicItemData != null)
+            {
+                PrepareAddStyleItem(tBasicItemData.StyleItemInfo.name, tBasicItemData);
+            }
         }
 
         // The whole basic dress (body, face, eyelash, eyecolor, eyebrow).

@@ -55,6 +55,10 @@ namespace TallenorCommon.SceneManagement
         protected Camera mMainCamera;
         protected float mBackgroundDistance;
         private readonly List<GameObject> mDynamicChildObjects = new List<GameObject>();
+        // The main camera lives on across scenes: each scene begins with it where the start level placed it.
+        private static Camera mStartCamera;
+        private static Vector3 mStartCameraPosition;
+        private static Quaternion mStartCameraRotation;
 
         public virtual ITallenorSceneManagerController MainController
         {
@@ -65,6 +69,14 @@ namespace TallenorCommon.SceneManagement
                 mCharacterRootTrans = mCharacterTrans.parent;
                 mCharacterAnimationPlayer = mCharacterTrans.GetComponent<TallenorRoleIdleAnimationPlayer>();
                 mMainCamera = Camera.main;
+                if (mMainCamera != mStartCamera)
+                {
+                    mStartCamera = mMainCamera;
+                    mStartCameraPosition = mMainCamera.transform.localPosition;
+                    mStartCameraRotation = mMainCamera.transform.localRotation;
+                }
+                mMainCamera.transform.localPosition = mStartCameraPosition;
+                mMainCamera.transform.localRotation = mStartCameraRotation;
             }
         }
         #endregion
@@ -309,6 +321,7 @@ namespace TallenorCommon.SceneManagement
         protected TallenorGestureType mValidGestureTypes;
         protected Dictionary<TallenorGestureType, TallenorGestureType[]> mInferiorityGestureMaps = new Dictionary<TallenorGestureType, TallenorGestureType[]>();
         private readonly HashSet<TallenorGestureType> mRecognizedGestures = new HashSet<TallenorGestureType>();
+        private readonly HashSet<TallenorGestureType> mGesturesBegunOnUI = new HashSet<TallenorGestureType>();
 
         protected virtual void InitSceneGestureTypes()
         {
@@ -336,9 +349,18 @@ namespace TallenorCommon.SceneManagement
             }
         }
 
-        private bool AcceptGesture(TallenorGestureType pType, Vector2 pStartPosition)
+        // Whether a gesture began on the UI is decided when it begins (pBegins), and holds to its end.
+        private bool AcceptGesture(TallenorGestureType pType, Vector2 pStartPosition, bool pBegins)
         {
             mRecognizedGestures.Add(pType);
+            if (pBegins)
+            {
+                mGesturesBegunOnUI.Remove(pType);
+                if (UICamera.Raycast(pStartPosition))
+                {
+                    mGesturesBegunOnUI.Add(pType);
+                }
+            }
             if ((mValidGestureTypes & pType) == 0 || mSceneStatus != SceneStatus.ScenePlay)
             {
                 return false;
@@ -350,12 +372,12 @@ namespace TallenorCommon.SceneManagement
                     return false;
                 }
             }
-            return !UICamera.Raycast(pStartPosition) && AllowSceneTouch;
+            return !mGesturesBegunOnUI.Contains(pType) && AllowSceneTouch;
         }
 
         private void OnFingerDown(FingerDownEvent pDownEvent)
         {
-            if (AcceptGesture(TallenorGestureType.Down, pDownEvent.Position))
+            if (AcceptGesture(TallenorGestureType.Down, pDownEvent.Position, true))
             {
                 ProcessScenePress(pDownEvent);
             }
@@ -363,7 +385,7 @@ namespace TallenorCommon.SceneManagement
 
         private void OnFingerUp(FingerUpEvent pUpEvent)
         {
-            if (AcceptGesture(TallenorGestureType.Up, pUpEvent.Position))
+            if (AcceptGesture(TallenorGestureType.Up, pUpEvent.Position, true))
             {
                 ProcessSceneUp(pUpEvent);
             }
@@ -371,7 +393,7 @@ namespace TallenorCommon.SceneManagement
 
         private void OnTap(TapGesture pTapGesture)
         {
-            if (AcceptGesture(TallenorGestureType.Tap, pTapGesture.StartPosition) && !ProcessSceneTapBeforeBase(pTapGesture))
+            if (AcceptGesture(TallenorGestureType.Tap, pTapGesture.StartPosition, true) && !ProcessSceneTapBeforeBase(pTapGesture))
             {
                 ProcessSceneTapAfterBase(pTapGesture);
             }
@@ -379,7 +401,7 @@ namespace TallenorCommon.SceneManagement
 
         private void OnDrag(DragGesture pDragGesture)
         {
-            if (AcceptGesture(TallenorGestureType.Drag, pDragGesture.StartPosition))
+            if (AcceptGesture(TallenorGestureType.Drag, pDragGesture.StartPosition, pDragGesture.Phase == ContinuousGesturePhase.Started))
             {
                 ProcessSceneDragAfterBase(pDragGesture);
             }
@@ -387,7 +409,7 @@ namespace TallenorCommon.SceneManagement
 
         private void OnPinch(PinchGesture pPinchGesture)
         {
-            if (AcceptGesture(TallenorGestureType.Pinch, pPinchGesture.StartPosition))
+            if (AcceptGesture(TallenorGestureType.Pinch, pPinchGesture.StartPosition, pPinchGesture.Phase == ContinuousGesturePhase.Started))
             {
                 ProcessScenePinchAfterBase(pPinchGesture);
             }
