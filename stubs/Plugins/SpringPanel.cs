@@ -7,7 +7,6 @@ public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
 
-    public static SpringPanel current;
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
     public OnFinished onFinished;
@@ -40,9 +39,7 @@ public class SpringPanel : MonoBehaviour
         }
         if (tDone && onFinished != null)
         {
-            current = this;
             onFinished();
-            current = null;
         }
     }
 }

@@ -4,8 +4,8 @@
 // cullingMask and eventReceiverMask; topmost = highest widget raycastDepth, then nearest. The events go out with
 // SendMessage (so UIEventListener hears them): OnPress(true) on touch down; OnDragStart, then OnDrag(delta) while
 // the finger moves more than 10 px (the first OnDrag carries the whole move so far); on lift OnDragEnd,
-// OnPress(false), then OnDrop(dragged object) on the object under the finger if it was a drag, else OnClick if
-// the finger is still over the pressed object. The first enabled UICamera handles the input, in its Update.
+// OnPress(false), then OnClick if it was no drag and the finger is still over the pressed object. The first
+// enabled UICamera handles the input, in its Update.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -23,19 +23,13 @@ public class UICamera : MonoBehaviour
         public GameObject dragged;
         public Camera pressedCam;
         public bool dragStarted;
-        public float pressTime;
     }
 
     private const float DragThreshold = 10f;
 
     public static MouseOrTouch currentTouch;
-    public static int currentTouchID = -1;
     public static Camera currentCamera;
-    public static GameObject hoveredObject;
-    public static GameObject selectedObject;
     public static RaycastHit lastHit;
-    public static Vector2 lastTouchPosition;
-    public static bool isDragging;
 
     public LayerMask eventReceiverMask = -1;
     public bool allowMultiTouch = true;
@@ -136,7 +130,6 @@ public class UICamera : MonoBehaviour
             return;
         }
         mTracker.Update(OnFingerDown, OnFingerMove, OnFingerUp);
-        isDragging = mTouches.Values.Any(t => t.dragStarted);
     }
 
     private static void Notify(GameObject pObject, string pMessage, object pValue)
@@ -155,13 +148,10 @@ public class UICamera : MonoBehaviour
             return null;
         }
         currentTouch = tTouch;
-        currentTouchID = pFinger.Id;
         tTouch.lastPos = tTouch.pos;
         tTouch.pos = pFinger.Position;
         tTouch.delta = tTouch.pos - tTouch.lastPos;
         tTouch.current = ObjectUnder(tTouch.pos);
-        hoveredObject = tTouch.current;
-        lastTouchPosition = tTouch.pos;
         return tTouch;
     }
 
@@ -171,11 +161,10 @@ public class UICamera : MonoBehaviour
         {
             return;
         }
-        mTouches[pFinger.Id] = new MouseOrTouch { pos = pFinger.Position, lastPos = pFinger.Position, pressTime = Time.realtimeSinceStartup };
+        mTouches[pFinger.Id] = new MouseOrTouch { pos = pFinger.Position, lastPos = pFinger.Position };
         MouseOrTouch tTouch = Begin(pFinger);
         tTouch.pressed = tTouch.current;
         tTouch.pressedCam = tTouch.current != null ? currentCamera : null;
-        selectedObject = tTouch.pressed;
         Notify(tTouch.pressed, "OnPress", true);
     }
 
@@ -199,12 +188,10 @@ public class UICamera : MonoBehaviour
             }
             tTouch.dragStarted = true;
             tTouch.dragged = tTouch.pressed;
-            isDragging = true;
             Notify(tTouch.dragged, "OnDragStart", null);
             Notify(tTouch.dragged, "OnDrag", tTouch.totalDelta);
             return;
         }
-        isDragging = true;
         Notify(tTouch.dragged, "OnDrag", tTouch.delta);
     }
 
@@ -221,18 +208,10 @@ public class UICamera : MonoBehaviour
             Notify(tTouch.dragged, "OnDragEnd", null);
         }
         Notify(tTouch.pressed, "OnPress", false);
-        if (tTouch.dragStarted)
-        {
-            if (tTouch.current != null && tTouch.current != tTouch.dragged)
-            {
-                Notify(tTouch.current, "OnDrop", tTouch.dragged);
-            }
-        }
-        else if (tTouch.pressed != null && tTouch.current == tTouch.pressed)
+        if (!tTouch.dragStarted && tTouch.pressed != null && tTouch.current == tTouch.pressed)
         {
             Notify(tTouch.pressed, "OnClick", null);
         }
-        isDragging = mTouches.Values.Any(t => t.dragStarted);
     }
     #endregion
 }

@@ -7,14 +7,12 @@ public class UIEventListener : MonoBehaviour
     public delegate void VoidDelegate(GameObject pObject);
     public delegate void BoolDelegate(GameObject pObject, bool pState);
     public delegate void VectorDelegate(GameObject pObject, Vector2 pDelta);
-    public delegate void ObjectDelegate(GameObject pObject, GameObject pDragged);
 
     public VoidDelegate onClick;
     public BoolDelegate onPress;
     public VoidDelegate onDragStart;
     public VectorDelegate onDrag;
     public VoidDelegate onDragEnd;
-    public ObjectDelegate onDrop;
 
     public static UIEventListener Get(GameObject pObject)
     {
@@ -58,14 +56,6 @@ public class UIEventListener : MonoBehaviour
         if (onDragEnd != null)
         {
             onDragEnd(gameObject);
-        }
-    }
-
-    private void OnDrop(GameObject pDragged)
-    {
-        if (onDrop != null)
-        {
-            onDrop(gameObject, pDragged);
         }
     }
 }

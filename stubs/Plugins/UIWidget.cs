@@ -12,7 +12,6 @@ public class UIWidget : MonoBehaviour
     #region Values
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public Color color { get { return mColor; } set { mColor = value; } }
-    public float alpha { get { return mColor.a; } set { mColor.a = value; } }
     public int width { get { return mWidth; } set { mWidth = Mathf.Max(0, value); } }
     public int height { get { return mHeight; } set { mHeight = Mathf.Max(0, value); } }
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }

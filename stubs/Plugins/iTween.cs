@@ -1,9 +1,7 @@
 // Stand-in for iTween (plug-in stand-in, written from the game's callers).
-// Each tween is an iTween component added to its target that moves, scales or turns it (or runs a value) over
-// "time" seconds after "delay", eased per "easetype" (default easeOutExpo), in local space with "islocal", in real
-// time with "ignoretimescale"; "looptype" none / loop / pingPong. Callbacks: "onstart", "onupdate", "oncomplete"
-// (a method name sent with SendMessage to "...target" or the tweened object, with "...params"; a ValueTo's
-// onupdate gets the value). A new tween of the same kind on an object replaces the running one.
+// Each tween is an iTween component added to its target that moves or scales it over "time" seconds, eased per
+// "easetype" (default easeOutExpo), in local space with "islocal", in real time with "ignoretimescale".
+// A new tween of the same kind on an object replaces the running one.
 using System;
 using System.Collections;
 using System.Linq;
@@ -13,31 +11,17 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        easeInQuad, easeOutQuad, easeInOutQuad,
-        easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInQuart, easeOutQuart, easeInOutQuart,
-        easeInQuint, easeOutQuint, easeInOutQuint,
-        easeInSine, easeOutSine, easeInOutSine,
-        easeInExpo, easeOutExpo, easeInOutExpo,
-        easeInCirc, easeOutCirc, easeInOutCirc,
-        linear, spring,
-        easeInBounce, easeOutBounce, easeInOutBounce,
-        easeInBack, easeOutBack, easeInOutBack,
-        easeInElastic, easeOutElastic, easeInOutElastic
-    }
-
-    public enum LoopType
-    {
-        none,
-        pingPong
+        easeOutCubic,
+        easeOutExpo,
+        easeOutBounce,
+        easeOutBack,
+        easeInOutElastic
     }
 
     private enum Kind
     {
         Move,
-        Scale,
-        Rotate,
-        Value
+        Scale
     }
 
     private Hashtable mArgs;
@@ -45,16 +29,12 @@ public class iTween : MonoBehaviour
     private bool mFromMode;
     private float[] mFrom;
     private float[] mTo;
-    private Type mValueType;
     private bool mLocal;
     private float mTime;
-    private float mDelay;
     private float mElapsed;
     private EaseType mEase;
-    private LoopType mLoop;
     private bool mIgnoreTimeScale;
     private bool mStarted;
-    private bool mReverse;
     private bool mStopped;
 
     #region Launching
@@ -74,12 +54,9 @@ public class iTween : MonoBehaviour
 
     private static void Launch(GameObject pTarget, Hashtable pArgs, Kind pKind, bool pFromMode)
     {
-        if (pKind != Kind.Value)
+        foreach (iTween tOld in pTarget.GetComponents<iTween>().Where(t => t.mKind == pKind))
         {
-            foreach (iTween tOld in pTarget.GetComponents<iTween>().Where(t => t.mKind == pKind))
-            {
-                tOld.Halt();
-            }
+            tOld.Halt();
         }
         iTween tTween = pTarget.AddComponent<iTween>();
         tTween.mArgs = pArgs;
@@ -87,9 +64,7 @@ public class iTween : MonoBehaviour
         tTween.mFromMode = pFromMode;
         tTween.mLocal = pArgs.Contains("islocal") && (bool)pArgs["islocal"];
         tTween.mTime = pArgs.Contains("time") ? Convert.ToSingle(pArgs["time"]) : 1f;
-        tTween.mDelay = pArgs.Contains("delay") ? Convert.ToSingle(pArgs["delay"]) : 0f;
-        tTween.mEase = ParseEnum(pArgs["easetype"], EaseType.easeOutExpo);
-        tTween.mLoop = ParseEnum(pArgs["looptype"], LoopType.none);
+        tTween.mEase = pArgs.Contains("easetype") ? (EaseType)pArgs["easetype"] : EaseType.easeOutExpo;
         tTween.mIgnoreTimeScale = pArgs.Contains("ignoretimescale") && (bool)pArgs["ignoretimescale"];
         if (pFromMode)
         {
@@ -100,15 +75,6 @@ public class iTween : MonoBehaviour
             tTween.mTo = tOriginal;
             tTween.Apply(tTween.mFrom);
         }
-    }
-
-    private static T ParseEnum<T>(object pValue, T pDefault)
-    {
-        if (pValue is T)
-        {
-            return (T)pValue;
-        }
-        return pValue is string ? (T)Enum.Parse(typeof(T), (string)pValue, true) : pDefault;
     }
 
     private void Halt()
@@ -146,11 +112,6 @@ public class iTween : MonoBehaviour
             return;
         }
         float tDelta = mIgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        if (mDelay > 0f)
-        {
-            mDelay -= tDelta;
-            return;
-        }
         if (!mStarted)
         {
             mStarted = true;
@@ -158,35 +119,19 @@ public class iTween : MonoBehaviour
             {
                 Prepare();
             }
-            Callback("onstart", null);
-            if (mStopped)
-            {
-                return;
-            }
         }
         mElapsed += tDelta;
         float tPercent = mTime > 0f ? Mathf.Clamp01(mElapsed / mTime) : 1f;
-        float tEased = Ease(mEase, mReverse ? 1f - tPercent : tPercent);
+        float tEased = Ease(mEase, tPercent);
         float[] tValues = new float[mFrom.Length];
         for (int i = 0; i < tValues.Length; i++)
         {
             tValues[i] = mFrom[i] + (mTo[i] - mFrom[i]) * tEased;
         }
         Apply(tValues);
-        Callback("onupdate", mKind == Kind.Value ? ToValue(tValues) : null);
-        if (tPercent < 1f || mStopped)
-        {
-            return;
-        }
-        mElapsed = 0f;
-        if (mLoop == LoopType.pingPong)
-        {
-            mReverse = !mReverse;
-        }
-        else if (mLoop == LoopType.none)
+        if (tPercent >= 1f)
         {
             Halt();
-            Callback("oncomplete", null);
         }
     }
 
@@ -199,59 +144,25 @@ public class iTween : MonoBehaviour
             case Kind.Move:
                 Vector3 tPosition = mLocal ? tTrans.localPosition : tTrans.position;
                 mFrom = Floats(tPosition);
-                mTo = Floats(Axes(VectorArg("position", tPosition, t => mLocal ? t.localPosition : t.position)));
+                mTo = Floats(VectorArg("position", tPosition));
                 break;
             case Kind.Scale:
                 mFrom = Floats(tTrans.localScale);
-                mTo = Floats(Axes(VectorArg("scale", tTrans.localScale, t => t.localScale)));
-                break;
-            case Kind.Rotate:
-                Vector3 tAngles = mLocal ? tTrans.localEulerAngles : tTrans.eulerAngles;
-                Vector3 tEnd = mArgs.Contains("looktarget")
-                    ? Quaternion.LookRotation(VectorArg("looktarget", tTrans.position, t => t.position) - tTrans.position).eulerAngles
-                    : Axes(VectorArg("rotation", tAngles, t => mLocal ? t.localEulerAngles : t.eulerAngles));
-                mFrom = Floats(tAngles);
-                // The shorter way round, as a turn should go.
-                mTo = new[] { tAngles.x + Mathf.DeltaAngle(tAngles.x, tEnd.x), tAngles.y + Mathf.DeltaAngle(tAngles.y, tEnd.y),
-                    tAngles.z + Mathf.DeltaAngle(tAngles.z, tEnd.z) };
-                break;
-            case Kind.Value:
-                mValueType = mArgs["from"].GetType();
-                mFrom = Floats(mArgs["from"]);
-                mTo = Floats(mArgs["to"]);
+                mTo = Floats(VectorArg("scale", tTrans.localScale));
                 break;
         }
     }
 
-    private Vector3 VectorArg(string pKey, Vector3 pDefault, Func<Transform, Vector3> pOfTransform)
+    private Vector3 VectorArg(string pKey, Vector3 pDefault)
     {
         object tValue = mArgs[pKey];
-        Transform tTransform = tValue as Transform;
-        if (tTransform != null)
-        {
-            return pOfTransform(tTransform);
-        }
         return tValue is Vector3 ? (Vector3)tValue : pDefault;
-    }
-
-    // The single axes "x", "y", "z" override the vector's.
-    private Vector3 Axes(Vector3 pValue)
-    {
-        for (int i = 0; i < 3; i++)
-        {
-            string tKey = "xyz".Substring(i, 1);
-            if (mArgs.Contains(tKey))
-            {
-                pValue[i] = Convert.ToSingle(mArgs[tKey]);
-            }
-        }
-        return pValue;
     }
 
     private void Apply(float[] pValues)
     {
         Transform tTrans = transform;
-        Vector3 tVector = pValues.Length >= 3 ? new Vector3(pValues[0], pValues[1], pValues[2]) : Vector3.zero;
+        Vector3 tVector = new Vector3(pValues[0], pValues[1], pValues[2]);
         switch (mKind)
         {
             case Kind.Move:
@@ -267,78 +178,12 @@ public class iTween : MonoBehaviour
             case Kind.Scale:
                 tTrans.localScale = tVector;
                 break;
-            case Kind.Rotate:
-                if (mLocal)
-                {
-                    tTrans.localRotation = Quaternion.Euler(tVector);
-                }
-                else
-                {
-                    tTrans.rotation = Quaternion.Euler(tVector);
-                }
-                break;
         }
     }
 
-    private static float[] Floats(object pValue)
+    private static float[] Floats(Vector3 pVector)
     {
-        if (pValue is Vector3)
-        {
-            Vector3 tVector = (Vector3)pValue;
-            return new[] { tVector.x, tVector.y, tVector.z };
-        }
-        if (pValue is Vector2)
-        {
-            Vector2 tVector = (Vector2)pValue;
-            return new[] { tVector.x, tVector.y };
-        }
-        if (pValue is Color)
-        {
-            Color tColor = (Color)pValue;
-            return new[] { tColor.r, tColor.g, tColor.b, tColor.a };
-        }
-        return new[] { Convert.ToSingle(pValue) };
-    }
-
-    private object ToValue(float[] pValues)
-    {
-        if (mValueType == typeof(Vector3))
-        {
-            return new Vector3(pValues[0], pValues[1], pValues[2]);
-        }
-        if (mValueType == typeof(Vector2))
-        {
-            return new Vector2(pValues[0], pValues[1]);
-        }
-        if (mValueType == typeof(Color))
-        {
-            return new Color(pValues[0], pValues[1], pValues[2], pValues[3]);
-        }
-        return pValues[0];
-    }
-
-    private void Callback(string pKey, object pValue)
-    {
-        object tCallback = mArgs[pKey];
-        if (tCallback == null)
-        {
-            return;
-        }
-        object tParameter = mArgs.Contains(pKey + "params") ? mArgs[pKey + "params"] : pValue;
-        string tMethod = tCallback as string;
-        if (tMethod != null)
-        {
-            GameObject tTarget = mArgs[pKey + "target"] as GameObject ?? gameObject;
-            tTarget.SendMessage(tMethod, tParameter, SendMessageOptions.DontRequireReceiver);
-        }
-        else if (tCallback is Action<object>)
-        {
-            ((Action<object>)tCallback)(tParameter);
-        }
-        else if (tCallback is Action)
-        {
-            ((Action)tCallback)();
-        }
+        return new[] { pVector.x, pVector.y, pVector.z };
     }
     #endregion
 
@@ -347,46 +192,16 @@ public class iTween : MonoBehaviour
     {
         switch (pEase)
         {
-            case EaseType.linear: return pT;
-            case EaseType.spring: return 1f - Mathf.Cos(pT * Mathf.PI * 4.5f) * Mathf.Exp(-6f * pT);
-            case EaseType.easeInQuad: return Power(pT, 2f);
-            case EaseType.easeOutQuad: return Out(pT, t => Power(t, 2f));
-            case EaseType.easeInOutQuad: return InOut(pT, t => Power(t, 2f));
-            case EaseType.easeInCubic: return Power(pT, 3f);
-            case EaseType.easeOutCubic: return Out(pT, t => Power(t, 3f));
-            case EaseType.easeInOutCubic: return InOut(pT, t => Power(t, 3f));
-            case EaseType.easeInQuart: return Power(pT, 4f);
-            case EaseType.easeOutQuart: return Out(pT, t => Power(t, 4f));
-            case EaseType.easeInOutQuart: return InOut(pT, t => Power(t, 4f));
-            case EaseType.easeInQuint: return Power(pT, 5f);
-            case EaseType.easeOutQuint: return Out(pT, t => Power(t, 5f));
-            case EaseType.easeInOutQuint: return InOut(pT, t => Power(t, 5f));
-            case EaseType.easeInSine: return SineIn(pT);
-            case EaseType.easeOutSine: return Out(pT, SineIn);
-            case EaseType.easeInOutSine: return InOut(pT, SineIn);
-            case EaseType.easeInExpo: return ExpoIn(pT);
+            case EaseType.easeOutCubic: return Out(pT, t => Mathf.Pow(t, 3f));
             case EaseType.easeOutExpo: return Out(pT, ExpoIn);
-            case EaseType.easeInOutExpo: return InOut(pT, ExpoIn);
-            case EaseType.easeInCirc: return CircIn(pT);
-            case EaseType.easeOutCirc: return Out(pT, CircIn);
-            case EaseType.easeInOutCirc: return InOut(pT, CircIn);
-            case EaseType.easeInBounce: return Out(pT, BounceOut);
             case EaseType.easeOutBounce: return BounceOut(pT);
-            case EaseType.easeInOutBounce: return InOut(pT, t => Out(t, BounceOut));
-            case EaseType.easeInBack: return BackIn(pT);
             case EaseType.easeOutBack: return Out(pT, BackIn);
-            case EaseType.easeInOutBack: return InOut(pT, BackIn);
-            case EaseType.easeInElastic: return ElasticIn(pT);
-            case EaseType.easeOutElastic: return Out(pT, ElasticIn);
             case EaseType.easeInOutElastic: return InOut(pT, ElasticIn);
         }
         return pT;
     }
 
-    private static float Power(float pT, float pPower) { return Mathf.Pow(pT, pPower); }
-    private static float SineIn(float pT) { return 1f - Mathf.Cos(pT * Mathf.PI * 0.5f); }
     private static float ExpoIn(float pT) { return pT <= 0f ? 0f : Mathf.Pow(2f, 10f * (pT - 1f)); }
-    private static float CircIn(float pT) { return 1f - Mathf.Sqrt(Mathf.Max(0f, 1f - pT * pT)); }
     private static float BackIn(float pT) { return pT * pT * (2.70158f * pT - 1.70158f); }
 
     private static float ElasticIn(float pT)

@@ -46,12 +46,6 @@ namespace UnityEngine
         }
     }
 
-    public enum PlayMode
-    {
-        StopSameLayer = 0,
-        StopAll = 4
-    }
-
     public sealed class Animation : Behaviour, IEnumerable
     {
         private static readonly List<Animation> sAnimations = new List<Animation>();
@@ -121,11 +115,6 @@ namespace UnityEngine
 
         public bool Play(string pName)
         {
-            return Play(pName, PlayMode.StopSameLayer);
-        }
-
-        public bool Play(string pName, PlayMode pMode)
-        {
             AnimationState tState = this[pName];
             if (tState == null)
             {
@@ -134,7 +123,7 @@ namespace UnityEngine
             }
             foreach (AnimationState tOther in mStates)
             {
-                if (tOther != tState && (pMode == PlayMode.StopAll || tOther.layer == tState.layer))
+                if (tOther != tState && tOther.layer == tState.layer)
                 {
                     Stop(tOther);
                 }

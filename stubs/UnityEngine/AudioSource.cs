@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.AudioSource, AudioClip and AudioListener (engine stand-in, written from
-// the game's callers). Nothing is heard: a source plays, keeps time and stops at its clip's end.
+// Stand-in for Unity's UnityEngine.AudioSource and AudioClip (engine stand-in, written from the game's
+// callers). Nothing is heard: a source plays, keeps time and stops at its clip's end.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,10 +14,6 @@ namespace UnityEngine
             name = pName;
             length = pLength;
         }
-    }
-
-    public sealed class AudioListener : Behaviour
-    {
     }
 
     public sealed class AudioSource : Behaviour
@@ -55,14 +51,6 @@ namespace UnityEngine
             time = 0f;
             mPlaying = clip != null;
             mPaused = false;
-        }
-
-        public void PlayOneShot(AudioClip pClip, float pVolumeScale = 1f)
-        {
-            if (pClip != null)
-            {
-                Debug.Log("AudioSource " + gameObject.name + " plays one shot " + pClip.name);
-            }
         }
 
         public void Pause()

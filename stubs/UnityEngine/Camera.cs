@@ -19,12 +19,9 @@ namespace UnityEngine
         private float mFieldOfView = 60f;
         private float mNearClipPlane = 0.3f;
         private float mFarClipPlane = 1000f;
-        private float mAspect;
-        private bool mAspectSet;
         private float mDepth;
         private int mCullingMask = -1;
         private CameraClearFlags mClearFlags = CameraClearFlags.Skybox;
-        private Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
         #region Settings
         public bool orthographic { get { return mOrthographic; } set { mOrthographic = value; } }
@@ -35,29 +32,20 @@ namespace UnityEngine
         public int cullingMask { get { return mCullingMask; } set { mCullingMask = value; } }
         public CameraClearFlags clearFlags { get { return mClearFlags; } set { mClearFlags = value; } }
 
-        /// <summary>Width over height of the camera's pixel rect, unless a script set it.</summary>
+        /// <summary>Width over height of the camera's pixel rect.</summary>
         public float aspect
         {
             get
             {
-                if (mAspectSet)
-                {
-                    return mAspect;
-                }
                 Rect tPixels = pixelRect;
                 return tPixels.height > 0f ? tPixels.width / tPixels.height : 1f;
             }
-            set
-            {
-                mAspect = value;
-                mAspectSet = true;
-            }
         }
 
+        /// <summary>The whole screen.</summary>
         public Rect pixelRect
         {
-            get { return new Rect(mRect.x * Screen.width, mRect.y * Screen.height, mRect.width * Screen.width, mRect.height * Screen.height); }
-            set { mRect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+            get { return new Rect(0f, 0f, Screen.width, Screen.height); }
         }
         #endregion
 

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal readonly Dictionary<string, Color> mColors = new Dictionary<string, Color>();
         internal readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
         internal readonly Dictionary<string, Vector2> mOffsets = new Dictionary<string, Vector2>();
-        public int renderQueue = 2000;
 
         public Material(Shader pShader)
         {
@@ -23,7 +22,6 @@ namespace UnityEngine
             name = pSource.name;
             CopyPropertiesFromMaterial(pSource);
             mShader = pSource.mShader;
-            renderQueue = pSource.renderQueue;
         }
 
         public bool HasProperty(string pName)

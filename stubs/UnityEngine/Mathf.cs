@@ -104,16 +104,6 @@ namespace UnityEngine
         {
             return pT - Floor(pT / pLength) * pLength;
         }
-
-        public static float DeltaAngle(float pCurrent, float pTarget)
-        {
-            float tDelta = Repeat(pTarget - pCurrent, 360f);
-            if (tDelta > 180f)
-            {
-                tDelta -= 360f;
-            }
-            return tDelta;
-        }
         #endregion
     }
 }

@@ -57,14 +57,9 @@ namespace UnityEngine
                 string tKey = Unescape(tParts[1]);
                 string tValue = Unescape(tParts[2]);
                 int tInt;
-                float tFloat;
                 if (tParts[0] == "int" && int.TryParse(tValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out tInt))
                 {
                     sValues[tKey] = tInt;
-                }
-                else if (tParts[0] == "float" && float.TryParse(tValue, NumberStyles.Float, CultureInfo.InvariantCulture, out tFloat))
-                {
-                    sValues[tKey] = tFloat;
                 }
                 else if (tParts[0] == "string")
                 {
@@ -79,7 +74,7 @@ namespace UnityEngine
             StringBuilder tText = new StringBuilder();
             foreach (KeyValuePair<string, object> tEntry in Values)
             {
-                string tType = tEntry.Value is int ? "int" : tEntry.Value is float ? "float" : "string";
+                string tType = tEntry.Value is int ? "int" : "string";
                 string tValue = Convert.ToString(tEntry.Value, CultureInfo.InvariantCulture);
                 tText.Append(tType).Append('\t').Append(Escape(tEntry.Key)).Append('\t').Append(Escape(tValue)).Append('\n');
             }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public TextureWrapMode wrapMode;
     }
 
     public class Texture2D : Texture
@@ -32,26 +31,6 @@ namespace UnityEngine
 
         public override int width { get { return mWidth; } set { } }
         public override int height { get { return mHeight; } set { } }
-
-        private int Index(int pX, int pY)
-        {
-            if (wrapMode == TextureWrapMode.Repeat)
-            {
-                pX = ((pX % mWidth) + mWidth) % mWidth;
-                pY = ((pY % mHeight) + mHeight) % mHeight;
-            }
-            else
-            {
-                pX = Mathf.Clamp(pX, 0, mWidth - 1);
-                pY = Mathf.Clamp(pY, 0, mHeight - 1);
-            }
-            return pY * mWidth + pX;
-        }
-
-        public Color GetPixel(int pX, int pY)
-        {
-            return mPixels[Index(pX, pY)];
-        }
 
         public void SetPixel(int pX, int pY, Color pColor)
         {
@@ -82,18 +61,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Nothing to upload: there is no graphics card.</summary>
         public void Apply()
         {
-            Apply(true, false);
         }
-
-        public void Apply(bool pUpdateMipmaps, bool pMakeNoLongerReadable = false)
-        {
-            AppliedCount++;
-        }
-
-        /// <summary>Not Unity: how many times the pixels were uploaded (Apply), for checks.</summary>
-        public int AppliedCount { get; private set; }
     }
 
     public enum TextureFormat
@@ -101,10 +72,5 @@ namespace UnityEngine
         RGB24 = 3,
         RGBA32 = 4,
         RGB565 = 7
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0
     }
 }

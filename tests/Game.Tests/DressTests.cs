@@ -99,11 +99,12 @@ namespace Game.Tests
             Assert.Contains("hair hair_002", tDress);
 
             SkinnedMeshRenderer tBody = Dress.mDressedSytleItemLinkedRenderers["body_001"];
-            tBody.material.color = Color.red;
+            Color tRed = new Color(1f, 0f, 0f, 1f);
+            tBody.material.color = tRed;
             Choose(GameSelectFaceType.Face2);
             mHost.Host.Frames(1);
             Assert.Equal(GameFaceController.PlayStatus.None, Face.ChanceFaceType);
-            Assert.Equal(Color.red, tBody.material.color);
+            Assert.Equal(tRed, tBody.material.color);
         }
 
         [Fact]

@@ -9,6 +9,8 @@ namespace Game.Tests
     public class PaintTests
     {
         private static readonly Color sGrey = new Color(0.5f, 0.5f, 0.5f, 1f);
+        private static readonly Color sRed = new Color(1f, 0f, 0f, 1f);
+        private static readonly Color sBlue = new Color(0f, 0f, 1f, 1f);
         private readonly Texture2D mOriginal;
         private readonly GameObject mFace;
 
@@ -46,6 +48,11 @@ namespace Game.Tests
             get { return (Texture2D)mFace.renderer.material.mainTexture; }
         }
 
+        private Color Pixel(int pX, int pY)
+        {
+            return Canvas.GetPixels()[pY * Canvas.width + pX];
+        }
+
         private int Count(Color pColor)
         {
             return Canvas.GetPixels().Count(c => c == pColor);
@@ -71,13 +78,13 @@ namespace Game.Tests
         public void PaintGoesOnlyWhereTheMaskAllowsAndLeavesTheSharedTextureAlone()
         {
             Texture2D tLeftHalf = Texture(2, 1, (x, y) => new Color(1f, 1f, 1f, x == 0 ? 1f : 0f));
-            TallenorMakeupPaintKit tKit = Kit(Solid(Color.white), tLeftHalf, Solid(Color.red), TallenorMakeupPattern.FillMode.CanvasArea);
+            TallenorMakeupPaintKit tKit = Kit(Solid(Color.white), tLeftHalf, Solid(sRed), TallenorMakeupPattern.FillMode.CanvasArea);
             tKit.CurrentBrush.Size = 64f;
             tKit.Paint(new Vector2(0.5f, 0.5f));
             tKit.PaintEnd();
-            Assert.Equal(16 * 32, Count(Color.red));
-            Assert.Equal(Color.red, Canvas.GetPixel(15, 31));
-            Assert.Equal(sGrey, Canvas.GetPixel(16, 0));
+            Assert.Equal(16 * 32, Count(sRed));
+            Assert.Equal(sRed, Pixel(15, 31));
+            Assert.Equal(sGrey, Pixel(16, 0));
             Assert.NotSame(mOriginal, Canvas);
             Assert.True(mOriginal.GetPixels().All(c => c == sGrey));
         }
@@ -86,13 +93,13 @@ namespace Game.Tests
         public void TheBrushShapeIsItsAlphaScaledToTheSizeInCanvasPixels()
         {
             Texture2D tCorner = Texture(2, 2, (x, y) => new Color(1f, 1f, 1f, x == 0 && y == 0 ? 1f : 0f));
-            TallenorMakeupPaintKit tKit = Kit(tCorner, null, Solid(Color.red), TallenorMakeupPattern.FillMode.CanvasArea);
+            TallenorMakeupPaintKit tKit = Kit(tCorner, null, Solid(sRed), TallenorMakeupPattern.FillMode.CanvasArea);
             Assert.Equal(2, tKit.CurrentBrush.MaskWidth);
             tKit.CurrentBrush.Size = 8f;
             tKit.Paint(new Vector2(0.5f, 0.5f));
-            Assert.Equal(16, Count(Color.red));
-            Assert.Equal(Color.red, Canvas.GetPixel(12, 12));
-            Assert.Equal(sGrey, Canvas.GetPixel(16, 16));
+            Assert.Equal(16, Count(sRed));
+            Assert.Equal(sRed, Pixel(12, 12));
+            Assert.Equal(sGrey, Pixel(16, 16));
         }
         #endregion
 
@@ -100,19 +107,19 @@ namespace Game.Tests
         [Fact]
         public void CanvasAreaSamplesThePatternAtTheCanvasPositionBrushAreaAcrossTheStamp()
         {
-            Texture2D tRedBlue = Texture(2, 1, (x, y) => x == 0 ? Color.red : Color.blue);
+            Texture2D tRedBlue = Texture(2, 1, (x, y) => x == 0 ? sRed : sBlue);
             TallenorMakeupPaintKit tKit = Kit(null, null, tRedBlue, TallenorMakeupPattern.FillMode.CanvasArea);
             tKit.CurrentBrush.Size = 8f;
             tKit.Paint(new Vector2(0.25f, 0.5f));
-            Assert.Equal(64, Count(Color.red));
-            Assert.Equal(0, Count(Color.blue));
+            Assert.Equal(64, Count(sRed));
+            Assert.Equal(0, Count(sBlue));
 
             tKit.CurrentPattern = new TallenorMakeupPattern(tRedBlue, TallenorMakeupPattern.FillMode.BrushArea);
             tKit.Paint(new Vector2(0.75f, 0.5f));
-            Assert.Equal(64 + 32, Count(Color.red));
-            Assert.Equal(32, Count(Color.blue));
-            Assert.Equal(Color.red, Canvas.GetPixel(23, 16));
-            Assert.Equal(Color.blue, Canvas.GetPixel(24, 16));
+            Assert.Equal(64 + 32, Count(sRed));
+            Assert.Equal(32, Count(sBlue));
+            Assert.Equal(sRed, Pixel(23, 16));
+            Assert.Equal(sBlue, Pixel(24, 16));
         }
         #endregion
 
@@ -120,20 +127,20 @@ namespace Game.Tests
         [Fact]
         public void LayersStackInIdOrderAndEraseRemovesOnlyTheCurrentLayersPaint()
         {
-            TallenorMakeupPaintKit tKit = Kit(Solid(Color.white), null, Solid(Color.blue), TallenorMakeupPattern.FillMode.CanvasArea);
+            TallenorMakeupPaintKit tKit = Kit(Solid(Color.white), null, Solid(sBlue), TallenorMakeupPattern.FillMode.CanvasArea);
             tKit.CurrentBrush.Size = 8f;
             tKit.SetCurrentCanvasLayer(2);
             tKit.Paint(new Vector2(0.5f, 0.5f));
             tKit.SetCurrentCanvasLayer(1);
-            tKit.CurrentPattern = new TallenorMakeupPattern(Solid(Color.red), TallenorMakeupPattern.FillMode.CanvasArea);
+            tKit.CurrentPattern = new TallenorMakeupPattern(Solid(sRed), TallenorMakeupPattern.FillMode.CanvasArea);
             tKit.Paint(new Vector2(0.5f, 0.5f));
-            Assert.Equal(64, Count(Color.blue));
+            Assert.Equal(64, Count(sBlue));
 
             tKit.IsEraseMode = true;
             tKit.SetCurrentCanvasLayer(2);
             tKit.CurrentBrush.Size = 64f;
             tKit.Paint(new Vector2(0.5f, 0.5f));
-            Assert.Equal(64, Count(Color.red));
+            Assert.Equal(64, Count(sRed));
             tKit.SetCurrentCanvasLayer(1);
             tKit.Paint(new Vector2(0.5f, 0.5f));
             Assert.Equal(32 * 32, Count(sGrey));
@@ -153,21 +160,21 @@ namespace Game.Tests
             tController.ProcessMakeupUpdate(tCentre);
             Assert.Equal(32 * 32, Count(sGrey));
 
-            tController.SetMakeupData(new MakeupStepData { layerId = 1, brushMask = Texture(9, 9, (x, y) => Color.white), patternMask = Solid(Color.red) });
+            tController.SetMakeupData(new MakeupStepData { layerId = 1, brushMask = Texture(9, 9, (x, y) => Color.white), patternMask = Solid(sRed) });
             Assert.Equal(9, tController.MakeupKit.CurrentBrush.MaskWidth);
             tController.UpdateBrushSize(4f);
             tController.ProcessMakeupUpdate(tCentre);
             tController.ProcessMakeupUpdate(new Vector3(5f, 5f, 0f));
-            Assert.Equal(16, Count(Color.red));
-            Assert.Equal(Color.red, Canvas.GetPixel(14, 14));
+            Assert.Equal(16, Count(sRed));
+            Assert.Equal(sRed, Pixel(14, 14));
             tController.UpdateBrushSize(10f);
             tController.ProcessMakeupUpdate(tCentre);
-            Assert.Equal(100, Count(Color.red));
+            Assert.Equal(100, Count(sRed));
 
             tController.ClearMakeupData();
             tController.UpdateBrushSize(32f);
             tController.ProcessMakeupUpdate(tCentre);
-            Assert.Equal(100, Count(Color.red));
+            Assert.Equal(100, Count(sRed));
         }
         #endregion
     }

@@ -15,6 +15,9 @@ namespace Game.Tests
     /// </summary>
     public class SpaPartsTests : IDisposable
     {
+        private static readonly Color sRed = new Color(1f, 0f, 0f, 1f);
+        private static readonly Color sGreen = new Color(0f, 1f, 0f, 1f);
+        private static readonly Color sBlue = new Color(0f, 0f, 1f, 1f);
         private static readonly FieldInfo sGameDataInstance = typeof(GameData).GetField("mSharedInstance", BindingFlags.NonPublic | BindingFlags.Static);
         private readonly string mPrefsFolder = Path.Combine(Path.GetTempPath(), "SpaPartsTests_" + Guid.NewGuid().ToString("N"));
         private readonly List<SpaCategoryPropModel> mTable;
@@ -122,13 +125,13 @@ namespace Game.Tests
             Resources.Register("brush/brush_a10", Solid(Color.white));
             Resources.Register("brush/brush", Solid(Color.white));
             Resources.Register("Spa/cleanser_001", Solid(Color.white));
-            Resources.Register("Spa/spa_01_cleanser_01", Solid(Color.red));
+            Resources.Register("Spa/spa_01_cleanser_01", Solid(sRed));
             GameObject tFace = new GameObject("character_face");
             Material tMaterial = new Material(new Shader("Face", "_MainTex"));
             tMaterial.mainTexture = Solid(tSkin, 8);
             tFace.AddComponent<SkinnedMeshRenderer>().sharedMaterial = tMaterial;
             TallenorMakeupPaintKit tKit = new TallenorMakeupPaintKit(tFace, null);
-            Func<Color> tCentre = () => ((Texture2D)tFace.renderer.material.mainTexture).GetPixel(4, 4);
+            Func<Color> tCentre = () => ((Texture2D)tFace.renderer.material.mainTexture).GetPixels()[4 * 8 + 4];
             Action<int, Color> tDirt = (pLayer, pColor) =>
             {
                 tKit.IsEraseMode = false;
@@ -148,20 +151,20 @@ namespace Game.Tests
                 tItem.PaintKit.Paint(new Vector2(0.5f, 0.5f));
             };
 
-            tDirt(Category("pouch").layer, Color.blue);
+            tDirt(Category("pouch").layer, sBlue);
             tStroke("spa_01_pouch_01");
             Assert.Equal(tSkin, tCentre());
 
-            tDirt(Category("pimple").layer, Color.green);
-            tDirt(103, Color.blue);
+            tDirt(Category("pimple").layer, sGreen);
+            tDirt(103, sBlue);
             tStroke("spa_01_pimple_01");
-            Assert.Equal(Color.blue, tCentre());
+            Assert.Equal(sBlue, tCentre());
             tStroke("spa_01_pimple_02");
             Assert.Equal(tSkin, tCentre());
 
             tStroke("spa_01_cleanser_01");
             Assert.False(tKit.IsEraseMode);
-            Assert.Equal(Color.red, tCentre());
+            Assert.Equal(sRed, tCentre());
 
             Item("spa_01_cleanser_01").DestoryPaintKit();
             Assert.Null(Item("spa_01_cleanser_01").PaintKit);

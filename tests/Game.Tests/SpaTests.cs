@@ -69,7 +69,7 @@ namespace Game.Tests
         private static Color FacePixel(string pTexture, float pU, float pV)
         {
             Texture2D tTexture = (Texture2D)TestHost.Find("stooge/character_face").renderer.material.GetTexture(pTexture);
-            return tTexture.GetPixel((int)(pU * tTexture.width), (int)(pV * tTexture.height));
+            return tTexture.GetPixels()[(int)(pV * tTexture.height) * tTexture.width + (int)(pU * tTexture.width)];
         }
 
         private void Press(string pName)
