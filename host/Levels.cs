@@ -64,7 +64,6 @@ namespace GameHost
             {
                 GameObject tStore = new GameObject("Mini Store");
                 tStore.layer = UiLayer;
-                Sprite(tStore.transform, "Sprite - Background", "ministore_bg", 0f, 0f, 700, 500, 60);
                 Label(tStore.transform, "Label - Title", string.Empty, 0f, 150f, 61);
                 TouchSprite(tStore.transform, "Button - Buy", "ministore_buy", 0f, -100f, 240, 90, 61);
                 TouchSprite(tStore.transform, "Button - Restore", "ministore_restore", -250f, -190f, 160, 60, 61);

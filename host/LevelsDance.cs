@@ -67,9 +67,8 @@ namespace GameHost
             tDance.mPopupDancePause = Prefab(() => Popup("Popup - Dance Pause", "Button - Continue", GameButtonId.Dance_Continue, "Button - Map", GameButtonId.Dance_Map));
             tDance.mDanceOrder1 = Enumerable.Repeat("dance", 9).ToArray();
 
-            Transform tCorner = UiObject(tRoot.transform, "Anchor - TopLeft", -512f, 384f).transform;
-            Button(tCorner, "UI - Sprite Button (map)", GameButtonId.Common_Map, 67f, -60f, 100, 80, 20);
-            GameUISwitchSpriteIDButton tPause = TouchSprite(tCorner, "UI - Sprite Button (pause)", "dance_pause", -67f, -60f, 100, 80, 20).AddComponent<GameUISwitchSpriteIDButton>();
+            Button(tRoot.transform, "UI - Sprite Button (map)", GameButtonId.Common_Map, -445f, 324f, 100, 80, 20);
+            GameUISwitchSpriteIDButton tPause = TouchSprite(tRoot.transform, "UI - Sprite Button (pause)", "dance_pause", -579f, 324f, 100, 80, 20).AddComponent<GameUISwitchSpriteIDButton>();
             tPause.buttonId = GameButtonId.Dance_Pause;
             tPause.onSpriteName = "dance_pause";
             tPause.offSpriteName = "dance_play";
@@ -107,7 +106,6 @@ namespace GameHost
             Button(tSelect, "Button - Beginner", GameButtonId.Dance_Beginner, -150f, 0f, 240, 120, 61);
             Button(tSelect, "Button - Master", GameButtonId.Dance_Master, 150f, 0f, 240, 120, 61);
             tSelect = DancePopup(tRoot.transform, "UI Panel - Popup DanceHardSelect_Tutorial");
-            Label(tSelect, "Label - Hint", "dance_tutorial_choose", 0f, 120f, 61);
             Button(tSelect, "Button - Beginner", GameButtonId.Dance_Beginner, -150f, 0f, 240, 120, 61);
             Button(tSelect, "Button - Master", GameButtonId.Dance_Master, 150f, 0f, 240, 120, 61);
             foreach (string tPopup in new[] { "UI Panel - Popup DanceContinue", "UI Panel - Popup DanceContinue_01" })
@@ -123,7 +121,6 @@ namespace GameHost
         {
             Transform tPopup = UiObject(pRoot, pName, 0f, 0f).transform;
             tPopup.gameObject.AddComponent<UIPanel>();
-            Sprite(tPopup, "Sprite - Background", "popup_bg", 0f, 0f, 600, 400, 60);
             return tPopup;
         }
 
@@ -132,7 +129,6 @@ namespace GameHost
         {
             GameObject tPopup = new GameObject(pName);
             tPopup.layer = UiLayer;
-            Sprite(tPopup.transform, "Sprite - Background", "popup_bg", 0f, 0f, 600, 400, 60);
             Button(tPopup.transform, pButton, pButtonId, pSecond == null ? 0f : -150f, -100f, 240, 100, 61);
             if (pSecond != null)
             {

@@ -114,7 +114,6 @@ namespace GameHost
             tIconPanel.depth = 2;
             tIconPanel.baseClipRegion = new Vector4(450f, 0f, 1023f, 130f);
             tIcons.AddComponent<TallenorUITransitionPlayer>();
-            tIcons.AddComponent<UIScrollView>();
             UiObject(tIcons.transform, "Grid", 0f, 0f).AddComponent<UIGrid>();
         }
 

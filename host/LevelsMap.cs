@@ -90,7 +90,6 @@ namespace GameHost
             {
                 GameObject tPopup = new GameObject(pName);
                 tPopup.layer = UiLayer;
-                Sprite(tPopup.transform, "Sprite - Background", "popup_bg", 0f, 0f, 600, 400, 60);
                 Label(tPopup.transform, "Label - Message", pWithAccept ? string.Empty : "txt_daily_present", 0f, 80f, 61);
                 Button(tPopup.transform, "Button - Close", GameButtonId.Common_Back, 250f, 150f, 80, 80, 61);
                 if (pWithAccept)
@@ -107,7 +106,6 @@ namespace GameHost
         {
             GameObject tRetaus = UiRoot("common_retaus");
             tRetaus.AddComponent<GameRetaus>();
-            Sprite(tRetaus.transform, "Sprite - Background", "retaus_bg", 0f, 0f, 600, 400, 60);
             TouchSprite(tRetaus.transform, "Button - Rate", "retaus_rate", -120f, -100f, 200, 80, 61);
             TouchSprite(tRetaus.transform, "Button - Later", "retaus_later", 120f, -100f, 200, 80, 61);
             return tRetaus;

@@ -121,8 +121,7 @@ namespace GameHost
             {
                 tParts.Add("playing " + string.Join(",", tAnimation.Cast<AnimationState>().Where(s => tAnimation.IsPlaying(s.name)).Select(s => s.name).ToArray()));
             }
-            ParticleSystem tSystem = pObject.particleSystem;
-            if (tSystem != null && tSystem.isPlaying)
+            if (pObject.GetComponents<ParticleSystem>().Any(s => s.isPlaying))
             {
                 tParts.Add("particles playing");
             }
@@ -199,9 +198,10 @@ namespace GameHost
                         + " at " + F(tState.time) + "/" + F(tState.length) + " s, speed " + F(tState.speed));
                 }
             }
-            foreach (ParticleSystem tSystem in pObject.GetComponents<ParticleSystem>())
+            // A playing system is already in the summary line above.
+            if (pObject.GetComponents<ParticleSystem>().Any(s => !s.isPlaying))
             {
-                tText.AppendLine("  particles " + (tSystem.isPlaying ? "playing" : "stopped"));
+                tText.AppendLine("  particles stopped");
             }
             foreach (Transform tChild in tTrans)
             {

@@ -1,12 +1,10 @@
 using TallenorCommon.GlobalCommon;
 
 /// <summary>
-/// A store product with one more text key shown with its title.
+/// A store product built with one more text key, which nothing shows.
 /// </summary>
 public class GameStoreProductItemData : TallenorStoreProductItemData
 {
-    private string mSubTitle;
-
     public GameStoreProductItemData(string pEncryptionPrefix,
                                     string pBundleId,
                                     string pTitle,
@@ -16,11 +14,5 @@ public class GameStoreProductItemData : TallenorStoreProductItemData
                                     string pSubTitle)
         : base(pEncryptionPrefix, pBundleId, pTitle, pIconData, pDescription, pContents)
     {
-        mSubTitle = pSubTitle;
-    }
-
-    public string SubTitle
-    {
-        get { return mSubTitle; }
     }
 }

@@ -1,20 +1,18 @@
 namespace TallenorCommon.DressOrganization
 {
     /// <summary>
-    /// One role animation: the clip name, the sound played with it (null for none) and the
-    /// animation that follows it (null: back to the idle clip; every caller passes null).
+    /// One role animation: the clip name and the sound played with it (null for none). The
+    /// animation to follow it is not kept: every caller passes null (back to the idle clip).
     /// </summary>
     public class TallenorRoleIdleAnimData
     {
         private string mAnimName;
         private TallenorRoleIdleAnimAudioData mAnimAudioData;
-        private TallenorRoleIdleAnimData mNextAnimData;
 
         public TallenorRoleIdleAnimData(string pAnimName, TallenorRoleIdleAnimAudioData pAnimAudioData, TallenorRoleIdleAnimData pNextAnimData)
         {
             mAnimName = pAnimName;
             mAnimAudioData = pAnimAudioData;
-            mNextAnimData = pNextAnimData;
         }
 
         public string AnimName
@@ -25,11 +23,6 @@ namespace TallenorCommon.DressOrganization
         public TallenorRoleIdleAnimAudioData AnimAudioData
         {
             get { return mAnimAudioData; }
-        }
-
-        public TallenorRoleIdleAnimData NextAnimData
-        {
-            get { return mNextAnimData; }
         }
     }
 }

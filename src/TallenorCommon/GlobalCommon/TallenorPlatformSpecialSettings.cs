@@ -11,12 +11,11 @@ namespace TallenorCommon.GlobalCommon
     public static class TallenorPlatformSpecialSettings
     {
         private const string MACHINE_ID_PATH = "/etc/machine-id";
-        private const string DEVICE_ID_FILE = "device_id";
         private static string mUUID;
 
         /// <summary>
-        /// The device's id, the same on every start of this machine: derived from the machine id,
-        /// or, where there is none, a GUID kept in the player preferences folder (GAME_PREFS_DIR).
+        /// The device's id, the same on every start of this machine: derived from the machine id
+        /// (a machine without one gets the id of an empty machine id).
         /// </summary>
         public static string UUID
         {
@@ -41,33 +40,14 @@ namespace TallenorCommon.GlobalCommon
         private static string LoadDeviceId()
         {
             string tMachineId = File.Exists(MACHINE_ID_PATH) ? File.ReadAllText(MACHINE_ID_PATH).Trim() : string.Empty;
-            if (tMachineId.Length > 0)
+            // The machine id is not handed out as it is, only a hash of it with the game's own text.
+            using (SHA256 tSha = SHA256.Create())
             {
-                // The machine id is not handed out as it is, only a hash of it with the game's own text.
-                using (SHA256 tSha = SHA256.Create())
-                {
-                    byte[] tHash = tSha.ComputeHash(Encoding.UTF8.GetBytes("game_device_id:" + tMachineId));
-                    byte[] tBytes = new byte[16];
-                    Array.Copy(tHash, tBytes, 16);
-                    return new Guid(tBytes).ToString();
-                }
+                byte[] tHash = tSha.ComputeHash(Encoding.UTF8.GetBytes("game_device_id:" + tMachineId));
+                byte[] tBytes = new byte[16];
+                Array.Copy(tHash, tBytes, 16);
+                return new Guid(tBytes).ToString();
             }
-
-            string tFolder = Environment.GetEnvironmentVariable("GAME_PREFS_DIR");
-            if (string.IsNullOrEmpty(tFolder))
-            {
-                tFolder = "prefs";
-            }
-
-            string tPath = Path.Combine(tFolder, DEVICE_ID_FILE);
-            string tDeviceId = File.Exists(tPath) ? File.ReadAllText(tPath).Trim() : string.Empty;
-            if (tDeviceId.Length == 0)
-            {
-                tDeviceId = Guid.NewGuid().ToString();
-                Directory.CreateDirectory(tFolder);
-                File.WriteAllText(tPath, tDeviceId);
-            }
-            return tDeviceId;
         }
     }
 }

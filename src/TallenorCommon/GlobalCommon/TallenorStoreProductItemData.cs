@@ -43,11 +43,6 @@ namespace TallenorCommon.GlobalCommon
             get { return mTitle; }
         }
 
-        public TallenorStoreProductItemContentBaseData[] Contents
-        {
-            get { return mContents; }
-        }
-
         public bool IsPurchased
         {
             get { return mIsPurchased; }
