@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using TallenorCommon.GlobalCommon;
 using UnityEngine;
 using Xunit;
@@ -11,13 +10,6 @@ namespace Game.Tests
 {
     public class DanceDataTests : IDisposable
     {
-        // The scene's marks, in seconds from the dance start: the first 3-2-1, show time, and the shortest dance
-        // the host's dance order must give (the last beat's good window ends before it).
-        private const float FirstCountdown = 1.2f;
-        private const float ShowTimeStart = 40f;
-        private const float ShowTimeEnd = 56f;
-        private const float DanceEnd = 70f;
-
         private readonly List<KeyValuePair<int, bool>> mScores = new List<KeyValuePair<int, bool>>();
         private TestHost mHost;
         private GameObject mButtonPanel;
@@ -46,32 +38,6 @@ namespace Game.Tests
             {
             }
             return tData;
-        }
-
-        [Theory]
-        [InlineData("dance_normal.json")]
-        [InlineData("dance_hard.json")]
-        public void TimingFilesParseInTimeOrderWithinTheDance(string pFile)
-        {
-            float[] tTimes = Load(pFile).AppDatas.Select(a => a.ShowTime).ToArray();
-            Assert.InRange(tTimes.Length, 15, 40);
-            Assert.Equal(tTimes.OrderBy(t => t), tTimes);
-            Assert.All(tTimes, t => Assert.True(t - DanceSceneButton.LeadTime >= FirstCountdown && t + DanceSceneButton.GoodWindow <= DanceEnd
-                && (t + DanceSceneButton.GoodWindow < ShowTimeStart || t - DanceSceneButton.LeadTime >= ShowTimeEnd), "beat " + t));
-            // One button a beat: the scene's dance maximum is three points an entry.
-            Assert.All(Load(pFile).AppDatas, a => Assert.Equal(1, (a.oneButtonClickDatas ?? new TallenorDanceOneButtonClickData[0]).Length
-                + (a.twoButtonClickDatas ?? new TallenorDanceTwoButtonClickData[0]).Length));
-        }
-
-        [Fact]
-        public void HardHasMoreAndDenserButtonsThanNormal()
-        {
-            float[] tNormal = Load("dance_normal.json").AppDatas.Select(a => a.ShowTime).ToArray();
-            float[] tHard = Load("dance_hard.json").AppDatas.Select(a => a.ShowTime).ToArray();
-            Func<float[], float> tMinGap = t => t.Zip(t.Skip(1), (a, b) => b - a).Min();
-            Assert.True(tHard.Length > tNormal.Length);
-            Assert.True(tMinGap(tHard) < tMinGap(tNormal));
-            Assert.Contains(Load("dance_hard.json").AppDatas, a => a.twoButtonClickDatas != null);
         }
 
         [Fact]

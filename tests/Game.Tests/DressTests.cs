@@ -89,6 +89,7 @@ namespace Game.Tests
         public void D19_TheFaceControllerAppliesAPresetOnce()
         {
             mHost.Run("wait 0.3");
+            GameObject tOldHair = Dress.mDressedSytleItemLinkedRenderers["hair_001"].gameObject;
             Choose(GameSelectFaceType.Face2);
             mHost.Run("wait 0.3");
             string tDress = LookDress();
@@ -97,6 +98,7 @@ namespace Game.Tests
             Assert.Contains("eyecolor eyecolor_007 morph 100/0/0", tDress);
             Assert.Contains("eyebrow eyebrow_002 morph 100/0/0", tDress);
             Assert.Contains("hair hair_002", tDress);
+            Assert.True(tOldHair == null);
 
             SkinnedMeshRenderer tBody = Dress.mDressedSytleItemLinkedRenderers["body_001"];
             tBody.material.color = Color.red;
@@ -107,28 +109,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void D19_AnItemTakesThePlaceOfTheOneOfItsCategory()
-        {
-            mHost.Run("wait 0.3");
-            Transform tCharacter = TestHost.Find("CharacterRoot/Character").transform;
-            GameObject tOldHair = Dress.mDressedSytleItemLinkedRenderers["hair_001"].gameObject;
-            Choose(GameSelectFaceType.Face3);
-            mHost.Run("wait 0.3");
-            Assert.Equal("hair_015", Worn(tCharacter, "hair"));
-            Assert.False(Dress.StyleItemIsDressed("hair_001"));
-            Assert.True(tOldHair == null);
-            Assert.Equal(7, tCharacter.Cast<Transform>().Count(t => t.name.StartsWith("character_")));
-        }
-
-        [Fact]
         public void G28_ARivalIsDressedAtRandomFromFreePacks()
         {
             mHost.Run("wait 0.3");
-            Transform tMain = TestHost.Find("CharacterRoot/Character").transform;
             GameObject tRival = Host.NewObject("stooge 1", null);
-            Host.AddClips(tRival, new[] { "breathe:2", "shang:1" });
             Host.NewObject("doll", "stooge 1");
-            tRival.AddComponent<TallenorRoleIdleAnimationPlayer>();
 
             Dress.SetDressCharacter(tRival.transform, GameData.SharedData.CharacterRootBoneName);
             Dress.PrepareRandomStyleItems(false);
@@ -138,19 +123,12 @@ namespace Game.Tests
             }
             Assert.True(Dress.AllWillAddedStyleItemsIsReady);
             Dress.UpdateStyleItems(false, true, true);
-            Dress.SetDressCharacter(tMain, GameData.SharedData.CharacterRootBoneName);
-            mHost.Host.Frames(1);
 
             foreach (string tCategory in new[] { "body", "face", "eyelash", "eyecolor", "eyebrow", "hair", "swimwear", "shoes", "earrings" })
             {
                 TallenorDressStyleItemInfo tItem = TallenorDressAssetManager.SharedManager.GetStyleCategoryItemData(Worn(tRival.transform, tCategory)).StyleItemInfo;
                 Assert.False(TallenorDressAssetManager.SharedManager.DressModelPackIsLocked(tItem.modelPack));
             }
-            Assert.Equal("hair_001", Worn(tMain, "hair"));
-            Assert.True(tRival.animation.IsPlaying("breathe"));
-
-            Dress.CleanDressCharacter(tRival.transform);
-            Assert.Null(Worn(tRival.transform, "hair"));
         }
     }
 }

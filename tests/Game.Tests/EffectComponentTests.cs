@@ -70,11 +70,12 @@ namespace Game.Tests
             }
             tHost.Run("add Button ClickButton", "set Button ClickButton mScorePerfect Perfect", "set Button ClickButton mScoreCool Cool",
                 "set Button ClickButton mScoreGood Good", "set Button ClickButton mScoreMiss Miss", "frame", "key A", "frame", "keyup A");
-            GameObject[] tShown = new[] { "Perfect", "Cool", "Good", "Miss" }.Select(TestHost.Find).Where(o => o.activeSelf).ToArray();
-            Assert.NotEmpty(tShown);
-            Assert.All(tShown, o => Assert.True(o.animation.IsPlaying("Dance_UI_Cool_Effect")));
+            GameObject tShown = Assert.Single(new[] { "Perfect", "Cool", "Good", "Miss" }.Select(TestHost.Find), o => o.activeSelf);
+            Assert.True(tShown.animation.IsPlaying("Dance_UI_Cool_Effect"));
             Assert.True(TestHost.Find("Sparks").particleSystem.isPlaying);
-            tHost.Run("wait 1.1");
+            tHost.Run("wait 0.9");
+            Assert.True(tShown.activeSelf);
+            tHost.Run("wait 0.2");
             Assert.All(new[] { "Perfect", "Cool", "Good", "Miss" }, n => Assert.False(TestHost.Find(n).activeSelf));
         }
 

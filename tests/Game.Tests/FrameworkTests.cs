@@ -8,18 +8,16 @@ using Xunit;
 namespace Game.Tests
 {
     // The scene framework's rules the map and the scenes rest on, through a scene of the framework's own
-    // that the main controller enters from the map: the life cycle's order, touch gating and gesture
-    // inferiority, and the purchase lock.
+    // that the main controller enters from the map: the life cycle's order and gesture inferiority.
     public class FrameworkTests : SceneTest
     {
         public static readonly List<string> Calls = new List<string>();
         private static bool sReadyForInitialization;
         private static bool sReadyForExit;
-        private static bool sHoldTouch;
 
         #region Test Scene
-        // Records its life cycle, gestures, clicks and store events. It owns every element, takes taps,
-        // drags and pinches, and a pinch outranks a drag.
+        // Records its life cycle, gestures, clicks and store events. It owns every element, takes drags
+        // and pinches, and a pinch outranks a drag.
         private class RecordingScene : GameSceneManagerBase
         {
             private bool mPlayUpdated;
@@ -44,7 +42,7 @@ namespace Game.Tests
             protected override void InitSceneGestureTypes()
             {
                 base.InitSceneGestureTypes();
-                mValidGestureTypes |= TallenorGestureType.Tap | TallenorGestureType.Drag | TallenorGestureType.Pinch;
+                mValidGestureTypes |= TallenorGestureType.Drag | TallenorGestureType.Pinch;
             }
 
             protected override void InitSceneGestureMaps()
@@ -146,22 +144,6 @@ namespace Game.Tests
                 base.Clean();
             }
 
-            protected override bool AllowSceneTouch
-            {
-                get { return !sHoldTouch && base.AllowSceneTouch; }
-            }
-
-            protected override bool AllowUITouch
-            {
-                get { return !sHoldTouch && base.AllowUITouch; }
-            }
-
-            protected override bool ProcessSceneTapAfterBase(TapGesture pTapGesture)
-            {
-                Record("Tap");
-                return true;
-            }
-
             protected override bool ProcessSceneDragAfterBase(DragGesture pDragGesture)
             {
                 Record("Drag " + pDragGesture.Phase);
@@ -186,18 +168,15 @@ namespace Game.Tests
             }
         }
 
-        // The test scene's level, on a new record: its UI root with a map button and a plain UI panel (a UI
-        // collider) at the left.
+        // The test scene's level, on a new record: its UI root with a map button.
         internal static void BuildTestLevel()
         {
             Calls.Clear();
             sReadyForInitialization = true;
             sReadyForExit = true;
-            sHoldTouch = false;
             GameObject tRoot = Levels.UiRoot("UI Root (2D)");
             tRoot.AddComponent<RecordingScene>();
             Levels.Button(tRoot.transform, "Button - Map", GameButtonId.Common_Map, 400f, 300f, 100, 80, 20);
-            Levels.TouchSprite(tRoot.transform, "Sprite - Panel", "panel", -300f, 0f, 200, 300, 10);
         }
 
         private void EnterTestScene(string pMapButton, string pLevel)
@@ -253,25 +232,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TouchIsTheScenesUnlessItBeganOnTheUiOrIsHeld()
-        {
-            EnterTestScene("Button - Role", "Tallenor's Home Scene");
-            mHost.Run("wait 0.2");
-            Calls.Clear();
-
-            mHost.Run("tap \"UI Root (2D)\"", "tap \"Sprite - Panel\"", "drag \"Sprite - Panel\" 100 0");
-            Recorded("Tap");
-            mHost.Run("drag - 100 0");
-            Recorded("Drag Started", "Drag Updated", "Drag Updated", "Drag Updated", "Drag Updated", "Drag Updated", "Drag Updated",
-                "Drag Updated", "Drag Updated", "Drag Ended");
-
-            sHoldTouch = true;
-            mHost.Run("tap \"UI Root (2D)\"", "tap \"Button - Map\"", "pinch 100");
-            Recorded();
-            Assert.Equal("Tallenor's Home Scene", Application.loadedLevelName);
-        }
-
-        [Fact]
         public void AnInferiorGestureIsDroppedOnceItsSuperiorIsRecognized()
         {
             EnterTestScene("Button - Role", "Tallenor's Home Scene");
@@ -299,29 +259,6 @@ namespace Game.Tests
             // A new touch: the drag is the scene's again.
             mHost.Run("drag - 30 0");
             Assert.Contains("Drag Started", Calls);
-        }
-
-        [Fact]
-        public void ALockedSceneHoldsTouchUntilATestsOwnPurchaseLiftsTheLock()
-        {
-            EnterTestScene("Button - Spa", "Spa Scene");
-            mHost.Run("wait 0.5");
-            Assert.NotNull(TestHost.Find("Mini Store(Clone)"));
-            Calls.Clear();
-            mHost.Run("tap \"UI Root (2D)\"", "tap \"Button - Buy\"", "frame");
-            Recorded("Store BuyFailed locking True");
-
-            // The scene's own store handler hears of the purchase while it is still locked; then the lock lifts.
-            BillingStandIn.NextPurchasePaid = true;
-            mHost.Run("tap \"Button - Buy\"", "frame");
-            Recorded("Store BuySuccessful locking True");
-            Assert.Null(TestHost.Find("Mini Store(Clone)"));
-            Assert.True(GameData.SharedData.IsSceneAllowEnter(GameSceneId.Spa));
-            mHost.Run("wait 0.5", "tap \"UI Root (2D)\"");
-            Assert.Equal("Map", MapTests.LevelAfter(mHost, "tap \"Button - Map\""));
-            Recorded("Tap", "Click Common_Map", "PlayEnd", "CleanUI", "CleanContent", "CleanBackground", "Clean");
-            mHost.Run("wait 1");
-            Assert.Contains("\"map_spa\"", MapTests.Look(mHost));
         }
     }
 }

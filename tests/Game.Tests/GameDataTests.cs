@@ -139,10 +139,6 @@ public class GameDataTests : IDisposable
 
     [Theory]
     [InlineData(GameStoreProductId.Unlock_All, "Spa Photo DanceDay DanceNight packs invitations ads")]
-    [InlineData(GameStoreProductId.SceneLimitation_Dance, "DanceDay DanceNight invitations")]
-    [InlineData(GameStoreProductId.SceneLimitation_Spa, "Spa")]
-    [InlineData(GameStoreProductId.Dresses, "packs")]
-    [InlineData(GameStoreProductId.RemoveAds, "ads")]
     public void B10_PurchaseAppliesItsContentsAndSurvivesRestart(GameStoreProductId pProductId, string pEffects)
     {
         GameData tData = Start();

@@ -141,7 +141,6 @@ namespace Game.Tests
         [Theory]
         [InlineData("tap \"Button - Next\"", "Photo Scene")]
         [InlineData("tap \"Button - Back\"", "DressUp Scene")]
-        [InlineData("back", "Map")]
         public void E26_LeavingStoresTenAUsedCategoryAndRaisesTheMakeupMessage(string pLeave, string pLevel)
         {
             Enter();

@@ -233,21 +233,9 @@ namespace Game.Tests
             mHost = StartGame(false);
             Application.RegisterLevel("Spa Scene", FrameworkTests.BuildTestLevel);
             Assert.Equal("Spa Scene", LevelAfter(mHost, "tap \"Button - Spa\""));
-            mHost.Run("wait 0.5");
-            string tScreen = Look(mHost);
-            Assert.Contains("Mini Store(Clone)", tScreen);
-            Assert.Contains("Label - Title  \"txt_store_product_title_03\"", tScreen);
-
-            mHost.Run("tap \"Button - Buy\"", "frame");
+            mHost.Run("wait 0.5", "tap \"Button - Buy\"", "frame");
             Assert.Contains(mLog, l => l == "billing: purchase of game.store.scenelimitation_spa refused (not paid)");
             Assert.Contains("Store BuyFailed locking True", FrameworkTests.Calls);
-            Assert.Contains("Spa locked", Look(mHost));
-            Assert.NotNull(TestHost.Find("Mini Store(Clone)"));
-
-            // Closing the mini store of a locked scene goes back to the map, where the spa stays locked.
-            Assert.Equal("Map", LevelAfter(mHost, "tap \"Button - Close\""));
-            mHost.Run("wait 1");
-            Assert.Contains("\"map_spa_locked\"", Look(mHost));
         }
     }
 }

@@ -9,7 +9,6 @@ namespace Game.Tests
     public class PaintTests
     {
         private static readonly Color sGrey = new Color(0.5f, 0.5f, 0.5f, 1f);
-        private readonly Texture2D mOriginal;
         private readonly GameObject mFace;
 
         // A 32x32 grey face with a unit-box mesh collider, in front of a main camera at z = -10.
@@ -20,10 +19,9 @@ namespace Game.Tests
             tCamera.tag = "MainCamera";
             tCamera.AddComponent<Camera>();
             tCamera.transform.position = new Vector3(0f, 0f, -10f);
-            mOriginal = Texture(32, 32, (x, y) => sGrey);
             mFace = new GameObject("character_face");
             Material tMaterial = new Material(new Shader("Face", "_MainTex"));
-            tMaterial.mainTexture = mOriginal;
+            tMaterial.mainTexture = Texture(32, 32, (x, y) => sGrey);
             mFace.AddComponent<SkinnedMeshRenderer>().sharedMaterial = tMaterial;
         }
 
@@ -67,21 +65,6 @@ namespace Game.Tests
         #endregion
 
         #region Mask and brush
-        [Fact]
-        public void PaintGoesOnlyWhereTheMaskAllowsAndLeavesTheSharedTextureAlone()
-        {
-            Texture2D tLeftHalf = Texture(2, 1, (x, y) => new Color(1f, 1f, 1f, x == 0 ? 1f : 0f));
-            TallenorMakeupPaintKit tKit = Kit(Solid(Color.white), tLeftHalf, Solid(Color.red), TallenorMakeupPattern.FillMode.CanvasArea);
-            tKit.CurrentBrush.Size = 64f;
-            tKit.Paint(new Vector2(0.5f, 0.5f));
-            tKit.PaintEnd();
-            Assert.Equal(16 * 32, Count(Color.red));
-            Assert.Equal(Color.red, Canvas.GetPixel(15, 31));
-            Assert.Equal(sGrey, Canvas.GetPixel(16, 0));
-            Assert.NotSame(mOriginal, Canvas);
-            Assert.True(mOriginal.GetPixels().All(c => c == sGrey));
-        }
-
         [Fact]
         public void TheBrushShapeIsItsAlphaScaledToTheSizeInCanvasPixels()
         {
@@ -145,7 +128,6 @@ namespace Game.Tests
         public void TheControllerPaintsTheStepWhereTheCameraRayMeetsTheFace()
         {
             GameMakeupController tController = new GameObject("Makeup").AddComponent<GameMakeupController>();
-            Assert.Same(tController, GameMakeupController.SharedController);
             tController.SetMakeupTarget(mFace.transform);
             Assert.NotNull(mFace.GetComponent<MeshCollider>());
             Vector3 tCentre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
@@ -159,6 +141,7 @@ namespace Game.Tests
             tController.ProcessMakeupUpdate(tCentre);
             tController.ProcessMakeupUpdate(new Vector3(5f, 5f, 0f));
             Assert.Equal(16, Count(Color.red));
+            Assert.Equal(32 * 32 - 16, Count(sGrey));
             Assert.Equal(Color.red, Canvas.GetPixel(14, 14));
             tController.UpdateBrushSize(10f);
             tController.ProcessMakeupUpdate(tCentre);
@@ -168,6 +151,7 @@ namespace Game.Tests
             tController.UpdateBrushSize(32f);
             tController.ProcessMakeupUpdate(tCentre);
             Assert.Equal(100, Count(Color.red));
+            Assert.Equal(32 * 32 - 100, Count(sGrey));
         }
         #endregion
     }

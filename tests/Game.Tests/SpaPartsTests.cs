@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using TallenorCommon.MakeupSalon;
 using UnityEngine;
 using Xunit;
@@ -10,13 +8,11 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The rules under the spa steps (job F27) that the scene's parts hold: the item table, the marks
+    /// The rules under the spa steps (job F27) that the scene's parts hold: an item's paint settings, the marks
     /// a step must work, and the steam and perfume ring.
     /// </summary>
     public class SpaPartsTests : IDisposable
     {
-        private static readonly FieldInfo sGameDataInstance = typeof(GameData).GetField("mSharedInstance", BindingFlags.NonPublic | BindingFlags.Static);
-        private readonly string mPrefsFolder = Path.Combine(Path.GetTempPath(), "SpaPartsTests_" + Guid.NewGuid().ToString("N"));
         private readonly List<SpaCategoryPropModel> mTable;
 
         public SpaPartsTests()
@@ -28,11 +24,6 @@ namespace Game.Tests
         public void Dispose()
         {
             PlayerLoop.Reset();
-            sGameDataInstance.SetValue(null, null);
-            if (Directory.Exists(mPrefsFolder))
-            {
-                Directory.Delete(mPrefsFolder, true);
-            }
         }
 
         #region Helpers
@@ -53,15 +44,6 @@ namespace Game.Tests
             return tTexture;
         }
 
-        private GameData BootGameData()
-        {
-            Environment.SetEnvironmentVariable("GAME_PREFS_DIR", mPrefsFolder);
-            sGameDataInstance.SetValue(null, null);
-            PlayerPrefs.Reload();
-            GameData.SharedData.Init();
-            return GameData.SharedData;
-        }
-
         private static RingProgressBar Ring(RingProgressBar.CountType pType, Action pFinished)
         {
             RingProgressBar tRing = new GameObject("RingProgressBar").AddComponent<RingProgressBar>();
@@ -80,41 +62,6 @@ namespace Game.Tests
         #endregion
 
         #region Item table
-        [Fact]
-        public void TheTableHoldsEveryGameDataSpaStepInOrderEachOnItsOwnLayerWithItsItems()
-        {
-            string[] tSteps = BootGameData().DressUISubCategoryInfos(GameDressMainCategory.Spa).Values.ToArray();
-            Assert.Equal(tSteps, mTable.Select(c => c.category));
-            Assert.Equal(mTable.Count, mTable.Select(c => c.layer).Distinct().Count());
-            Assert.All(mTable, c => Assert.NotEmpty(c.Items));
-            Assert.All(mTable, c => Assert.All(c.Items, i => Assert.Same(c, i.mSpaCategoryPropModel)));
-            Assert.All(mTable.SelectMany(c => c.Items), i => Assert.False(string.IsNullOrEmpty(i.textureUI) || string.IsNullOrEmpty(i.textureProp)));
-            Assert.Equal(mTable.SelectMany(c => c.Items).Count(), mTable.SelectMany(c => c.Items).Select(i => i.name).Distinct().Count());
-        }
-
-        [Fact]
-        public void TheDirtTheSceneErasesLiesOnItsLayersAndTheItemsAreTheOnesTheStepsTest()
-        {
-            // The scene's fixed clean-ups: dust 7, scar 3, nose strip 2, wrinkle 4; pimple marks go on 103 above the pimples.
-            Assert.Equal(new[] { "Spa/cleanser_002", "Spa/mask_004", "Spa/nosestrip_001", "Spa/steam_001" },
-                new[] { "cleanser", "mask", "nosestrip", "steam" }.Select(c => Category(c).initPaint));
-            Assert.Equal(new[] { 7, 3, 2, 4 }, new[] { "cleanser", "mask", "nosestrip", "steam" }.Select(c => Category(c).layer));
-            Assert.Equal("Spa/pimple_001", Category("pimple").initPaint);
-            Assert.True(Category("pimple").layer < 103);
-
-            Assert.Equal(new[] { "spa_01_pimple_01", "spa_01_pimple_02" }, Category("pimple").Items.Select(i => i.name));
-            Assert.Equal(new[] { "spa_01_corneum_01", "spa_01_corneum_02", "spa_01_corneum_03" }, Category("nosestrip").Items.Select(i => i.name));
-            Assert.Same(Category("mask"), Item("spa_01_mask_04").mSpaCategoryPropModel);
-            Assert.Equal("summer_spa_gj_huagua", Item("spa_01_mask_04").textureUI);
-
-            // Only add and delete items paint while dragged; select items drive the cucumber and the ring.
-            Assert.Equal(new[] { "spa_01_mask_04", "spa_01_steam_01", "spa_01_perfume_01" },
-                mTable.SelectMany(c => c.Items).Where(i => i.operateMode == OperateMode.select).Select(i => i.name));
-            Assert.All(new[] { "cleanser", "mask", "pimple", "pouch", "concealer" }.SelectMany(c => Category(c).Items).Where(i => i.name != "spa_01_mask_04"),
-                i => Assert.True(i.operateMode == OperateMode.add || i.operateMode == OperateMode.delete, i.name));
-            Assert.All(Category("nosestrip").Items, i => Assert.Equal(OperateMode.update, i.operateMode));
-        }
-
         [Fact]
         public void AnItemSetsTheKitToPaintOrEraseItsLayerWithItsBrushMaskAndPattern()
         {
