@@ -3,8 +3,8 @@ using UnityEngine;
 namespace TallenorCommon.GlobalCommon
 {
     /// <summary>
-    /// A store product: bundle id, title, icon, description and contents, and whether it has
-    /// been bought. The purchase status is saved with a check value built from the encryption
+    /// A store product: bundle id, title and contents (its icon and description are not kept),
+    /// and whether it has been bought. The purchase status is saved with a check value built from the encryption
     /// prefix, and a status whose check value does not match reads as not bought.
     /// </summary>
     public class TallenorStoreProductItemData
@@ -12,8 +12,6 @@ namespace TallenorCommon.GlobalCommon
         private string mEncryptionPrefix;
         private string mBundleId;
         private string mTitle;
-        private TallenorUISpriteButtonData mIconData;
-        private string mDescription;
         private TallenorStoreProductItemContentBaseData[] mContents;
         private bool mIsPurchased;
 
@@ -27,8 +25,6 @@ namespace TallenorCommon.GlobalCommon
             mEncryptionPrefix = pEncryptionPrefix;
             mBundleId = pBundleId;
             mTitle = pTitle;
-            mIconData = pIconData;
-            mDescription = pDescription;
             mContents = pContents;
         }
 
