@@ -17,9 +17,9 @@ public class ClickButton : MonoBehaviour
 		
 		void Update ()
 		{
-				// GetKey is true on every frame the key is held, so each held frame starts another
-				// pop-up.
-				if (Input.GetKey(KeyCode.A)) {
+				// GetKeyDown is true only on the frame the key goes down, so one press starts one
+				// pop-up however long the key is held.
+				if (Input.GetKeyDown(KeyCode.A)) {
 						StartCoroutine (showClickEffects ());
 				} 
 		

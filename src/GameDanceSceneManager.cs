@@ -1172,6 +1172,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 			isAngery = false;
 
 			mMissCount = 0;
+			mAllCombo = true;
 			
 	      mCombo = 0;
 	      mDanceResult = false;
@@ -1214,22 +1215,26 @@ public class GameDanceSceneManager : GameSceneManagerBase
 
 	     			// After the angry animation, the player rejoins at whatever move rival 1 is
 	     			// playing, at the same normalized time, so the three stay in step. If rival 1
-	     			// is between clips, no name matches and tCurName stays null.
+	     			// is between clips, no name matches and the player starts rival 1's next move
+	     			// with it below.
+	     			tCurDanceOrderNumber[0] = tCurDanceOrderNumber[1];
 	     			for (int i=0;i<mCurDanceOrder.Length;i++)
 				    {
 				     	if (mAnimFlowRoles[1].RoleObject.animation.IsPlaying(mCurDanceOrder[i]))
 				     	{
 				     		tCurName = mCurDanceOrder[i];
-				     		tCurDanceOrderNumber[0] = tCurDanceOrderNumber[1];
 				     		break;
 				     	}
 				    }
 
+					if (tCurName != null)
+					{
 					float  tNormalizedTime = mAnimFlowRoles[1].RoleObject.animation[tCurName].normalizedTime;					
 
 					mAnimFlowRoles[0].RoleObject.animation[tCurName].normalizedTime = tNormalizedTime;
 
 	     			mAnimFlowRoles[0].RoleObject.animation.Play(tCurName);
+					}
      			}
 
 			}

@@ -31,6 +31,9 @@ public class GameFaceController : MonoBehaviour
 		
 		set
 		{
+			// A request made while a preset's assets load prepares the preset again, so it is not dropped.
+			if (value == PlayStatus.UpDate && mPlayStatus == PlayStatus.WaitLoadAssets)
+				mFaceType = GameSelectFaceType.Invalid;
 			mPlayStatus = value;
 		}
 	}

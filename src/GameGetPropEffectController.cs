@@ -49,7 +49,7 @@ public class GameGetPropEffectController : MonoBehaviour
 
 		void Start ()
 		{
-				mCollectColorPropertyNames = new string[] {"_MainColor", "_TintColor"
+				mCollectColorPropertyNames = new string[] {"_Color", "_MainColor", "_TintColor"
 				};
 				// With no target set, the effect acts on this object.
 				if (targetGameObject == null) {
@@ -98,7 +98,7 @@ public class GameGetPropEffectController : MonoBehaviour
 				float pLerpSpeed = 1 / ColorChangeDuration;
 
 				string pColorNameId = GetColorPropertyNameId ();
-				// An empty name means the material has neither known colour property.
+				// An empty name means the material has none of the known colour properties.
 				if (pColorNameId == string.Empty) {
 						Debug.LogError ("You must select a Shader which has a color property !");
 						yield break;

@@ -647,12 +647,10 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
     }
 
     /// <summary>
-    /// mSelectedIconItemData is set to null first, so the texture-release branch below it never
-    /// runs. Every call ends up only clearing the makeup controller's assets and unloading unused
-    /// assets.
+    /// Releases the textures of the selected icon's item, then clears the selection, the makeup
+    /// controller's assets and unloads unused assets.
     /// </summary>
     private void CleanUsingAssets() {
-        mSelectedIconItemData = null;
         if (mSelectedIconItemData != null) {
             TallenorDressModelPackBundleRefData tRefData = mSelectedIconItemData.linkedModelPackBundleData;
             foreach (TallenorDressMaterialInfo tMaterialInfo in mSelectedIconItemData.linkedModelItemInfo.materialInfos) {
@@ -661,6 +659,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
             tRefData.CleanAllUnusedDatas();
             mDressAssetManager.CleanAllUnusedModelDatas();
         }
+        mSelectedIconItemData = null;
         mMakeupController.CleanAssets();
         TallenorGlobalDefs.CleanUnusedAssets();
     }
@@ -1558,17 +1557,18 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
 
         // Waits a frame so freshly dressed renderers are registered before they are looked up.
         yield return new WaitForEndOfFrame();
-        GameObject tEyeObj = FindCurDressedStyleMeshRenderer(mData.GetCategoryName(GameDressSubCategory.eyecolor)).gameObject;
-        GameObject tEyelashObj = FindCurDressedStyleMeshRenderer(mData.GetCategoryName(GameDressSubCategory.eyelash)).gameObject;
-        GameObject tEyebrowObj = FindCurDressedStyleMeshRenderer(mData.GetCategoryName(GameDressSubCategory.eyebrow)).gameObject;
-        MegaMorph tEyeMegaMorph = (MegaMorph)tEyeObj.GetComponent<MegaMorph>();
-        MegaMorph tEyelashMegaMorph = (MegaMorph)tEyelashObj.GetComponent<MegaMorph>();
-        MegaMorph tEyebrowMegaMorph = (MegaMorph)tEyebrowObj.GetComponent<MegaMorph>();
+        // A part that is not dressed has no renderer and is passed over.
+        SkinnedMeshRenderer tEyeRenderer = FindCurDressedStyleMeshRenderer(mData.GetCategoryName(GameDressSubCategory.eyecolor));
+        SkinnedMeshRenderer tEyelashRenderer = FindCurDressedStyleMeshRenderer(mData.GetCategoryName(GameDressSubCategory.eyelash));
+        SkinnedMeshRenderer tEyebrowRenderer = FindCurDressedStyleMeshRenderer(mData.GetCategoryName(GameDressSubCategory.eyebrow));
+        MegaMorph tEyeMegaMorph = tEyeRenderer != null ? (MegaMorph)tEyeRenderer.GetComponent<MegaMorph>() : null;
+        MegaMorph tEyelashMegaMorph = tEyelashRenderer != null ? (MegaMorph)tEyelashRenderer.GetComponent<MegaMorph>() : null;
+        MegaMorph tEyebrowMegaMorph = tEyebrowRenderer != null ? (MegaMorph)tEyebrowRenderer.GetComponent<MegaMorph>() : null;
 
         for (int i = 0; i < mFaceMegaMorphVal.Length; i++) {
-            tEyeMegaMorph.SetPercent(i, mFaceMegaMorphVal[i]);
-            tEyelashMegaMorph.SetPercent(i, mFaceMegaMorphVal[i]);
-            tEyebrowMegaMorph.SetPercent(i, mFaceMegaMorphVal[i]);
+            if (tEyeMegaMorph != null) tEyeMegaMorph.SetPercent(i, mFaceMegaMorphVal[i]);
+            if (tEyelashMegaMorph != null) tEyelashMegaMorph.SetPercent(i, mFaceMegaMorphVal[i]);
+            if (tEyebrowMegaMorph != null) tEyebrowMegaMorph.SetPercent(i, mFaceMegaMorphVal[i]);
         }
     }
 

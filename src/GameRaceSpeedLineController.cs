@@ -28,7 +28,7 @@ public class GameRaceSpeedLineController :MonoBehaviour
 	void Start ()
 	{
 		
-		mCollectColorPropertyNames = new string[]{"_MainColor", "_TintColor"};
+		mCollectColorPropertyNames = new string[]{"_Color", "_MainColor", "_TintColor"};
 		mColorPropertyName = GetColorPropertyNameId();
 		// mStoredColrs must hold at least one colour.
 		mCurShowColor = mStoredColrs[0];

@@ -420,7 +420,7 @@ public class GameRoleSceneManager : GameSceneManagerBase
 
         #region Process Content Pickup
         GameObject tHitObject = TallenorGlobalDefs.PickObject(mMainCamera, pTapGesture.Position, mMainCamera.cullingMask);
-        GameRoleData tRoleData = tHitObject.GetComponent<GameRoleData>();
+        GameRoleData tRoleData = tHitObject != null ? tHitObject.GetComponent<GameRoleData>() : null;
         if (tRoleData != null)
         {
             // Selection is exclusive: the tapped role and its name are switched on and every other

@@ -2715,11 +2715,12 @@ public class GameSpaSceneManager : GameSceneManagerBase
 
         bool tHasNext = false;
         mLastItemDataName = mCurrItemDataName;
+        string tNextOperation = NextOperation(mCurrItemDataName);
         for (int i = 0; i < tGameUIDressCategoryFrameSpriteButton.Length; i++)
         {
             GameUIDressCategoryFrameSpriteButton pGameUIDressCategoryFrameSpriteButton = tGameUIDressCategoryFrameSpriteButton[i];
             // Buttons are matched by name against the next unfinished step.
-            if (pGameUIDressCategoryFrameSpriteButton.ItemData.Name == NextOperation(mCurrItemDataName))
+            if (pGameUIDressCategoryFrameSpriteButton.ItemData.Name == tNextOperation)
             {
                 tHasNext = true;
 				mCurrUIPlayTween = pGameUIDressCategoryFrameSpriteButton.gameObject.GetComponentInChildren<UIPlayTween>();
@@ -2820,6 +2821,11 @@ public class GameSpaSceneManager : GameSceneManagerBase
             {
                 return pNextOperation;
             }
+        }
+        // A finished step is passed over for the one after it; past the last step the props are cleared.
+        if (pNextOperation != "perfume")
+        {
+            return NextOperation(pNextOperation);
         }
         ClickSwitchCategory();
         return string.Empty;
@@ -3062,6 +3068,11 @@ public class GameSpaSceneManager : GameSceneManagerBase
     private void StartSteamAndPerfume(GameUIDragButton pGameUIDragButton)
     {
         SpaItemPropModel tSpaItemPropModel = pGameUIDragButton.ItemData;
+        // A ring left by a press that ended without a drag goes before a new one is made.
+        if (mRingProgressBar != null)
+        {
+            Destroy(mRingProgressBar);
+        }
 
         if (tSpaItemPropModel.mSpaCategoryPropModel.category == "steam")
         {

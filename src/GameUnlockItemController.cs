@@ -82,6 +82,6 @@ public class GameUnlockItemController : MonoBehaviour {
 		if (unlockEffect.audio != null) {
 			unlockEffect.audio.Stop();
 		}
-		Destroy(unlockEffect.gameObject);
+		Destroy(effectObj);
 	}
 }

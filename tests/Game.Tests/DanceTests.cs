@@ -289,6 +289,29 @@ namespace Game.Tests
             Assert.DoesNotContain(mLog, l => l.StartsWith("Exception"));
         }
 
+        // The player's anger ends in the frame where rival 1 is between two moves: the player starts rival 1's next
+        // move with it, and the dance goes on.
+        [Fact]
+        public void AnAngerEndingWhileRival1IsBetweenMovesJoinsItsNextMove()
+        {
+            EnterDance(false);
+            Assert.True(WaitFor("UI Panel - Popup DanceHardSelect", 5f));
+            mHost.Run("tap \"Button - Beginner\"");
+            for (int i = 0; i < 30 * 30 && !Playing("CharacterRoot/Character", "daduan"); i++)
+            {
+                mHost.Run("frame");
+            }
+            Animation tPlayer = TestHost.Find("CharacterRoot/Character").animation;
+            Animation tRival = TestHost.Find("stooge 1").animation;
+            // Both clips end in the second frame from now.
+            tPlayer["daduan"].time = 1.95f;
+            tRival["dance"].time = 7.95f;
+            mHost.Run("frame 3");
+            Assert.True(tPlayer.IsPlaying("dance") && tRival.IsPlaying("dance"));
+            Assert.Equal(tRival["dance"].time, tPlayer["dance"].time);
+            Assert.DoesNotContain(mLog, l => l.StartsWith("Exception"));
+        }
+
         // With no video ready a loss offers only the map (the try-again popup is the one with a video).
         [Fact]
         public void ALossWithNoVideoReadyOffersOnlyTheMap()

@@ -61,7 +61,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ClickButtonShowsAPopupWhileAIsHeldAndHidesAllAfterASecond()
+        public void ClickButtonShowsOnePopupAPressOfAHeldOrNotAndHidesAllAfterASecond()
         {
             TestHost tHost = new TestHost().Run("new Button", "new Sparks Button", "particles Sparks 2");
             foreach (string tName in new[] { "Perfect", "Cool", "Good", "Miss" })
@@ -69,14 +69,18 @@ namespace Game.Tests
                 tHost.Run("new " + tName, "clips " + tName + " Dance_UI_Cool_Effect:0.5", "active " + tName + " false");
             }
             tHost.Run("add Button ClickButton", "set Button ClickButton mScorePerfect Perfect", "set Button ClickButton mScoreCool Cool",
-                "set Button ClickButton mScoreGood Good", "set Button ClickButton mScoreMiss Miss", "frame", "key A", "frame", "keyup A");
+                "set Button ClickButton mScoreGood Good", "set Button ClickButton mScoreMiss Miss", "frame", "key A", "frame");
             GameObject tShown = Assert.Single(new[] { "Perfect", "Cool", "Good", "Miss" }.Select(TestHost.Find), o => o.activeSelf);
             Assert.True(tShown.animation.IsPlaying("Dance_UI_Cool_Effect"));
             Assert.True(TestHost.Find("Sparks").particleSystem.isPlaying);
-            tHost.Run("wait 0.9");
+            // Held half a second, the key gives no other pop-up; all are hidden a second after the press.
+            tHost.Run("wait 0.5", "keyup A", "wait 0.4");
             Assert.True(tShown.activeSelf);
             tHost.Run("wait 0.2");
             Assert.All(new[] { "Perfect", "Cool", "Good", "Miss" }, n => Assert.False(TestHost.Find(n).activeSelf));
+            // The next press keeps its pop-up for its own second.
+            tHost.Run("key A", "frame", "keyup A", "wait 0.2");
+            Assert.Single(new[] { "Perfect", "Cool", "Good", "Miss" }.Select(TestHost.Find), o => o.activeSelf);
         }
 
         [Fact]
@@ -110,9 +114,13 @@ namespace Game.Tests
         {
             TestHost tHost = new TestHost().Run("new Line", "material Line Additive _MainTex _TintColor", "add Line GameRaceSpeedLineController",
                 "set Line GameRaceSpeedLineController mStoredColrs 1,0,0,1 0,0,1,1", "set Line GameRaceSpeedLineController mSpeedLineHideColor 0,0,0,0",
-                "set Line GameRaceSpeedLineController mIsUvShouldChange true", "wait 1");
+                "set Line GameRaceSpeedLineController mIsUvShouldChange true",
+                "new Plain", "material Plain Diffuse _MainTex _Color", "add Plain GameRaceSpeedLineController",
+                "set Plain GameRaceSpeedLineController mStoredColrs 1,0,0,1", "set Plain GameRaceSpeedLineController mIsUvShouldChange true", "wait 1");
             Color tShown = MaterialOf("Line").GetColor("_TintColor");
             Assert.True(tShown.r > 0.95f && tShown.b < 0.05f);
+            // A material with the engine's usual colour name takes the colour as well.
+            Assert.True(MaterialOf("Plain").GetColor("_Color").r > 0.95f);
             TestHost.Find("Line").GetComponent<GameRaceSpeedLineController>().SetCurUseColor(1);
             Assert.Equal(0f, MaterialOf("Line").GetColor("_TintColor").a);
             tHost.Run("wait 1");
@@ -130,7 +138,9 @@ namespace Game.Tests
                 "set Prop GameGetPropEffectController EularChangeFunction true", "set Prop GameGetPropEffectController fromColor 0,0,0,1",
                 "set Prop GameGetPropEffectController toColor 1,1,1,1", "set Prop GameGetPropEffectController toScale 2,2,2",
                 "set Prop GameGetPropEffectController toEurlarAngle 0,90,0", "set Prop GameGetPropEffectController ScaleChangeDuration 0.5",
-                "frame", "call Prop PlayEffct", "wait 0.25");
+                "new Gem", "material Gem Diffuse _Color", "add Gem GameGetPropEffectController", "set Gem GameGetPropEffectController ColorChangeFunction true",
+                "set Gem GameGetPropEffectController fromColor 0,0,0,1", "set Gem GameGetPropEffectController toColor 1,1,1,1",
+                "frame", "call Prop PlayEffct", "call Gem PlayEffct", "wait 0.25");
             Transform tProp = TestHost.Find("Prop").transform;
             Assert.InRange(tProp.localScale.x, 1.4f, 1.6f);
             Assert.InRange(tProp.localEulerAngles.y, 15f, 30f);
@@ -138,6 +148,7 @@ namespace Game.Tests
             Assert.Equal(2f, tProp.localScale.x, 3);
             Assert.Equal(90f, tProp.localEulerAngles.y, 1);
             Assert.Equal(1f, MaterialOf("Prop").GetColor("_MainColor").r, 3);
+            Assert.Equal(1f, MaterialOf("Gem").GetColor("_Color").r, 3);
         }
 
         [Fact]

@@ -91,6 +91,7 @@ namespace Game.Tests
             }
             mHost.Run("tap Background", "wait 0.1");
             Assert.Equal("2/2", Selected());
+            Assert.DoesNotContain(mLog, l => l.StartsWith("Exception"));
         }
 
         // Default means no face yet: Face1 is shown and the map button stores it; a stored face is kept by

@@ -277,7 +277,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F27_TheSteamRingFillsOnlyOverTheFaceAndAFinishedStepSelectsTheOneAfterItAndScoresTen()
+        public void F27_TheSteamRingFillsOnlyOverTheFaceAndAFinishedStepSelectsTheNextUnfinishedOneAndScoresTen()
         {
             EnterBoughtSpa();
             mHost.Run("tap \"Category - steam\"", "wait 1");
@@ -303,9 +303,18 @@ namespace Game.Tests
             AssertSelected("pouch");
             Assert.Contains("Spa Item Pouch(Clone)", Screen());
 
-            // The back key leaves for the map with the one finished step scored.
+            // The nose strip, finished with the steam after it done already, passes over the steam to the pouch.
+            mHost.Run("tap \"Category - nosestrip\"", "wait 1");
+            Press("Spa Item NoseStrip(Clone)");
+            MoveTo(FaceScreen(0.5f, 0.45f));
+            mHost.Run("release", "wait 0.5", "drag summer_spa_dj_corneum_01(Clone) -100 0", "wait 1");
+            Assert.True(Spa.mOperationsResults["nosestrip"]);
+            AssertSelected("pouch");
+            Assert.Contains("Spa Item Pouch(Clone)", Screen());
+
+            // The back key leaves for the map with the two finished steps scored.
             Assert.Equal("Map", MapTests.LevelAfter(mHost, "back"));
-            Assert.Equal(10, GameScoreManager.SharedScore.SceneScore(GameSceneNames.SPA));
+            Assert.Equal(20, GameScoreManager.SharedScore.SceneScore(GameSceneNames.SPA));
             Assert.DoesNotContain(mLog, l => l.StartsWith("Exception"));
         }
     }
