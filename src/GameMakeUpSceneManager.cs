@@ -676,7 +676,8 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
             if (tItemDataName.StartsWith("_")) {
                 tItemDataName = tItemDataName.Remove(0, 1);
             }
-            if (mDressController.StyleItemIsDressed(tItemDataName)) {
+            bool tIsDressed = mDressController.StyleItemIsDressed(tItemDataName);
+            if (tIsDressed) {
                 mDressController.PrepareRemoveStyleItem(tItemDataName, tItemData);
             } else {
                 mDressAssetManager.DressStylePackCancelNewUnlockFlag((TallenorDressStylePackInfo)tItemData.linkedIconPackBundleData.IconPackInfo, tItemData.StyleItemInfo.id);
@@ -685,15 +686,15 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
             }
             mPlayStatus = PlayStatus.DressPrepare;
 
-            // Keeps only the newest painting, so the next visit can restore it in
-            // addRestoreLastPainting.
+            // Keeps only the newest painting put on (none once it is taken off), so the next visit
+            // can restore it in addLastPainting.
             if (tItemData.StyleItemInfo.category == mData.GetCategoryName(GameDressSubCategory.painting)) {
                 if (mData.lastMakeupPainting == null) {
                     mData.lastMakeupPainting = new Dictionary<string, string>();
                 } else {
                     mData.lastMakeupPainting.Clear();
                 }
-                mData.lastMakeupPainting.Add(mData.GetCategoryName(GameDressSubCategory.painting), tItemData.StyleItemInfo.icon);
+                if (!tIsDressed) mData.lastMakeupPainting.Add(mData.GetCategoryName(GameDressSubCategory.painting), tItemData.StyleItemInfo.icon);
                 StartCoroutine(StopPalyOperationAnimation(mData.mCharacterFaceSee.AnimName));
             } else {
                 mCharacterAnimationPlayer.SwitchAnimation(true);

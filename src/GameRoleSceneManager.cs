@@ -467,6 +467,11 @@ public class GameRoleSceneManager : GameSceneManagerBase
 
         if (pSaveSelected )
         {
+            // The roles are dressed first: until then the dress controller works on a role, not the main character.
+            while (!mGameMainController.CopyDressStartPrepared)
+            {
+                yield return new WaitForEndOfFrame();
+            }
             mData.SelectedFaceType = mSelectedFaceType;
             // Sets the face controller to UpDate and waits until it returns to None, so the stored
             // face is applied before the scene changes.

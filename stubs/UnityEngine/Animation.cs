@@ -128,9 +128,10 @@ namespace UnityEngine
                     Stop(tOther);
                 }
             }
-            if (!tState.mPlaying)
+            // A stopped state is at time 0 (Stop rewinds it) unless its time was set before Play.
+            if (!tState.mPlaying && tState.speed < 0f)
             {
-                tState.time = tState.speed < 0f ? tState.length : 0f;
+                tState.time = tState.length;
             }
             tState.mPlaying = true;
             tState.enabled = true;

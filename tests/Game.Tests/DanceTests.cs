@@ -289,20 +289,28 @@ namespace Game.Tests
             Assert.DoesNotContain(mLog, l => l.StartsWith("Exception"));
         }
 
-        // The player's anger ends in the frame where rival 1 is between two moves: the player starts rival 1's next
-        // move with it, and the dance goes on.
+        // After the player's anger she joins the move rival 1 is in, at its time; when the anger ends in the frame
+        // where rival 1 is between two moves, she starts rival 1's next move with it, and the dance goes on.
         [Fact]
-        public void AnAngerEndingWhileRival1IsBetweenMovesJoinsItsNextMove()
+        public void AfterTheAngerThePlayerJoinsRival1sMoveAtItsTimeOrItsNextMove()
         {
             EnterDance(false);
             Assert.True(WaitFor("UI Panel - Popup DanceHardSelect", 5f));
             mHost.Run("tap \"Button - Beginner\"");
-            for (int i = 0; i < 30 * 30 && !Playing("CharacterRoot/Character", "daduan"); i++)
+            Animation tPlayer = TestHost.Find("CharacterRoot/Character").animation;
+            Animation tRival = TestHost.Find("stooge 1").animation;
+            for (int i = 0; i < 30 * 30 && !tPlayer.IsPlaying("daduan"); i++)
             {
                 mHost.Run("frame");
             }
-            Animation tPlayer = TestHost.Find("CharacterRoot/Character").animation;
-            Animation tRival = TestHost.Find("stooge 1").animation;
+            mHost.Run("wait 2.1");
+            Assert.True(tPlayer.IsPlaying("dance"));
+            Assert.Equal(tRival["dance"].time, tPlayer["dance"].time, 3);
+
+            for (int i = 0; i < 30 * 30 && !tPlayer.IsPlaying("daduan"); i++)
+            {
+                mHost.Run("frame");
+            }
             // Both clips end in the second frame from now.
             tPlayer["daduan"].time = 1.95f;
             tRival["dance"].time = 7.95f;

@@ -82,6 +82,10 @@ namespace Game.Tests
             Assert.Contains("painting painting_001", Line("character dress:"));
             mHost.Run("tap _painting_001", "wait 0.5");
             Assert.DoesNotContain("painting", Line("character dress:"));
+            // The painting taken off stays off on the next visit.
+            Assert.Equal("Map", MapTests.LevelAfter(mHost, "back"));
+            Enter();
+            Assert.DoesNotContain("painting", Line("character dress:"));
             AssertNoException();
         }
 

@@ -109,6 +109,17 @@ namespace Game.Tests
             Assert.Equal(pAfter, GameData.SharedData.SelectedFaceType);
         }
 
+        // Confirm tapped as the scene opens, while the roles are still being dressed, dresses the main character.
+        [Fact]
+        public void AConfirmWhileTheRolesAreDressedStillDressesTheMainCharacter()
+        {
+            mHost = MapTests.StartGame(false);
+            Assert.Equal(RoleLevel, MapTests.LevelAfter(mHost, "tap \"Button - Role\""));
+            Assert.Equal("Map", MapTests.LevelAfter(mHost, "tap \"Button - Confirm\""));
+            Assert.Equal(GameSelectFaceType.Face1, GameData.SharedData.SelectedFaceType);
+            Assert.Contains("hair hair_001", MapTests.Look(mHost));
+        }
+
         [Fact]
         public void OneLeaveSequenceAtATimeConfirmWaitsForTheFaceAndTheMapButtonWaitsWithIt()
         {
