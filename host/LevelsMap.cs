@@ -14,7 +14,7 @@ namespace GameHost
             Application.RegisterLevel(GameSceneId.Map.ToString(), BuildMap);
             Resources.Register("princess_map_bg", () => Placeholders.Texture("princess_map_bg"));
             Resources.Register("music01", () => new AudioClip("music01", 60f));
-            Resources.Register("common_retaus", BuildRetaus);
+            Resources.Register("common_retaus", BuildRateUs);
         }
 
         /// <summary>
@@ -102,13 +102,13 @@ namespace GameHost
         }
 
         /// <summary>The rating prompt, a UI root of its own.</summary>
-        private static GameObject BuildRetaus()
+        private static GameObject BuildRateUs()
         {
-            GameObject tRetaus = UiRoot("common_retaus");
-            tRetaus.AddComponent<GameRetaus>();
-            TouchSprite(tRetaus.transform, "Button - Rate", "retaus_rate", -120f, -100f, 200, 80, 61);
-            TouchSprite(tRetaus.transform, "Button - Later", "retaus_later", 120f, -100f, 200, 80, 61);
-            return tRetaus;
+            GameObject tRateUs = UiRoot("common_retaus");
+            tRateUs.AddComponent<GameRateUs>();
+            TouchSprite(tRateUs.transform, "Button - Rate", "retaus_rate", -120f, -100f, 200, 80, 61);
+            TouchSprite(tRateUs.transform, "Button - Later", "retaus_later", 120f, -100f, 200, 80, 61);
+            return tRateUs;
         }
     }
 }

@@ -1401,7 +1401,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
     	iTween.MoveTo(mPauseDance.gameObject, iTween.Hash(new object[]{"position", new Vector3(-67 - 0, mPauseDance.transform.localPosition.y, mPauseDance.transform.localPosition.z),"islocal", true,
 													 "time", 0.2f, "easetype", iTween.EaseType.easeInOutElastic}));
     	ChangePlayStatus(PlayStatus.ShowScore);
-    	mData.canShowRetausPopup = true;
+    	mData.canShowRateUsPopup = true;
     }
 
      /// <summary>

@@ -1096,7 +1096,7 @@ public class GameData
     public bool IdleTimeout { private get; set; }
 
     public float IdleTimeoutTime = 10;
-    public bool canShowRetausPopup = false;
+    public bool canShowRateUsPopup = false;
 
     public void InitInvitationData()
     {

@@ -42,8 +42,8 @@ public class GameMapSceneManager : GameSceneManagerBase
     //首次執行遊戲的教學畫面
     public GameObject firstGameTutorialPrefab;               //第一次開啟遊戲看的到東西
     private bool mPopupFinished = false;                     //是否有圖片正在跳出
-    private bool mRetausIsProcessing = false;
-    private GameRetaus mGameRetaus;
+    private bool mRateUsIsProcessing = false;
+    private GameRateUs mGameRateUs;
     private GameObject HasNewsObj;
     private GameObject NoNewsObj;
 
@@ -216,14 +216,14 @@ public class GameMapSceneManager : GameSceneManagerBase
         }
         else
         {
-            if (mData.canShowRetausPopup)
+            if (mData.canShowRateUsPopup)
             {
-                showRateus();
+                showRateUs();
             }
         }
-        // The rating prompt is offered at most once per time canShowRetausPopup is set, and never
+        // The rating prompt is offered at most once per time canShowRateUsPopup is set, and never
         // on the first run.
-        mData.canShowRetausPopup = false;
+        mData.canShowRateUsPopup = false;
     }
 
     /// <summary>
@@ -308,9 +308,9 @@ public class GameMapSceneManager : GameSceneManagerBase
 
         // The back key closes the rating prompt, then the invitation UI, before it leaves the
         // scene. Once those are closed, it always returns to Main.
-        if (mRetausIsProcessing && mGameRetaus != null)
+        if (mRateUsIsProcessing && mGameRateUs != null)
         {
-            mGameRetaus.ProcessBackEvent();
+            mGameRateUs.ProcessBackEvent();
             return true;
         }
 
@@ -654,7 +654,7 @@ public class GameMapSceneManager : GameSceneManagerBase
                 return false;
             }
 
-            if (mRetausIsProcessing)
+            if (mRateUsIsProcessing)
             {
                 return false;
             }
@@ -988,21 +988,21 @@ public class GameMapSceneManager : GameSceneManagerBase
         pButton.Pressed = pIsDown;
     }
 
-    private void showRateus()
+    private void showRateUs()
     {
         // If the prefab fails to load, the prompt is skipped and scene touch stays allowed.
-        GameObject retaus = Instantiate(Resources.Load("common_retaus")) as GameObject;
+        GameObject rateUs = Instantiate(Resources.Load("common_retaus")) as GameObject;
 
-        if(retaus != null)
+        if(rateUs != null)
         {
-            mGameRetaus = retaus.GetComponent<GameRetaus>();
-            mGameRetaus.onRetausProcessFinished += OnRetausProcessFinished;
-            mRetausIsProcessing = true;
+            mGameRateUs = rateUs.GetComponent<GameRateUs>();
+            mGameRateUs.onRateUsProcessFinished += OnRateUsProcessFinished;
+            mRateUsIsProcessing = true;
         }
     }
 
-    private void OnRetausProcessFinished()
+    private void OnRateUsProcessFinished()
     {
-        mRetausIsProcessing = false;
+        mRateUsIsProcessing = false;
     }
 }

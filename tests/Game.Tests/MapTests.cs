@@ -181,10 +181,10 @@ namespace Game.Tests
         [Fact]
         public void C16_IdleTimeRaisesTheNewsAndTheRatingPromptShowsOnceAfterADance()
         {
-            mHost = StartGame(false, () => GameData.SharedData.canShowRetausPopup = true);
+            mHost = StartGame(false, () => GameData.SharedData.canShowRateUsPopup = true);
             Assert.Contains("Phone - No News", Look(mHost));
             Assert.NotNull(TestHost.Find("common_retaus(Clone)"));
-            Assert.False(GameData.SharedData.canShowRetausPopup);
+            Assert.False(GameData.SharedData.canShowRateUsPopup);
 
             // The prompt holds the map until it is answered.
             mHost.Run("drag - 100 0");

@@ -3,11 +3,11 @@ using UnityEngine;
 
 /// <summary>
 /// The rating prompt: Rate opens the store's rating page, Later (or the back key) declines; either way the
-/// prompt goes and onRetausProcessFinished is raised.
+/// prompt goes and onRateUsProcessFinished is raised.
 /// </summary>
-public class GameRetaus : MonoBehaviour
+public class GameRateUs : MonoBehaviour
 {
-    public event Action onRetausProcessFinished;
+    public event Action onRateUsProcessFinished;
 
     private void Awake()
     {
@@ -17,16 +17,16 @@ public class GameRetaus : MonoBehaviour
 
     private void OnRateClicked(GameObject pButton)
     {
-        Debug.Log("GameRetaus: the store's rating page opened");
+        Debug.Log("GameRateUs: the store's rating page opened");
         ProcessBackEvent();
     }
 
     public void ProcessBackEvent()
     {
         Destroy(gameObject);
-        if (onRetausProcessFinished != null)
+        if (onRateUsProcessFinished != null)
         {
-            onRetausProcessFinished();
+            onRateUsProcessFinished();
         }
     }
 }
