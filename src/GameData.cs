@@ -310,7 +310,7 @@ public class GameData
     }
 
     #region ///<< 背景音乐管理函数
-    private Dictionary<GameBgMusicType, GameBgMusicContentInfo[]> mBgMusicResNamess;
+    private Dictionary<GameBgMusicType, GameBgMusicContentInfo[]> mBgMusicInfos;
 
     /// <summary>
     /// Returns null for an unregistered type or an empty list. With more than one entry, one is
@@ -319,12 +319,12 @@ public class GameData
     /// </summary>
     public GameBgMusicContentInfo BgMusicResourceName(GameBgMusicType pMusicType)
     {
-        if (!mBgMusicResNamess.ContainsKey(pMusicType))
+        if (!mBgMusicInfos.ContainsKey(pMusicType))
         {
             return null;
         }
 
-        GameBgMusicContentInfo[] musicInfos = mBgMusicResNamess[pMusicType];
+        GameBgMusicContentInfo[] musicInfos = mBgMusicInfos[pMusicType];
         if (musicInfos == null || musicInfos.Length <= 0)
         {
             return null;
@@ -341,43 +341,43 @@ public class GameData
 
     private void InitBgMusicInfos()
     {
-        mBgMusicResNamess = new Dictionary<GameBgMusicType, GameBgMusicContentInfo[]>();
-        mBgMusicResNamess.Add(GameBgMusicType.CoverAndMap, new GameBgMusicContentInfo[]
+        mBgMusicInfos = new Dictionary<GameBgMusicType, GameBgMusicContentInfo[]>();
+        mBgMusicInfos.Add(GameBgMusicType.CoverAndMap, new GameBgMusicContentInfo[]
             {
                 new GameBgMusicContentInfo("music01", 1.0f)
             });
 
-        mBgMusicResNamess.Add(GameBgMusicType.PhotoAndRole, new GameBgMusicContentInfo[]
+        mBgMusicInfos.Add(GameBgMusicType.PhotoAndRole, new GameBgMusicContentInfo[]
             {
                 new GameBgMusicContentInfo("music02", 1.0f)
             });
 
-        mBgMusicResNamess.Add(GameBgMusicType.DressupAndMakeup, new GameBgMusicContentInfo[]
+        mBgMusicInfos.Add(GameBgMusicType.DressupAndMakeup, new GameBgMusicContentInfo[]
             {
                 new GameBgMusicContentInfo("music03", 1.0f)
             });
 
-        mBgMusicResNamess.Add(GameBgMusicType.Spa, new GameBgMusicContentInfo[]
+        mBgMusicInfos.Add(GameBgMusicType.Spa, new GameBgMusicContentInfo[]
             {
                 new GameBgMusicContentInfo("music04", 1.0f)
             });
 
-        mBgMusicResNamess.Add(GameBgMusicType.Dance_Music, new GameBgMusicContentInfo[]
+        mBgMusicInfos.Add(GameBgMusicType.Dance_Music, new GameBgMusicContentInfo[]
             {
                 new GameBgMusicContentInfo("dance_music", 1.0f)
             });
 
-        mBgMusicResNamess.Add(GameBgMusicType.Dance_Entrance, new GameBgMusicContentInfo[]
+        mBgMusicInfos.Add(GameBgMusicType.Dance_Entrance, new GameBgMusicContentInfo[]
             {
                 new GameBgMusicContentInfo("music05", 1.0f)
             });
 
-        mBgMusicResNamess.Add(GameBgMusicType.Dance_Select, new GameBgMusicContentInfo[]
+        mBgMusicInfos.Add(GameBgMusicType.Dance_Select, new GameBgMusicContentInfo[]
             {
                 new GameBgMusicContentInfo("music06", 1.0f)
             });
 
-        mBgMusicResNamess.Add(GameBgMusicType.Dance_Finished, new GameBgMusicContentInfo[]
+        mBgMusicInfos.Add(GameBgMusicType.Dance_Finished, new GameBgMusicContentInfo[]
             {
                 new GameBgMusicContentInfo("music07", 1.0f)
             });
@@ -453,7 +453,7 @@ public class GameData
     public bool GestureIconIsUsed(GameSceneId pSceneId, TallenorGestureType pGestureType)
     {
         // A missing key reads as 0, so an icon counts as unused until GestureIconUsed is called.
-        return PlayerPrefs.GetInt(pSceneId + "_" + pGestureType) == 0 ? false : true;
+        return PlayerPrefs.GetInt(pSceneId + "_" + pGestureType) != 0;
     }
     #endregion
 
@@ -468,52 +468,51 @@ public class GameData
         mDressCategoryStepInfos = new Dictionary<GameDressMainCategory, Dictionary<GameDressSubCategory, string>>();
 
         // 换装UI控件信息 - start -
-        Dictionary<GameDressSubCategory, string> null1 = null;
-        null1 = new Dictionary<GameDressSubCategory, string>();
-        null1.Add(GameDressSubCategory.Hair, "hair");
-        null1.Add(GameDressSubCategory.Swimwear, "swimwear");
-        null1.Add(GameDressSubCategory.Dress, "dress");
-        null1.Add(GameDressSubCategory.Tops, "tops");
-        null1.Add(GameDressSubCategory.Bottom, "bottom");
-        null1.Add(GameDressSubCategory.Shoes, "shoes");
-        null1.Add(GameDressSubCategory.Necklace, "necklace");
-        null1.Add(GameDressSubCategory.Earrings, "earrings");
-        null1.Add(GameDressSubCategory.Bracelet, "bracelet");
-        null1.Add(GameDressSubCategory.Wings, "wings");
-        null1.Add(GameDressSubCategory.Coverups, "coverups");
-        null1.Add(GameDressSubCategory.Glasses, "glasses");
-        null1.Add(GameDressSubCategory.Towel, "towel");
-        mDressCategoryStepInfos.Add(GameDressMainCategory.Dressup, null1);
+        Dictionary<GameDressSubCategory, string> subCategoryNames = new Dictionary<GameDressSubCategory, string>();
+        subCategoryNames.Add(GameDressSubCategory.Hair, "hair");
+        subCategoryNames.Add(GameDressSubCategory.Swimwear, "swimwear");
+        subCategoryNames.Add(GameDressSubCategory.Dress, "dress");
+        subCategoryNames.Add(GameDressSubCategory.Tops, "tops");
+        subCategoryNames.Add(GameDressSubCategory.Bottom, "bottom");
+        subCategoryNames.Add(GameDressSubCategory.Shoes, "shoes");
+        subCategoryNames.Add(GameDressSubCategory.Necklace, "necklace");
+        subCategoryNames.Add(GameDressSubCategory.Earrings, "earrings");
+        subCategoryNames.Add(GameDressSubCategory.Bracelet, "bracelet");
+        subCategoryNames.Add(GameDressSubCategory.Wings, "wings");
+        subCategoryNames.Add(GameDressSubCategory.Coverups, "coverups");
+        subCategoryNames.Add(GameDressSubCategory.Glasses, "glasses");
+        subCategoryNames.Add(GameDressSubCategory.Towel, "towel");
+        mDressCategoryStepInfos.Add(GameDressMainCategory.Dressup, subCategoryNames);
 
         // ***** 化妆UI控件信息 *****
-        null1 = new Dictionary<GameDressSubCategory, string>();
-        null1.Add(GameDressSubCategory.eyebrow, "eyebrow");
-        null1.Add(GameDressSubCategory.lipstick, "lipstick");
-        null1.Add(GameDressSubCategory.lip_gloss, "lip_gloss");
-        null1.Add(GameDressSubCategory.cheek, "cheek");
-        null1.Add(GameDressSubCategory.eyeshadow, "eyeshadow");
-        null1.Add(GameDressSubCategory.eyeliner, "eyeliner");
-        null1.Add(GameDressSubCategory.eyelash, "eyelash");
-        null1.Add(GameDressSubCategory.eyecolor, "eyecolor");
-        null1.Add(GameDressSubCategory.painting, "painting");
-        mDressCategoryStepInfos.Add(GameDressMainCategory.Makeup, null1);
+        subCategoryNames = new Dictionary<GameDressSubCategory, string>();
+        subCategoryNames.Add(GameDressSubCategory.eyebrow, "eyebrow");
+        subCategoryNames.Add(GameDressSubCategory.lipstick, "lipstick");
+        subCategoryNames.Add(GameDressSubCategory.lip_gloss, "lip_gloss");
+        subCategoryNames.Add(GameDressSubCategory.cheek, "cheek");
+        subCategoryNames.Add(GameDressSubCategory.eyeshadow, "eyeshadow");
+        subCategoryNames.Add(GameDressSubCategory.eyeliner, "eyeliner");
+        subCategoryNames.Add(GameDressSubCategory.eyelash, "eyelash");
+        subCategoryNames.Add(GameDressSubCategory.eyecolor, "eyecolor");
+        subCategoryNames.Add(GameDressSubCategory.painting, "painting");
+        mDressCategoryStepInfos.Add(GameDressMainCategory.Makeup, subCategoryNames);
 
         // ***** Spa UI控件信息 *****
-        null1 = new Dictionary<GameDressSubCategory, string>();
-        null1.Add(GameDressSubCategory.cleanser, "cleanser");
-        null1.Add(GameDressSubCategory.mask, "mask");
-        null1.Add(GameDressSubCategory.pimple, "pimple");
-        null1.Add(GameDressSubCategory.nosestrip, "nosestrip");
-        null1.Add(GameDressSubCategory.steam, "steam");
-        null1.Add(GameDressSubCategory.pouch, "pouch");
-        null1.Add(GameDressSubCategory.concealer, "concealer");
-        null1.Add(GameDressSubCategory.perfume, "perfume");
-        mDressCategoryStepInfos.Add(GameDressMainCategory.Spa, null1);
+        subCategoryNames = new Dictionary<GameDressSubCategory, string>();
+        subCategoryNames.Add(GameDressSubCategory.cleanser, "cleanser");
+        subCategoryNames.Add(GameDressSubCategory.mask, "mask");
+        subCategoryNames.Add(GameDressSubCategory.pimple, "pimple");
+        subCategoryNames.Add(GameDressSubCategory.nosestrip, "nosestrip");
+        subCategoryNames.Add(GameDressSubCategory.steam, "steam");
+        subCategoryNames.Add(GameDressSubCategory.pouch, "pouch");
+        subCategoryNames.Add(GameDressSubCategory.concealer, "concealer");
+        subCategoryNames.Add(GameDressSubCategory.perfume, "perfume");
+        mDressCategoryStepInfos.Add(GameDressMainCategory.Spa, subCategoryNames);
 
         // ***** 换肤UI控件信息 *****
-        null1 = new Dictionary<GameDressSubCategory, string>();
-        null1.Add(GameDressSubCategory.Skin, "skin");
-        mDressCategoryStepInfos.Add(GameDressMainCategory.Skins, null1);
+        subCategoryNames = new Dictionary<GameDressSubCategory, string>();
+        subCategoryNames.Add(GameDressSubCategory.Skin, "skin");
+        mDressCategoryStepInfos.Add(GameDressMainCategory.Skins, subCategoryNames);
         // 换装UI控件信息 - end -
 
         // ***** 换装资源信息 *****
@@ -899,11 +898,11 @@ public class GameData
     {
         // This is a linear scan equivalent to a lookup. An unknown face type falls back to the
         // Face1 preset.
-        foreach (KeyValuePair<GameSelectFaceType, SelectFaceModes> firDic in mSelectFaceModes)
+        foreach (KeyValuePair<GameSelectFaceType, SelectFaceModes> faceModeEntry in mSelectFaceModes)
         {
-            if (firDic.Key == pGameSelectFaceType)
+            if (faceModeEntry.Key == pGameSelectFaceType)
             {
-                return firDic.Value;
+                return faceModeEntry.Value;
             }
         }
         return mSelectFaceModes[GameSelectFaceType.Face1];
@@ -977,9 +976,8 @@ public class GameData
         fmode.designDresses.Add(mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.eyecolor], "eyecolor_004");
 
         // Add throws if Face1 is already present, so calling InitSelectFaceMode twice on the same
-        // instance fails here. The indexer assignment after it only stores the same object again.
+        // instance fails here.
         mSelectFaceModes.Add(GameSelectFaceType.Face1, fmode);
-        mSelectFaceModes[GameSelectFaceType.Face1] = fmode;
 
         fmode = new SelectFaceModes();
         fmode.skinColor = new Color(162, 108, 66);
@@ -1327,7 +1325,7 @@ public class GameData
         // This is evaluated after UpdateRecordVersion has written the new version key.
         // mLoadedRecordVersion still holds the old loaded value, though, so an upgrade or a fresh
         // install (-1) still sets this to true.
-        mIsFirstCheckNewVersion = !(mLoadedRecordVersion == RECORD_VERSION);
+        mIsFirstCheckNewVersion = mLoadedRecordVersion != RECORD_VERSION;
     }
 
     public void SaveRecord()
@@ -1575,14 +1573,14 @@ public class GameData
             string keyDate = (mDailyPresentNextDayKey + "_IsShowed").GetHashCode().ToString();
             // The default is 1 (shown), so before the first SetNextDailyPresentStartTime call no
             // invitation is triggered from this flag.
-            return PlayerPrefs.GetInt(keyDate, 1) == 0 ? false : true;
+            return PlayerPrefs.GetInt(keyDate, 1) != 0;
         }
 
         set
         {
             string keyDate = (mDailyPresentNextDayKey + "_IsShowed").GetHashCode().ToString();
             PlayerPrefs.SetInt(
-                            keyDate, !value ? 0 : 1);
+                            keyDate, value ? 1 : 0);
             SaveRecord();
         }
     }
@@ -1803,13 +1801,13 @@ public class GameData
         // "5" becomes 50000000 ticks, which is 5 s. Input that is not a number makes long.Parse
         // throw.
         long lTime = long.Parse(timeStamp + "0000000");
-        TimeSpan toNow = new TimeSpan(lTime);
-        return dtStart.Add(toNow);
+        TimeSpan sinceEpoch = new TimeSpan(lTime);
+        return dtStart.Add(sinceEpoch);
     }
 
-    public static int ConvertDateTimeInt(System.DateTime time)
+    public static int ConvertDateTimeInt(DateTime time)
     {
-        System.DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0));
+        DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0));
         // Seconds since the local-time epoch are truncated to int, which overflows for dates after
         // 2038.
         return (int)(time - startTime).TotalSeconds;

@@ -24,7 +24,7 @@ public class GameScoreManager
 
     private readonly Dictionary<string, int> mSceneScores = new Dictionary<string, int>();
 
-    // Sets a scene's score for the model as it stands, leaving out the items it wears.
+    // Stores a scene's score.
     public void setModelWithoutItem(string pSceneName, int pScore)
     {
         mSceneScores[pSceneName] = pScore;

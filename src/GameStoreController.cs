@@ -48,11 +48,11 @@ public class GameStoreController : MonoBehaviour
     private IEnumerator UpdateProductInfos(bool pBlockTouch)
     {
         GameScreenMask tMask = GameMainController.SharedController.MainScreenMask;
-        bool tMaskCollider = tMask.ColliderEnabled;
+        bool tMaskColliderEnabled = tMask.ColliderEnabled;
         mStoreProductInfoIsUpdating = true;
-        tMask.ColliderEnabled = tMaskCollider || pBlockTouch;
+        tMask.ColliderEnabled = tMaskColliderEnabled || pBlockTouch;
         yield return null;
-        tMask.ColliderEnabled = tMaskCollider;
+        tMask.ColliderEnabled = tMaskColliderEnabled;
         mStoreProductInfoIsUpdating = false;
         FindObjectOfType<GameSceneManagerBase>().UpdateStoreProductItemPriceLabels();
     }

@@ -377,7 +377,6 @@ namespace TallenorCommon.DressOrganization
             }
         }
         #endregion
-    
 
         #region UI Categories, Skins And Reward Unlocks
         // The prepared items by the names their callers prepared them under (an icon's name may differ

@@ -25,8 +25,8 @@ namespace TallenorCommon.MakeupSalon
             Material tMaterial = pTarget.GetComponent<Renderer>().material;
             string tName = string.IsNullOrEmpty(pTextureName) ? "_MainTex" : pTextureName;
             Texture2D tSource = tMaterial.GetTexture(tName) as Texture2D;
-            Texture2D tSize = tSource ?? tMaterial.mainTexture as Texture2D;
-            mCanvas = tSize != null ? new Texture2D(tSize.width, tSize.height) : new Texture2D(DefaultCanvasSize, DefaultCanvasSize);
+            Texture2D tSizeTexture = tSource ?? tMaterial.mainTexture as Texture2D;
+            mCanvas = tSizeTexture != null ? new Texture2D(tSizeTexture.width, tSizeTexture.height) : new Texture2D(DefaultCanvasSize, DefaultCanvasSize);
             mCanvas.name = tSource != null ? tSource.name : tName;
             mBase = tSource != null ? tSource.GetPixels() : new Color[mCanvas.width * mCanvas.height];
             mCanvas.SetPixels(mBase);
