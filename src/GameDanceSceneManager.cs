@@ -89,9 +89,9 @@ public class GameDanceSceneManager : GameSceneManagerBase
 	ParticleSystem[] mShowTimeParticles;
 	
 	GameObject mScorePositionObj;
-	GameObject mFirstScore;
-	GameObject mScondScore;
-	GameObject mThirdScore;
+	GameObject mFirstPlaceDancer;
+	GameObject mSecondPlaceDancer;
+	GameObject mThirdPlaceDancer;
 	
 	UILabel mTallenorScoreLabel;
 	UILabel mDancer1ScoreLabel;
@@ -101,9 +101,9 @@ public class GameDanceSceneManager : GameSceneManagerBase
 	UILabel mDance1Name;
 	UILabel mDance2Name;
 
-	int tFristIndex = 0;
-	int tScondIndex = 1;
-	int tThirdIndex = 2;
+	int mFirstPlaceIndex = 0;
+	int mSecondPlaceIndex = 1;
+	int mThirdPlaceIndex = 2;
 	
 	GameObject[] mDanceScoreObj;
 	
@@ -372,8 +372,8 @@ public class GameDanceSceneManager : GameSceneManagerBase
 
 
 		if(GameObject.Find("spectrumMeterPrefab")!=null){
-		  spectrumMeter script=GameObject.Find("spectrumMeterPrefab").GetComponent<spectrumMeter>();
-			script.audioSource = mGameMainController.audio;
+		  spectrumMeter tSpectrumMeter=GameObject.Find("spectrumMeterPrefab").GetComponent<spectrumMeter>();
+			tSpectrumMeter.audioSource = mGameMainController.audio;
 		  }
 
 		
@@ -503,20 +503,20 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		{
 			// Rivals sit at x = 0.45 for index 1 and x = -0.45 for index 2, on either side of the
 			// player at 0.
-			Vector3 posX = new Vector3(1.35f - idx * 0.9f, 0, 0);
+			Vector3 tRivalPosition = new Vector3(1.35f - idx * 0.9f, 0, 0);
 			
-			GameObject tShadowObj = GameGlobalDefs.AddChild(m3DSceneRoot, null, dancerPrefab);
-			tShadowObj.transform.localPosition = posX;
-			tShadowObj.name = "stooge " + idx;
+			GameObject tRivalObj = GameGlobalDefs.AddChild(m3DSceneRoot, null, dancerPrefab);
+			tRivalObj.transform.localPosition = tRivalPosition;
+			tRivalObj.name = "stooge " + idx;
 			
-			mAnimFlowRoles[idx] = new TallenorAnimationFlowRole(tShadowObj, "stooge");
+			mAnimFlowRoles[idx] = new TallenorAnimationFlowRole(tRivalObj, "stooge");
 			
-			mCharacterAnimPlayers[idx] = tShadowObj.AddComponent<TallenorRoleIdleAnimationPlayer>();
+			mCharacterAnimPlayers[idx] = tRivalObj.AddComponent<TallenorRoleIdleAnimationPlayer>();
 
 			mDanceNameObjects[idx] = GameGlobalDefs.AddChild(m3DSceneRoot, null, danceNamePrefab);
 			mDanceNameObjects[idx].GetComponentInChildren<UILabel>().text = mPlayerName[idx];
-			mDanceNameObjects[idx].transform.localPosition = new Vector3(posX.x, mDanceNameObjects[idx].transform.localPosition.y, mDanceNameObjects[idx].transform.localPosition.z);
-			SetObjectFollowDancer(tShadowObj.transform, mData.CharacterRootBoneName, mDanceNameObjects[idx]);
+			mDanceNameObjects[idx].transform.localPosition = new Vector3(tRivalPosition.x, mDanceNameObjects[idx].transform.localPosition.y, mDanceNameObjects[idx].transform.localPosition.z);
+			SetObjectFollowDancer(tRivalObj.transform, mData.CharacterRootBoneName, mDanceNameObjects[idx]);
 
 		}
 
@@ -617,7 +617,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		}
 
 		mHomeBtn.SetActive(false);
-		iTween.MoveTo(mHomeBtn, iTween.Hash(new object[] {"position", new Vector3(-67 - 0, mHomeBtn.transform.localPosition.y, mHomeBtn.transform.localPosition.z),"islocal", true, "time", 0.2f, "easetype", iTween.EaseType.easeInOutElastic}));
+		iTween.MoveTo(mHomeBtn, iTween.Hash(new object[] {"position", new Vector3(-67, mHomeBtn.transform.localPosition.y, mHomeBtn.transform.localPosition.z),"islocal", true, "time", 0.2f, "easetype", iTween.EaseType.easeInOutElastic}));
 
 		mIsEntranceAnimating = false;
 		
@@ -706,8 +706,8 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		}
 
 		mPartyQueen = GameGlobalDefs.AddChild(m3DSceneRoot, null, mDancePartyQueenPrefab);
-		mPartyQueen.transform.localPosition = new Vector3(mFirstScore.transform.localPosition.x, mPartyQueen.transform.localPosition.y, mPartyQueen.transform.localPosition.z);
-		SetObjectFollowDancer(mFirstScore.transform, mData.CharacterRootBoneName, mPartyQueen);
+		mPartyQueen.transform.localPosition = new Vector3(mFirstPlaceDancer.transform.localPosition.x, mPartyQueen.transform.localPosition.y, mPartyQueen.transform.localPosition.z);
+		SetObjectFollowDancer(mFirstPlaceDancer.transform, mData.CharacterRootBoneName, mPartyQueen);
 		
 		yield return StartCoroutine(mGameMainController.MainScreenMask.FadeMask(Color.white, 0.5f));
 			
@@ -717,12 +717,12 @@ public class GameDanceSceneManager : GameSceneManagerBase
 	      	mCharacterAnimPlayers[i].enabled = false;
 	    }
 		
-		tCameraCelebrateTrans.position = mFirstScore.transform.position;
-		mFirstScore.animation.Play("banjiang");
+		tCameraCelebrateTrans.position = mFirstPlaceDancer.transform.position;
+		mFirstPlaceDancer.animation.Play("banjiang");
 
-		mScondScore.animation.Play("daduan");
+		mSecondPlaceDancer.animation.Play("daduan");
 		
-		mThirdScore.animation.Play("daduan");
+		mThirdPlaceDancer.animation.Play("daduan");
 		
 		tCameraCelebrateTrans.animation.Play();
 		
@@ -731,7 +731,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		if (mAwardEffects != null)
 		{
 			mAwardEffects.SetActive(true);
-			mAwardEffects.transform.localPosition = mFirstScore.transform.localPosition;
+			mAwardEffects.transform.localPosition = mFirstPlaceDancer.transform.localPosition;
 		}
 		
 		yield return StartCoroutine(mGameMainController.MainScreenMask.FadeMask(Color.clear, 0.5f));
@@ -743,7 +743,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 
 		while (tCameraCelebrateTrans.animation.isPlaying)
 		{
-			mAwardEffects.transform.localPosition = mFirstScore.transform.localPosition + tPositionAwardTrans.localPosition;
+			mAwardEffects.transform.localPosition = mFirstPlaceDancer.transform.localPosition + tPositionAwardTrans.localPosition;
 			mMainCamera.transform.position = tCameraCelebratePosTrans.position;
 			mMainCamera.transform.LookAt(tCameraCelebrateFocusTrans);
 			yield return new WaitForEndOfFrame();
@@ -751,7 +751,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		
 		// Only a player win takes a screenshot and records a successful result. Any other outcome
 		// restores idle poses and offers the continue popup.
-		if (mFirstScore == mAnimFlowRoles[0].RoleObject)
+		if (mFirstPlaceDancer == mAnimFlowRoles[0].RoleObject)
 		{
 			if (mGameScreenshotCapture != null)
 			{
@@ -860,7 +860,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		int tTotalHighScore = mSpaHighScore + mMakeupHighScore + mDressupHighScore + mDanceHighScore;
 		// PlayerPrefs.GetInt returns 0 when the key is absent, so on a first run any player total
 		// counts as a new high score.
-		int tHighScoreN = PlayerPrefs.GetInt("HighScore");
+		int tStoredHighScore = PlayerPrefs.GetInt("HighScore");
 
         // The modulo indexing below assumes exactly three dancers; with any other count, the +1
         // and +2 offsets would not cover every rival.
@@ -872,7 +872,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
             // index 1 ends up first.
             if (tTotalScores[i % tTotalScores.Length] >= tTotalScores[(i + 1) % tTotalScores.Length] && tTotalScores[i % tTotalScores.Length] >= tTotalScores[(i + 2) % tTotalScores.Length])
             {
-                mFirstScore = mAnimFlowRoles[i % tTotalScores.Length].RoleObject;
+                mFirstPlaceDancer = mAnimFlowRoles[i % tTotalScores.Length].RoleObject;
                 tFristSpaScore = tSpaScores[i % tTotalScores.Length];
                 tFristMakeupScore = tMakeUpScores[i % tTotalScores.Length];
                 tFristDressupScore = tDressUpScores[i % tTotalScores.Length];
@@ -880,8 +880,8 @@ public class GameDanceSceneManager : GameSceneManagerBase
                 tFristTotalScore = tTotalScores[i % tTotalScores.Length];
                 if (tTotalScores[(i + 1) % tTotalScores.Length] >= tTotalScores[(i + 2) % tTotalScores.Length])
                 {
-                    mScondScore = mAnimFlowRoles[(i + 1) % tTotalScores.Length].RoleObject;
-                    mThirdScore = mAnimFlowRoles[(i + 2) % tTotalScores.Length].RoleObject;
+                    mSecondPlaceDancer = mAnimFlowRoles[(i + 1) % tTotalScores.Length].RoleObject;
+                    mThirdPlaceDancer = mAnimFlowRoles[(i + 2) % tTotalScores.Length].RoleObject;
                     tScondSpaScore = tSpaScores[(i + 1) % tTotalScores.Length];
                     tScondMakeupScore = tMakeUpScores[(i + 1) % tTotalScores.Length];
                     tScondDressupScore = tDressUpScores[(i + 1) % tTotalScores.Length];
@@ -895,8 +895,8 @@ public class GameDanceSceneManager : GameSceneManagerBase
                 }
                 else
                 {
-                    mScondScore = mAnimFlowRoles[(i + 2) % tTotalScores.Length].RoleObject;
-                    mThirdScore = mAnimFlowRoles[(i + 1) % tTotalScores.Length].RoleObject;
+                    mSecondPlaceDancer = mAnimFlowRoles[(i + 2) % tTotalScores.Length].RoleObject;
+                    mThirdPlaceDancer = mAnimFlowRoles[(i + 1) % tTotalScores.Length].RoleObject;
                     tScondSpaScore = tSpaScores[(i + 2) % tTotalScores.Length];
                     tScondMakeupScore = tMakeUpScores[(i + 2) % tTotalScores.Length];
                     tScondDressupScore = tDressUpScores[(i + 2) % tTotalScores.Length];
@@ -912,15 +912,15 @@ public class GameDanceSceneManager : GameSceneManagerBase
         }
         mScorePositionObj = GameObject.FindWithTag("DanceScorePos");
         mNo1ScoreTotalObj = GameGlobalDefs.AddChild(mScorePositionObj, Resources.Load("UI - GameObject - ScoreTotal - NO1", typeof(GameObject)) as GameObject);
-        mNo1ScoreTotalObj.transform.position = MainCameraWordPosToUiCameraWordPos(mFirstScore.transform);
+        mNo1ScoreTotalObj.transform.position = MainCameraWordPosToUiCameraWordPos(mFirstPlaceDancer.transform);
         mNo1ScoreTotalObj.transform.localPosition += new Vector3(0.0f, -165f, 0.0f);
         mNo1ScoreTotalObj.transform.FindChild("UI - Label - ScoreSpa").GetComponent<UILabel>().text = tFristSpaScore.ToString();
         mNo1ScoreTotalObj.transform.FindChild("UI - Label - ScoreMakeUp").GetComponent<UILabel>().text = tFristMakeupScore.ToString();
         mNo1ScoreTotalObj.transform.FindChild("UI - Label - ScoreDressUp").GetComponent<UILabel>().text = tFristDressupScore.ToString();
         mNo1ScoreTotalObj.transform.FindChild("UI - Label - ScoreDance").GetComponent<UILabel>().text = tFristDanceScore.ToString();
         mNo1ScoreTotalObj.transform.FindChild("UI - Label - ScoreTotal").GetComponent<UILabel>().text = tFristTotalScore.ToString();
-		GameObject tHighScore = mNo1ScoreTotalObj.transform.FindChild("UI - Sprite - NewHigh").gameObject;
-		tHighScore.SetActive(false);
+		GameObject tNewHighObj = mNo1ScoreTotalObj.transform.FindChild("UI - Sprite - NewHigh").gameObject;
+		tNewHighObj.SetActive(false);
         iTween.MoveFrom(mNo1ScoreTotalObj, iTween.Hash(new object[] { "position", new Vector3(-200f, mNo1ScoreTotalObj.transform.position.y, mNo1ScoreTotalObj.transform.position.z), "islocal", true, "time", 1.0f, "easetype", iTween.EaseType.easeInOutElastic }));
         yield return new WaitForSeconds(1f);
         // The ratio of this total to the maximum picks the star animation. For example, 351/390 =
@@ -937,10 +937,10 @@ public class GameDanceSceneManager : GameSceneManagerBase
         // The new-high badge and save only happen when the player's own dancer holds this rank and
         // the total reaches the stored best. A tie with the stored value also counts, so it is
         // rewritten.
-        if (mFirstScore == mAnimFlowRoles[0].RoleObject && tFristTotalScore >= tHighScoreN)
+        if (mFirstPlaceDancer == mAnimFlowRoles[0].RoleObject && tFristTotalScore >= tStoredHighScore)
         {
-			tHighScore.SetActive (true);
-			iTween.ScaleFrom(tHighScore, iTween.Hash(new object[]{"scale", Vector3.one * 10.0f, "time", 0.3f, "easetype", iTween.EaseType.easeOutCubic}));
+			tNewHighObj.SetActive (true);
+			iTween.ScaleFrom(tNewHighObj, iTween.Hash(new object[]{"scale", Vector3.one * 10.0f, "time", 0.3f, "easetype", iTween.EaseType.easeOutCubic}));
 
 			yield return new WaitForSeconds (0.3f);
 			
@@ -948,15 +948,15 @@ public class GameDanceSceneManager : GameSceneManagerBase
 			mData.SaveRecord ();
         }
         mNo2ScoreTotalObj = GameGlobalDefs.AddChild(mScorePositionObj, Resources.Load("UI - GameObject - ScoreTotal - NO2", typeof(GameObject)) as GameObject);
-        mNo2ScoreTotalObj.transform.position = MainCameraWordPosToUiCameraWordPos(mScondScore.transform);
+        mNo2ScoreTotalObj.transform.position = MainCameraWordPosToUiCameraWordPos(mSecondPlaceDancer.transform);
         mNo2ScoreTotalObj.transform.localPosition += new Vector3(0.0f, -215f, 0.0f); 
         mNo2ScoreTotalObj.transform.FindChild("UI - Label - ScoreSpa").GetComponent<UILabel>().text = tScondSpaScore.ToString();
         mNo2ScoreTotalObj.transform.FindChild("UI - Label - ScoreMakeUp").GetComponent<UILabel>().text = tScondMakeupScore.ToString();
         mNo2ScoreTotalObj.transform.FindChild("UI - Label - ScoreDressUp").GetComponent<UILabel>().text = tScondDressupScore.ToString();
         mNo2ScoreTotalObj.transform.FindChild("UI - Label - ScoreDance").GetComponent<UILabel>().text = tScondDanceScore.ToString();
         mNo2ScoreTotalObj.transform.FindChild("UI - Label - ScoreTotal").GetComponent<UILabel>().text = tScondTotalScore.ToString();
-		tHighScore = mNo2ScoreTotalObj.transform.FindChild("UI - Sprite - NewHigh").gameObject;
-		tHighScore.SetActive(false);
+		tNewHighObj = mNo2ScoreTotalObj.transform.FindChild("UI - Sprite - NewHigh").gameObject;
+		tNewHighObj.SetActive(false);
         iTween.MoveFrom(mNo2ScoreTotalObj, iTween.Hash(new object[] { "position", new Vector3(-200f, mNo2ScoreTotalObj.transform.position.y, mNo2ScoreTotalObj.transform.position.z), "islocal", true, "time", 1.0f, "easetype", iTween.EaseType.easeInOutElastic }));
         yield return new WaitForSeconds(1f);
         float tScondStarValue = (float)tScondTotalScore / tTotalHighScore;
@@ -968,10 +968,10 @@ public class GameDanceSceneManager : GameSceneManagerBase
         else
             tScondStarAni.Play("Dance_UI_Star2_5");
          yield return new WaitForSeconds(1.2f);
-		if (mScondScore == mAnimFlowRoles[0].RoleObject && tScondTotalScore >= tHighScoreN)
+		if (mSecondPlaceDancer == mAnimFlowRoles[0].RoleObject && tScondTotalScore >= tStoredHighScore)
         {
-			tHighScore.SetActive (true);
-			iTween.ScaleFrom(tHighScore, iTween.Hash(new object[]{"scale", Vector3.one * 10.0f, "time", 0.3f, "easetype", iTween.EaseType.easeOutCubic}));
+			tNewHighObj.SetActive (true);
+			iTween.ScaleFrom(tNewHighObj, iTween.Hash(new object[]{"scale", Vector3.one * 10.0f, "time", 0.3f, "easetype", iTween.EaseType.easeOutCubic}));
 			
 			yield return new WaitForSeconds (0.3f);
 			
@@ -979,15 +979,15 @@ public class GameDanceSceneManager : GameSceneManagerBase
 			mData.SaveRecord ();
         }
         mNo3ScoreTotalObj = GameGlobalDefs.AddChild(mScorePositionObj, Resources.Load("UI - GameObject - ScoreTotal - NO3", typeof(GameObject)) as GameObject);
-        mNo3ScoreTotalObj.transform.position = MainCameraWordPosToUiCameraWordPos(mThirdScore.transform);
+        mNo3ScoreTotalObj.transform.position = MainCameraWordPosToUiCameraWordPos(mThirdPlaceDancer.transform);
         mNo3ScoreTotalObj.transform.localPosition += new Vector3(0.0f, -215f, 0.0f);
         mNo3ScoreTotalObj.transform.FindChild("UI - Label - ScoreSpa").GetComponent<UILabel>().text = tThirdSpaScore.ToString();
         mNo3ScoreTotalObj.transform.FindChild("UI - Label - ScoreMakeUp").GetComponent<UILabel>().text = tThirdMakeupScore.ToString();
         mNo3ScoreTotalObj.transform.FindChild("UI - Label - ScoreDressUp").GetComponent<UILabel>().text = tThirdDressupScore.ToString();
         mNo3ScoreTotalObj.transform.FindChild("UI - Label - ScoreDance").GetComponent<UILabel>().text = tThirdDanceScore.ToString();
         mNo3ScoreTotalObj.transform.FindChild("UI - Label - ScoreTotal").GetComponent<UILabel>().text = tThirdTotalScore.ToString();
-		tHighScore = mNo3ScoreTotalObj.transform.FindChild("UI - Sprite - NewHigh").gameObject;
-		tHighScore.SetActive(false);
+		tNewHighObj = mNo3ScoreTotalObj.transform.FindChild("UI - Sprite - NewHigh").gameObject;
+		tNewHighObj.SetActive(false);
         iTween.MoveFrom(mNo3ScoreTotalObj, iTween.Hash(new object[] { "position", new Vector3(-200f, mNo3ScoreTotalObj.transform.position.y, mNo3ScoreTotalObj.transform.position.z), "islocal", true, "time", 1.0f, "easetype", iTween.EaseType.easeInOutElastic }));
         yield return new WaitForSeconds(1f);
         float tThirdStarValue = (float)tThirdTotalScore / tTotalHighScore;
@@ -999,10 +999,10 @@ public class GameDanceSceneManager : GameSceneManagerBase
         else
             tThirdStarAni.Play("Dance_UI_Star1");
 		yield return new WaitForSeconds(0.6f);
-		if (mThirdScore == mAnimFlowRoles[0].RoleObject && tThirdTotalScore >= tHighScoreN)
+		if (mThirdPlaceDancer == mAnimFlowRoles[0].RoleObject && tThirdTotalScore >= tStoredHighScore)
         {
-			tHighScore.SetActive (true);
-			iTween.ScaleFrom(tHighScore, iTween.Hash(new object[]{"scale", Vector3.one * 10.0f, "time", 0.3f, "easetype", iTween.EaseType.easeOutCubic}));
+			tNewHighObj.SetActive (true);
+			iTween.ScaleFrom(tNewHighObj, iTween.Hash(new object[]{"scale", Vector3.one * 10.0f, "time", 0.3f, "easetype", iTween.EaseType.easeOutCubic}));
 			
 			yield return new WaitForSeconds (0.3f);
 
@@ -1119,7 +1119,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		mCurDanceBtnIndex = 0;
 		// The dance maximum assumes 3 points per button entry. AddScore's top score is 3 for a
 		// perfect.
-		mDanceHighScore = mDanceIndexData.AppDatas.Length * 3;
+		mDanceHighScore = mDanceIndexData.AppDatas.Length * DanceSceneButton.ScorePerfect;
 		
 		StartCoroutine(StartDance());
 	}
@@ -1138,7 +1138,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
     	yield return StartCoroutine(mGameMainController.MainScreenMask.FadeMask(Color.white, 0.5f));
     	
 		yield return StartCoroutine(mGameMainController.MainScreenMask.FadeMask(Color.clear, 0.5f));
-		iTween.MoveTo(mPauseDance.gameObject, iTween.Hash(new object[]{"position", new Vector3(67 + 0, mPauseDance.transform.localPosition.y, mPauseDance.transform.localPosition.z),"islocal", true,
+		iTween.MoveTo(mPauseDance.gameObject, iTween.Hash(new object[]{"position", new Vector3(67, mPauseDance.transform.localPosition.y, mPauseDance.transform.localPosition.z),"islocal", true,
 													 "time", 0.2f, "easetype", iTween.EaseType.easeInOutElastic}));
     	
     	// Each slot counts how many moves of mCurDanceOrder that dancer has started. Slot 0 is
@@ -1229,9 +1229,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 
 					if (tCurName != null)
 					{
-					float  tNormalizedTime = mAnimFlowRoles[1].RoleObject.animation[tCurName].normalizedTime;					
-
-					mAnimFlowRoles[0].RoleObject.animation[tCurName].normalizedTime = tNormalizedTime;
+					mAnimFlowRoles[0].RoleObject.animation[tCurName].normalizedTime = mAnimFlowRoles[1].RoleObject.animation[tCurName].normalizedTime;
 
 	     			mAnimFlowRoles[0].RoleObject.animation.Play(tCurName);
 					}
@@ -1248,19 +1246,14 @@ public class GameDanceSceneManager : GameSceneManagerBase
 	      	}
 	      }
 
-			{
-		      	Vector3 pTempMovePosition = mCameraDancePosTrans.position;
+	      iTween.MoveUpdate(mMainCamera.gameObject, mCameraDancePosTrans.position, 0.1f);
 
-				iTween.MoveUpdate(mMainCamera.gameObject, pTempMovePosition, 0.1f);
-
-		      	Vector3 pTempFocusPosition = mCameraDanceFocusTrans.position;
-		      	iTween.LookUpdate(mMainCamera.gameObject, pTempFocusPosition, 0.1f);
-		    }
+	      iTween.LookUpdate(mMainCamera.gameObject, mCameraDanceFocusTrans.position, 0.1f);
 
 	      // Spawns every button entry whose ShowTime falls within one second of the elapsed dance
 	      // time. The one-second lead gives the button time to appear before its beat, and the
 	      // while loop catches up several entries if a frame was long.
-	      while (mCurDanceBtnIndex < mDanceIndexData.AppDatas.Length && mDanceIndexData.AppDatas[mCurDanceBtnIndex].ShowTime - 1.0f <= Time.time - mStartDanceTime)
+	      while (mCurDanceBtnIndex < mDanceIndexData.AppDatas.Length && mDanceIndexData.AppDatas[mCurDanceBtnIndex].ShowTime - DanceSceneButton.LeadTime <= Time.time - mStartDanceTime)
 	      {
 		      if (mDanceIndexData.AppDatas[mCurDanceBtnIndex].oneButtonClickDatas != null)
 		      {
@@ -1285,7 +1278,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		      {
 		      	foreach(TallenorDanceTwoButtonClickData twoBtnClickData in mDanceIndexData.AppDatas[mCurDanceBtnIndex].twoButtonClickDatas)
 		      	{
-		        	GameObject tTwoClickObj = GameGlobalDefs.AddChild(mDancePositionObj.gameObject, Resources.Load("UI - Sprite Button - Dance - DoubleClick", typeof(GameObject)) as GameObject);
+		        	GameObject tTwoClickObj = GameGlobalDefs.AddChild(mDancePositionObj, Resources.Load("UI - Sprite Button - Dance - DoubleClick", typeof(GameObject)) as GameObject);
 		        	DanceSceneButtonDoubleClick tButton = tTwoClickObj.GetComponent<DanceSceneButtonDoubleClick>();
 		        	tButton.init();
 		        	tButton.setButtonPosition(twoBtnClickData, !isAngery);     
@@ -1398,7 +1391,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 	mRHandTrail.SetActive(false);
     	mComboObj.hideEffect();
     	mAllComboObj.SetActive(false);
-    	iTween.MoveTo(mPauseDance.gameObject, iTween.Hash(new object[]{"position", new Vector3(-67 - 0, mPauseDance.transform.localPosition.y, mPauseDance.transform.localPosition.z),"islocal", true,
+    	iTween.MoveTo(mPauseDance.gameObject, iTween.Hash(new object[]{"position", new Vector3(-67, mPauseDance.transform.localPosition.y, mPauseDance.transform.localPosition.z),"islocal", true,
 													 "time", 0.2f, "easetype", iTween.EaseType.easeInOutElastic}));
     	ChangePlayStatus(PlayStatus.ShowScore);
     	mData.canShowRateUsPopup = true;
@@ -1410,7 +1403,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
      /// </summary>
      private void AddScore(int pScore, bool pCanClick)
 	{
-		if (pScore == 0)
+		if (pScore == DanceSceneButton.ScoreMiss)
 		{
 			mAllCombo = false;
 			if (pCanClick)
@@ -1422,15 +1415,15 @@ public class GameDanceSceneManager : GameSceneManagerBase
 		}
 		else
 		{
-			if (pScore == 1)
+			if (pScore == DanceSceneButton.ScoreGood)
 			{
 				mGoodCount++;
 			}
-			if (pScore == 2)
+			if (pScore == DanceSceneButton.ScoreCool)
 			{
 				mCoolCount++;
 			}
-			if (pScore == 3)
+			if (pScore == DanceSceneButton.ScorePerfect)
 			{
 				mPerfectCount++;
 			}
@@ -1449,112 +1442,112 @@ public class GameDanceSceneManager : GameSceneManagerBase
 
 		mTallenorScoreLabel.text = mDancerScores[0].ToString();
 
-		int tScore1;
+		int tRivalScore;
 		if (mData.isFristOpenGame)
 		{
 			// Range(int,int) excludes the maximum. On a first game rival 1 gets pScore+0..2 and
 			// rival 2 gets pScore+0..1; later games allow -2, so rivals can fall behind. The clamp
 			// keeps each step between 0 and 3.
-			tScore1 = pScore + UnityEngine.Random.Range(0,3);
+			tRivalScore = pScore + UnityEngine.Random.Range(0,3);
 		}
 		else
 		{
-			tScore1 = pScore + UnityEngine.Random.Range(-2,3);
+			tRivalScore = pScore + UnityEngine.Random.Range(-2,3);
 		}
-		mDancerScores[1] += UnityEngine.Mathf.Clamp(tScore1, 0,3);
+		mDancerScores[1] += Mathf.Clamp(tRivalScore, DanceSceneButton.ScoreMiss, DanceSceneButton.ScorePerfect);
 		mDancer1ScoreLabel.text = mDancerScores[1].ToString();
 
 		if (mData.isFristOpenGame)
 		{
-			tScore1 = pScore + UnityEngine.Random.Range(0,2);
+			tRivalScore = pScore + UnityEngine.Random.Range(0,2);
 		}
 		else
 		{
-			tScore1 = pScore + UnityEngine.Random.Range(-2,2);
+			tRivalScore = pScore + UnityEngine.Random.Range(-2,2);
 		}
 
-		mDancerScores[2] += UnityEngine.Mathf.Clamp(tScore1, 0, 3);
+		mDancerScores[2] += Mathf.Clamp(tRivalScore, DanceSceneButton.ScoreMiss, DanceSceneButton.ScorePerfect);
 		mDancer2ScoreLabel.text = mDancerScores[2].ToString();
 			
 		// This uses the same circular ranking as ShowDressScore and moves each score panel to y
-		// 50, 0 or -50 for first, second or third, only when a rank changes. The t*Index fields
+		// 50, 0 or -50 for first, second or third, only when a rank changes. The m*PlaceIndex fields
 		// hold the current placement between calls.
 		for (int i = 0;i < mDancerScores.Length;i ++)
 		{
 			if (mDancerScores[i % mDancerScores.Length] >= mDancerScores[(i + 1) % mDancerScores.Length] && mDancerScores[i % mDancerScores.Length] >= mDancerScores[(i + 2) % mDancerScores.Length])
 			{
 					
-			    if (tFristIndex != i % mDancerScores.Length)
+			    if (mFirstPlaceIndex != i % mDancerScores.Length)
 			    {
 
 					if (GameGlobalDefs.Settings_MusicIsOn)
 					{
 						// The sound plays on the panel that was first before the index updates.
-						mDanceScoreObj[tFristIndex].audio.Play();
+						mDanceScoreObj[mFirstPlaceIndex].audio.Play();
 					}
-			      tFristIndex = i % mDancerScores.Length;
+			      mFirstPlaceIndex = i % mDancerScores.Length;
 
-			      iTween.MoveTo(mDanceScoreObj[tFristIndex], iTween.Hash(new object[]{"position", new Vector3(0, 50, 0),"islocal", true,
+			      iTween.MoveTo(mDanceScoreObj[mFirstPlaceIndex], iTween.Hash(new object[]{"position", new Vector3(0, 50, 0),"islocal", true,
 			      															   "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic}));
 			    }
 				  
 				if (mDancerScores[(i + 1) % mDancerScores.Length] >= mDancerScores[(i + 2) % mDancerScores.Length])
 				{
 
-			    	if (tScondIndex != (i + 1) % mDancerScores.Length)
+			    	if (mSecondPlaceIndex != (i + 1) % mDancerScores.Length)
 			    	{
 
 
 						if (GameGlobalDefs.Settings_MusicIsOn)
 						{
-							mDanceScoreObj[tFristIndex].audio.Play();
+							mDanceScoreObj[mFirstPlaceIndex].audio.Play();
 						}
 						
-			      		tScondIndex = (i + 1) % mDancerScores.Length;
-			      		iTween.MoveTo(mDanceScoreObj[tScondIndex], iTween.Hash(new object[]{"position", new Vector3(0, 0, 0),"islocal", true,
+			      		mSecondPlaceIndex = (i + 1) % mDancerScores.Length;
+			      		iTween.MoveTo(mDanceScoreObj[mSecondPlaceIndex], iTween.Hash(new object[]{"position", new Vector3(0, 0, 0),"islocal", true,
 			      															   "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic}));
 			    	}
 
-			    	if (tThirdIndex != (i + 2) % mDancerScores.Length)
+			    	if (mThirdPlaceIndex != (i + 2) % mDancerScores.Length)
 			    	{
 
 					if (GameGlobalDefs.Settings_MusicIsOn)
 					{
-						mDanceScoreObj[tFristIndex].audio.Play();
+						mDanceScoreObj[mFirstPlaceIndex].audio.Play();
 					}
 						
-			      		tThirdIndex = (i + 2) % mDancerScores.Length;
-			      		iTween.MoveTo(mDanceScoreObj[tThirdIndex], iTween.Hash(new object[]{"position", new Vector3(0, -50, 0),"islocal", true,
+			      		mThirdPlaceIndex = (i + 2) % mDancerScores.Length;
+			      		iTween.MoveTo(mDanceScoreObj[mThirdPlaceIndex], iTween.Hash(new object[]{"position", new Vector3(0, -50, 0),"islocal", true,
 			      															   "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic}));
 					}
 				}
 				else
 				{
 
-			    	if (tScondIndex != (i + 2) % mDancerScores.Length)
+			    	if (mSecondPlaceIndex != (i + 2) % mDancerScores.Length)
 			    	{
 
 							if (GameGlobalDefs.Settings_MusicIsOn)
 							{
-								mDanceScoreObj[tFristIndex].audio.Play();
+								mDanceScoreObj[mFirstPlaceIndex].audio.Play();
 							}
 
-			      		tScondIndex = (i + 2) % mDancerScores.Length;
-			      		iTween.MoveTo(mDanceScoreObj[tScondIndex], iTween.Hash(new object[]{"position", new Vector3(0, 0, 0),"islocal", true,
+			      		mSecondPlaceIndex = (i + 2) % mDancerScores.Length;
+			      		iTween.MoveTo(mDanceScoreObj[mSecondPlaceIndex], iTween.Hash(new object[]{"position", new Vector3(0, 0, 0),"islocal", true,
 			      															   "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic}));
 			    	}
 
-			    	if (tThirdIndex != (i + 1) % mDancerScores.Length)
+			    	if (mThirdPlaceIndex != (i + 1) % mDancerScores.Length)
 			    	{
 
 
 					if (GameGlobalDefs.Settings_MusicIsOn)
 					{
-						mDanceScoreObj[tFristIndex].audio.Play();
+						mDanceScoreObj[mFirstPlaceIndex].audio.Play();
 					}
 
- 			     			tThirdIndex = (i + 1) % mDancerScores.Length;
-			      		iTween.MoveTo(mDanceScoreObj[tThirdIndex], iTween.Hash(new object[]{"position", new Vector3(0, -50, 0),"islocal", true,
+ 			     			mThirdPlaceIndex = (i + 1) % mDancerScores.Length;
+			      		iTween.MoveTo(mDanceScoreObj[mThirdPlaceIndex], iTween.Hash(new object[]{"position", new Vector3(0, -50, 0),"islocal", true,
 			      															   "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic}));
 			    	}
 				}
