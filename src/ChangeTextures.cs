@@ -9,7 +9,7 @@ public class ChangeTextures : MonoBehaviour
 	public string mTextureName;
 	
     private	float mCurTime;
-    private	int i;
+    private	int mTextureIndex;
 	private bool mTexturePaused;
 	
 	void Start () 
@@ -32,13 +32,13 @@ public class ChangeTextures : MonoBehaviour
 	{
 		yield return new WaitForSeconds(mPauseTime);
 		// The index advances before the texture is set, so the first texture applied is index 1.
-		i += 1;
-		if(i >= mTextures.Length)
+		mTextureIndex += 1;
+		if(mTextureIndex >= mTextures.Length)
 		{
-	        i = 0;
+	        mTextureIndex = 0;
 	    }
-		renderer.material.SetTexture(mTextureName, mTextures[i]); 
-		if(mTexturePaused == true)
+		renderer.material.SetTexture(mTextureName, mTextures[mTextureIndex]); 
+		if(mTexturePaused)
 		{
 			yield return new WaitForSeconds(mDelayTime);
 			mTexturePaused = false;

@@ -45,44 +45,44 @@ public class ChangeUV : MonoBehaviour
 	
 	IEnumerator ChangeUv()
 	{
-		Vector2 pOffsetVec = renderer.material.mainTextureOffset;
-		float pOffsetX = 0;
-		float pOffsetY = 0;
+		Vector2 tOffsetVec = renderer.material.mainTextureOffset;
+		float tOffsetX = 0;
+		float tOffsetY = 0;
 		switch(mDirection)
 		{
 			case Direction.Up:
 			
-				pOffsetY = pOffsetVec.y	- Time.deltaTime * mSpeed;
-			   if (pOffsetY < 0)
+				tOffsetY = tOffsetVec.y	- Time.deltaTime * mSpeed;
+			   if (tOffsetY < 0)
 				{
-					pOffsetY = 1;
+					tOffsetY = 1;
 					mCurNumber -= 1;
 				}
 				break;
 			case Direction.Down:
 			
-				pOffsetY = pOffsetVec.y + Time.deltaTime * mSpeed;
-			   if (pOffsetY > 1)
+				tOffsetY = tOffsetVec.y + Time.deltaTime * mSpeed;
+			   if (tOffsetY > 1)
 				{
-					pOffsetY = 0;
+					tOffsetY = 0;
 					mCurNumber -= 1;
 				}
 				break;
 			case Direction.Left:
 			
-				pOffsetX = pOffsetVec.x - Time.deltaTime * mSpeed;
-			   if (pOffsetX < 0)
+				tOffsetX = tOffsetVec.x - Time.deltaTime * mSpeed;
+			   if (tOffsetX < 0)
 				{
-					pOffsetX = 1;
+					tOffsetX = 1;
 					mCurNumber -= 1;
 				}
 				break;
 			case Direction.Right:
 			
-				pOffsetX = pOffsetVec.x + Time.deltaTime * mSpeed;
-			   if (pOffsetX > 1)
+				tOffsetX = tOffsetVec.x + Time.deltaTime * mSpeed;
+			   if (tOffsetX > 1)
 				{
-					pOffsetX = 0;
+					tOffsetX = 0;
 					mCurNumber -= 1;
 				}
 				break;
@@ -90,14 +90,14 @@ public class ChangeUV : MonoBehaviour
 			    break;
 		}
 		// Only the scrolled axis keeps its value, and the other axis is written as 0.
-		pOffsetVec = new Vector2(pOffsetX, pOffsetY);
-		renderer.material.mainTextureOffset = pOffsetVec;
+		tOffsetVec = new Vector2(tOffsetX, tOffsetY);
+		renderer.material.mainTextureOffset = tOffsetVec;
 		if (mCurNumber <= 0)
 		{
 			mUVPaused = true;
 			mCurNumber = mUVNumber;
 		}
-		if (mUVPaused == true)
+		if (mUVPaused)
 		{
 			yield return new WaitForSeconds(mUVPauseTime);
 			mUVPaused = false;

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Singleton that applies the selected face preset. Setting ChanceFaceType to UpDate requests the
+/// Singleton that applies the selected face preset. Setting ChangeFaceStatus to UpDate requests the
 /// preset's items and waits until they are ready. It then applies skin colour and morphs and
 /// returns to Idle.
 /// </summary>
@@ -22,7 +22,7 @@ public class GameFaceController : MonoBehaviour
 	}
 	
 	PlayStatus mPlayStatus = PlayStatus.Idle;
-	public PlayStatus ChanceFaceType
+	public PlayStatus ChangeFaceStatus
 	{
 		get
 		{
@@ -79,21 +79,21 @@ public class GameFaceController : MonoBehaviour
 				mDressController = TallenorDressController.SharedController;
 				mData = GameData.SharedData;
 			
-			    GameSelectFaceType pSelectFaceType = mData.SelectedFaceType;
+			    GameSelectFaceType tSelectFaceType = mData.SelectedFaceType;
 				// Invalid falls back to Face1.
-				if (pSelectFaceType == GameSelectFaceType.Invalid)
+				if (tSelectFaceType == GameSelectFaceType.Invalid)
 				{
-					pSelectFaceType = GameSelectFaceType.Face1;
+					tSelectFaceType = GameSelectFaceType.Face1;
 				}
 				
 				
 				
 				// A preset equal to the last applied one is not reapplied, and the state goes
 				// straight back to Idle.
-				if (mFaceType != pSelectFaceType)
+				if (mFaceType != tSelectFaceType)
 				{
-					mFaceType = pSelectFaceType;
-					mDressController.PrepareDesignStyleItems(mData.SelectFaceModes(pSelectFaceType).designDresses);
+					mFaceType = tSelectFaceType;
+					mDressController.PrepareDesignStyleItems(mData.SelectFaceModes(tSelectFaceType).designDresses);
 					mPlayStatus = PlayStatus.WaitLoadAssets;
 				}
 				else
@@ -130,12 +130,12 @@ public class GameFaceController : MonoBehaviour
 		if (string.IsNullOrEmpty(categoryName))
 			return null;
 				
-		foreach (KeyValuePair<string, SkinnedMeshRenderer> v in mDressController.mDressedSytleItemLinkedRenderers) {
-			SkinnedMeshRenderer smr = v.Value;
-			if (smr != null) {
-				TallenorDressStyleCategoryItemData tTempItem = mDressController.GetDressStyleCategoryItemData(smr.gameObject);
-				if (tTempItem != null && tTempItem.StyleItemInfo.category.Equals(categoryName, StringComparison.OrdinalIgnoreCase)) {
-					return smr;
+		foreach (KeyValuePair<string, SkinnedMeshRenderer> tDressedItemPair in mDressController.mDressedSytleItemLinkedRenderers) {
+			SkinnedMeshRenderer tSkinnedMeshRenderer = tDressedItemPair.Value;
+			if (tSkinnedMeshRenderer != null) {
+				TallenorDressStyleCategoryItemData tDressedData = mDressController.GetDressStyleCategoryItemData(tSkinnedMeshRenderer.gameObject);
+				if (tDressedData != null && tDressedData.StyleItemInfo.category.Equals(categoryName, StringComparison.OrdinalIgnoreCase)) {
+					return tSkinnedMeshRenderer;
 				}
 			}
 		}

@@ -91,27 +91,27 @@ public class GameGetPropEffectController : MonoBehaviour
 		
 		IEnumerator ChangColor ()
 		{
-				float pTime = Time.time + ColorChangeDuration;
+				float tEndTime = Time.time + ColorChangeDuration;
 				// A duration of 0 or less skips the loop and leaves the colour untouched.
-				bool pIsComplete = (pTime > Time.time);
-				float pLerpValue = 0;
-				float pLerpSpeed = 1 / ColorChangeDuration;
+				bool tIsPlaying = (tEndTime > Time.time);
+				float tLerpValue = 0;
+				float tLerpSpeed = 1 / ColorChangeDuration;
 
-				string pColorNameId = GetColorPropertyNameId ();
+				string tColorNameId = GetColorPropertyNameId ();
 				// An empty name means the material has none of the known colour properties.
-				if (pColorNameId == string.Empty) {
+				if (tColorNameId == string.Empty) {
 						Debug.LogError ("You must select a Shader which has a color property !");
 						yield break;
 				}	
 
-				while (pIsComplete) {
+				while (tIsPlaying) {
 						// The value grows by deltaTime / duration, so 0.5 s reaches 1 after 0.5 s.
 						// Color.Lerp clamps above 1, so the last step lands on toColor.
-						pLerpValue += (Time.deltaTime) * pLerpSpeed;
-						Color pColor = Color.Lerp (fromColor, toColor, pLerpValue);
-						mTargetMaterial.SetColor (pColorNameId, pColor);
+						tLerpValue += (Time.deltaTime) * tLerpSpeed;
+						Color tColor = Color.Lerp (fromColor, toColor, tLerpValue);
+						mTargetMaterial.SetColor (tColorNameId, tColor);
 						yield return new WaitForEndOfFrame ();
-						pIsComplete = (pTime > Time.time);
+						tIsPlaying = (tEndTime > Time.time);
 				}
 		}
 		
@@ -128,28 +128,28 @@ public class GameGetPropEffectController : MonoBehaviour
 						toColor = mColor [tCurIndex + 1];
 				} 
 					
-				float pLerpValue = 0;
-				float pLerpSpeed = 1 / ColorChangeDuration;
+				float tLerpValue = 0;
+				float tLerpSpeed = 1 / ColorChangeDuration;
 
 
-				string pColorNameId = GetColorPropertyNameId ();
-				if (pColorNameId == string.Empty) {
+				string tColorNameId = GetColorPropertyNameId ();
+				if (tColorNameId == string.Empty) {
 						Debug.LogError ("You must select a Shader which has a color property !");
 						yield break;
 				}
 				
-				float pChangeDir = 1f;
+				float tChangeDir = 1f;
 
 				// Clearing ColorAutoChange ends the loop at the next frame.
 				while (ColorAutoChange) {
 						// Any wrap mode other than Loop or PingPong leaves the value at 0 and
 						// holds fromColor.
 						if (changeWrapMode == WrapMode.Loop) {
-								pLerpValue += (Time.deltaTime) * pLerpSpeed * pChangeDir;
-								if (pLerpValue > 1f) {
+								tLerpValue += (Time.deltaTime) * tLerpSpeed * tChangeDir;
+								if (tLerpValue > 1f) {
 										// Past 1 the fade restarts at 0 on the next segment,
 										// wrapping back to the first.
-										pLerpValue = 0;
+										tLerpValue = 0;
 										if (mColorDuration.Length > 0) {
 												tCurIndex++;
 												if (tCurIndex >= mColorDuration.Length) {
@@ -160,21 +160,21 @@ public class GameGetPropEffectController : MonoBehaviour
 										
 												ColorChangeDuration = mColorDuration [tCurIndex];
 										}
-										pLerpSpeed = 1 / ColorChangeDuration;
+										tLerpSpeed = 1 / ColorChangeDuration;
 								}
 						
 						} else if (changeWrapMode == WrapMode.PingPong) {
-								pLerpValue += (Time.deltaTime) * pLerpSpeed * pChangeDir;
+								tLerpValue += (Time.deltaTime) * tLerpSpeed * tChangeDir;
 								// PingPong reverses at either end and stays on the first segment's
 								// colours.
-								if (pLerpValue >= 1f) {
-										pChangeDir = -1f;
-								} else if (pLerpValue <= 0) {
-										pChangeDir = 1f;
+								if (tLerpValue >= 1f) {
+										tChangeDir = -1f;
+								} else if (tLerpValue <= 0) {
+										tChangeDir = 1f;
 								}
 						}
-						Color pColor = Color.Lerp (fromColor, toColor, pLerpValue);
-						mTargetMaterial.SetColor (pColorNameId, pColor);
+						Color tColor = Color.Lerp (fromColor, toColor, tLerpValue);
+						mTargetMaterial.SetColor (tColorNameId, tColor);
 						yield return new WaitForEndOfFrame ();
 				}
 		}
@@ -182,35 +182,35 @@ public class GameGetPropEffectController : MonoBehaviour
 		IEnumerator ChangeScale ()
 		{
 				// Uses the same timing as ChangColor, so a duration of 0 or less skips the loop.
-				float pTime = Time.time + ScaleChangeDuration;
-				bool pIsComplete = (pTime > Time.time);
-				float pLerpValue = 0;
-				float pLerpSpeed = 1 / ScaleChangeDuration;
+				float tEndTime = Time.time + ScaleChangeDuration;
+				bool tIsPlaying = (tEndTime > Time.time);
+				float tLerpValue = 0;
+				float tLerpSpeed = 1 / ScaleChangeDuration;
 
-				while (pIsComplete) {
-						pLerpValue += (Time.deltaTime) * pLerpSpeed;
-						Vector3 pScale = Vector3.Lerp (fromScale, toScale, pLerpValue);
-						mTargetTrans.localScale = pScale;
+				while (tIsPlaying) {
+						tLerpValue += (Time.deltaTime) * tLerpSpeed;
+						Vector3 tScale = Vector3.Lerp (fromScale, toScale, tLerpValue);
+						mTargetTrans.localScale = tScale;
 						yield return new WaitForEndOfFrame ();
-						pIsComplete = (pTime > Time.time);
+						tIsPlaying = (tEndTime > Time.time);
 				}
 		}
 
 		IEnumerator ChangeRotate ()
 		{
-				float pTime = Time.time + EularChangeDuration;
-				bool pIsComplete = (pTime > Time.time);
-				float pLerpValue = 0;
-				float pLerpSpeed = 1 / EularChangeDuration;
+				float tEndTime = Time.time + EularChangeDuration;
+				bool tIsPlaying = (tEndTime > Time.time);
+				float tLerpValue = 0;
+				float tLerpSpeed = 1 / EularChangeDuration;
 
-				while (pIsComplete) {
-						pLerpValue += (Time.deltaTime) * pLerpSpeed;
+				while (tIsPlaying) {
+						tLerpValue += (Time.deltaTime) * tLerpSpeed;
 						// Euler angles lerp per component, so 350 to 10 turns back through 340
 						// degrees, not forward 20.
-						Vector3 pEurlarAngle = Vector3.Lerp (fromEurlarAngle, toEurlarAngle, pLerpValue);
-						mTargetTrans.localEulerAngles = pEurlarAngle;
+						Vector3 tEulerAngle = Vector3.Lerp (fromEurlarAngle, toEurlarAngle, tLerpValue);
+						mTargetTrans.localEulerAngles = tEulerAngle;
 						yield return new WaitForEndOfFrame ();
-						pIsComplete = (pTime > Time.time);
+						tIsPlaying = (tEndTime > Time.time);
 				}
 		}
 		#endregion
@@ -223,13 +223,13 @@ public class GameGetPropEffectController : MonoBehaviour
 		/// </summary>
 		string GetColorPropertyNameId ()
 		{
-				string pCollectColorPropertyName = string.Empty;
-				foreach (string pTempColorName in mCollectColorPropertyNames) {
-						if (mTargetMaterial.HasProperty (pTempColorName)) {
-								pCollectColorPropertyName = pTempColorName;
+				string tColorPropertyName = string.Empty;
+				foreach (string tColorName in mCollectColorPropertyNames) {
+						if (mTargetMaterial.HasProperty (tColorName)) {
+								tColorPropertyName = tColorName;
 						}
 				}		
-				return pCollectColorPropertyName;
+				return tColorPropertyName;
 		}
 		#endregion
 }

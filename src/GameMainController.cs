@@ -60,7 +60,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
         mCharacterTrans = tCharacter.transform;
         TallenorDressController.SharedController.SetDressCharacter(tCharacter.transform, GameData.SharedData.CharacterRootBoneName);
         TallenorDressController.SharedController.PrepareBasicDress();
-        GameFaceController.SharedController.ChanceFaceType = GameFaceController.PlayStatus.UpDate;
+        GameFaceController.SharedController.ChangeFaceStatus = GameFaceController.PlayStatus.UpDate;
         while (!TallenorDressController.SharedController.AllBasicDressPrepareIsReady)
         {
             yield return null;

@@ -573,9 +573,9 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 break;
             case ContinuousGesturePhase.Ended:
                 if (mDelataMoveY >= 0) {
-                    StartCoroutine(PalyOperationAnimation(mData.mCharacterReLookUp.AnimName));
+                    StartCoroutine(PlayOperationAnimation(mData.mCharacterReLookUp.AnimName));
                 } else {
-                    StartCoroutine(PalyOperationAnimation(mData.mCharacterReBow.AnimName));
+                    StartCoroutine(PlayOperationAnimation(mData.mCharacterReBow.AnimName));
                 }
                 break;
         }
@@ -695,7 +695,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                     mData.lastMakeupPainting.Clear();
                 }
                 if (!tIsDressed) mData.lastMakeupPainting.Add(mData.GetCategoryName(GameDressSubCategory.painting), tItemData.StyleItemInfo.icon);
-                StartCoroutine(StopPalyOperationAnimation(mData.mCharacterFaceSee.AnimName));
+                StartCoroutine(StopPlayOperationAnimation(mData.mCharacterFaceSee.AnimName));
             } else {
                 mCharacterAnimationPlayer.SwitchAnimation(true);
             }
@@ -1501,7 +1501,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
     }
 
     private GameUIDressIconSpriteButton mLastIconItem;
-    private IEnumerator PalyOperationAnimation(string pAnimationName) {
+    private IEnumerator PlayOperationAnimation(string pAnimationName) {
         mCharacterTrans.animation.Play(pAnimationName);
         AnimationClip tAnimationClip = mCharacterTrans.animation.GetClip(pAnimationName);
         yield return new WaitForSeconds(tAnimationClip.length);
@@ -1515,7 +1515,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
         mCharacterTrans.animation.Play(pAnimationName);
     }
 
-    private IEnumerator StopPalyOperationAnimation(string pAnimationName) {
+    private IEnumerator StopPlayOperationAnimation(string pAnimationName) {
         mCharacterAnimationPlayer.StopAnimation();
         mCharacterAnimationPlayer.enabled = false;
         mCharacterTrans.animation.Play(pAnimationName);

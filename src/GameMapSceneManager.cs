@@ -320,7 +320,7 @@ public class GameMapSceneManager : GameSceneManagerBase
         }
 
         // 20200312 add
-        if (mFirstGameTutorialIsProcessing == true)
+        if (mFirstGameTutorialIsProcessing)
         {
             HideFirstGameTutorial();
         }
@@ -705,7 +705,7 @@ public class GameMapSceneManager : GameSceneManagerBase
                 UpdateFingerGestureTransform(offset, mFingerGestureTrans.localScale.x);
                 break;
             case ContinuousGesturePhase.Ended:
-                mGameMainController.GesturePromptGestureUsed(this.SceneId, TallenorGestureType.Drag);
+                mGameMainController.GesturePromptGestureUsed(SceneId, TallenorGestureType.Drag);
                 break;
             default:
                 break;
@@ -746,7 +746,7 @@ public class GameMapSceneManager : GameSceneManagerBase
                 UpdateFingerGestureTransform(offset * scale, scale);
                 break;
             case ContinuousGesturePhase.Ended:
-                mGameMainController.GesturePromptGestureUsed(this.SceneId, TallenorGestureType.Pinch);
+                mGameMainController.GesturePromptGestureUsed(SceneId, TallenorGestureType.Pinch);
                 break;
             default:
                 break;
@@ -758,7 +758,6 @@ public class GameMapSceneManager : GameSceneManagerBase
     private void UpdateFingerGestureTransform(Vector3 pOffset, float pScale)
     {
         // Add Drag amount:
-        Vector3 fingerPositionOffset = pOffset;
         Camera nguiCamera = NGUITools.FindCameraForLayer(mFingerGestureTrans.gameObject.layer);
 
         // The clamp works in screen pixels: the allowed centre range is the scaled map size minus
@@ -776,7 +775,7 @@ public class GameMapSceneManager : GameSceneManagerBase
                                                 Screen.height / 2 + (limitHeight - Screen.height) / 2,
                                                 0);
 
-        Vector3 screenFingerPosition = nguiCamera.WorldToScreenPoint(mFingerGestureTrans.position) + fingerPositionOffset;
+        Vector3 screenFingerPosition = nguiCamera.WorldToScreenPoint(mFingerGestureTrans.position) + pOffset;
         screenFingerPosition.x = Mathf.Clamp(screenFingerPosition.x, screenMinPosition.x, screenMaxPosition.x);
         screenFingerPosition.y = Mathf.Clamp(screenFingerPosition.y, screenMinPosition.y, screenMaxPosition.y);
 
@@ -874,7 +873,7 @@ public class GameMapSceneManager : GameSceneManagerBase
     // Tutorial
     IEnumerator ShowFirstGameTutorial()
     {
-        if (mFirstGameTutorialIsProcessing == true)
+        if (mFirstGameTutorialIsProcessing)
         {
             yield break;
         }

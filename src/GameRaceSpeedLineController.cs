@@ -63,14 +63,14 @@ public class GameRaceSpeedLineController :MonoBehaviour
 	/// <summary>
 	/// change speed line`s color
 	/// </summary>
-	/// <param name='pTempIndex'>
+	/// <param name='pColorIndex'>
 	/// the index of Color 
 	/// </param>
-	public void SetCurUseColor(int pTempIndex)
+	public void SetCurUseColor(int pColorIndex)
 	{
 		// Stores the target colour but writes the hide colour, so the line fades in again on later
 		// frames while scrolling is on.
-		mCurShowColor = mStoredColrs[pTempIndex];
+		mCurShowColor = mStoredColrs[pColorIndex];
 		if (mColorPropertyName == string.Empty)
 		{
 			return ;
@@ -80,48 +80,47 @@ public class GameRaceSpeedLineController :MonoBehaviour
 	
 	private void ChangeUv()
 	{
-		Vector2 pOffsetVec = renderer.material.mainTextureOffset;
-		float pOffsetX = pOffsetVec.x - Time.deltaTime * mUvChangeSpeed;
-		if (pOffsetX < 0)
+		Vector2 tOffsetVec = renderer.material.mainTextureOffset;
+		float tOffsetX = tOffsetVec.x - Time.deltaTime * mUvChangeSpeed;
+		if (tOffsetX < 0)
 		{
 			// Wraps to 1 below 0, and the vertical offset is held at 0.
-			pOffsetX = 1;
+			tOffsetX = 1;
 		}
-		pOffsetVec = new Vector2(pOffsetX, 0);
-		renderer.material.mainTextureOffset = pOffsetVec;
+		tOffsetVec = new Vector2(tOffsetX, 0);
+		renderer.material.mainTextureOffset = tOffsetVec;
 		
 		//change color 
-		Color pCurColor = Color.Lerp(GetMaterialColor(), mCurShowColor, Time.deltaTime * 10);
-		SetMaterialColor(pCurColor);
+		Color tCurColor = Color.Lerp(GetMaterialColor(), mCurShowColor, Time.deltaTime * 10);
+		SetMaterialColor(tCurColor);
 		
 	}
 	
 	private void ClearUvAlpha()
 	{
-		Vector2 pOffsetVec = renderer.material.mainTextureOffset;
-		float pOffsetX = pOffsetVec.x;
-		pOffsetX = Mathf.Lerp(pOffsetX, 0, Time.deltaTime * mUvChangeSpeed);
-		pOffsetVec = new Vector2(pOffsetX, 0);
-		renderer.material.mainTextureOffset = pOffsetVec;
+		Vector2 tOffsetVec = renderer.material.mainTextureOffset;
+		float tOffsetX = tOffsetVec.x;
+		tOffsetX = Mathf.Lerp(tOffsetX, 0, Time.deltaTime * mUvChangeSpeed);
+		tOffsetVec = new Vector2(tOffsetX, 0);
+		renderer.material.mainTextureOffset = tOffsetVec;
 		
 		//change color 
-		Color pCurColor = Color.Lerp(GetMaterialColor(), mSpeedLineHideColor, Time.deltaTime * mUvChangeSpeed * 10);
-		SetMaterialColor(pCurColor);
+		Color tCurColor = Color.Lerp(GetMaterialColor(), mSpeedLineHideColor, Time.deltaTime * mUvChangeSpeed * 10);
+		SetMaterialColor(tCurColor);
 	}
 	
-	private void SetMaterialColor(Color pTempColor)
+	private void SetMaterialColor(Color pColor)
 	{
 		if (mColorPropertyName == string.Empty)
 		{
 			return ;
 		}
-		renderer.material.SetColor(mColorPropertyName, pTempColor);
+		renderer.material.SetColor(mColorPropertyName, pColor);
 	}
 	
 	private Color GetMaterialColor()
 	{
-		Color pMaterialColor = renderer.material.GetColor(mColorPropertyName);
-		return pMaterialColor;
+		return renderer.material.GetColor(mColorPropertyName);
 	}
 	#endregion
 	
@@ -130,13 +129,13 @@ public class GameRaceSpeedLineController :MonoBehaviour
 
 	string GetColorPropertyNameId ()
 		{
-				string pCollectColorPropertyName = string.Empty;
-				foreach (string pTempColorName in mCollectColorPropertyNames) {
-						if (renderer.material.HasProperty (pTempColorName)) {
-								pCollectColorPropertyName = pTempColorName;
+				string tColorPropertyName = string.Empty;
+				foreach (string tColorName in mCollectColorPropertyNames) {
+						if (renderer.material.HasProperty (tColorName)) {
+								tColorPropertyName = tColorName;
 						}
 				}		
-				return pCollectColorPropertyName;
+				return tColorPropertyName;
 		}
 		#endregion
 }

@@ -14,21 +14,21 @@ public class GameRaceWindUvEffect : MonoBehaviour
 	{
 		if (mIsShouldChangeUv)
 		{
-			ChangeUvEffect();;
+			ChangeUvEffect();
 		}
 	}
 	
 	private void ChangeUvEffect()
 	{
-		Vector2 pOffsetVec = renderer.material.mainTextureOffset;
+		Vector2 tOffsetVec = renderer.material.mainTextureOffset;
 		// Scrolls left at mUvChangeSpeed offset units per second, wrapping to 1 below 0. The
 		// vertical offset stays at 0.
-		float pOffsetX = pOffsetVec.x - Time.deltaTime * mUvChangeSpeed;
-		if (pOffsetX < 0)
+		float tOffsetX = tOffsetVec.x - Time.deltaTime * mUvChangeSpeed;
+		if (tOffsetX < 0)
 		{
-			pOffsetX = 1;
+			tOffsetX = 1;
 		}
-		pOffsetVec = new Vector2(pOffsetX, 0);
-		renderer.material.mainTextureOffset = pOffsetVec;
+		tOffsetVec = new Vector2(tOffsetX, 0);
+		renderer.material.mainTextureOffset = tOffsetVec;
 	}
 }

@@ -81,7 +81,7 @@ public class GameRoleSceneManager : GameSceneManagerBase
 
     private bool mLeavingScene;
     
-    public override TallenorCommon.SceneManagement.ITallenorSceneManagerController MainController
+    public override ITallenorSceneManagerController MainController
     {
         set
         {
@@ -106,9 +106,9 @@ public class GameRoleSceneManager : GameSceneManagerBase
         base.InitSceneElementTypes();
 
         mOwnedSceneElementTypes = mOwnedSceneElementTypes |
-                                 TallenorSceneManagerBase.SceneElementType.UI |
-                                 TallenorSceneManagerBase.SceneElementType.Content |
-                                 TallenorSceneManagerBase.SceneElementType.Background;
+                                 SceneElementType.UI |
+                                 SceneElementType.Content |
+                                 SceneElementType.Background;
     }
 
     protected override void InitBackgroundDistance()
@@ -340,7 +340,7 @@ public class GameRoleSceneManager : GameSceneManagerBase
 
     protected override bool ProcessButtonClick(IGameUIButtonIdentifier pButton)
     {
-        bool tFlag = true;
+        bool tHandled = true;
 
         switch (pButton.ButtonId)
         {
@@ -359,16 +359,16 @@ public class GameRoleSceneManager : GameSceneManagerBase
                 StartCoroutine(LeaveScene(true));
                 break;
             default:
-                tFlag = false;
+                tHandled = false;
                 break;
         }
 
-        if (!tFlag)
+        if (!tHandled)
         {
-            tFlag = base.ProcessButtonClick(pButton);
+            tHandled = base.ProcessButtonClick(pButton);
         }
 
-        return tFlag;
+        return tHandled;
     }
 
     private SkinnedMeshRenderer FindCurDressedStyleMeshRenderer(string categoryName)
@@ -380,9 +380,9 @@ public class GameRoleSceneManager : GameSceneManagerBase
 
         // Returns the first dressed renderer whose style category matches, ignoring case; null for
         // an empty name or when nothing matches.
-        foreach (KeyValuePair<string, SkinnedMeshRenderer> lDressedItemPair in mDressController.mDressedSytleItemLinkedRenderers)
+        foreach (KeyValuePair<string, SkinnedMeshRenderer> tDressedItemPair in mDressController.mDressedSytleItemLinkedRenderers)
         {
-            SkinnedMeshRenderer tSkinnedMeshRenderer = lDressedItemPair.Value;
+            SkinnedMeshRenderer tSkinnedMeshRenderer = tDressedItemPair.Value;
             
             if (tSkinnedMeshRenderer != null)
             {
@@ -475,8 +475,8 @@ public class GameRoleSceneManager : GameSceneManagerBase
             mData.SelectedFaceType = mSelectedFaceType;
             // Sets the face controller to UpDate and waits until it returns to None, so the stored
             // face is applied before the scene changes.
-            GameFaceController.SharedController.ChanceFaceType = GameFaceController.PlayStatus.UpDate;
-            while (GameFaceController.SharedController.ChanceFaceType != GameFaceController.PlayStatus.None)
+            GameFaceController.SharedController.ChangeFaceStatus = GameFaceController.PlayStatus.UpDate;
+            while (GameFaceController.SharedController.ChangeFaceStatus != GameFaceController.PlayStatus.None)
             {
                 yield return new WaitForEndOfFrame();
             }
@@ -484,7 +484,7 @@ public class GameRoleSceneManager : GameSceneManagerBase
         EnterGameScene(GameSceneId.Map);
     }
 
-    IEnumerator PalyOperationAnimation(Transform pTransform, TallenorRoleIdleAnimData pRoleIdleAnimData)
+    IEnumerator PlayOperationAnimation(Transform pTransform, TallenorRoleIdleAnimData pRoleIdleAnimData)
     {
         TallenorRoleIdleAnimationPlayer tCharacterAnimationPlayer = pTransform.GetComponentInChildren<TallenorRoleIdleAnimationPlayer>();
         // Waits one end of frame before switching to the role animation.

@@ -1097,7 +1097,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                     // The camera moves to this category's focus when the drag starts.
                     StartCoroutine(FocusSceneContent(tDressPlayCategoryInfo.focusPos, Vector3.one * tDressPlayCategoryInfo.focusScale, tDressPlayCategoryInfo.focusAngle, 0.3f));
                     isNozzleResMoving = true;
-                    StartCoroutine(PalyOperationAnimationThenPause(mData.mCharacterClosedEyes.AnimName));
+                    StartCoroutine(PlayOperationAnimationThenPause(mData.mCharacterClosedEyes.AnimName));
                     LookAtTarget tLookAtTarget = mNozzleRes.GetComponent<LookAtTarget>();
                     tLookAtTarget.enabled = true;
                     tLookAtTarget.target = mNozzleLookAtGameObject.transform;
@@ -1191,7 +1191,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
             {
                 if (isNozzleResMoving)
                 {
-                    StartCoroutine(PalyOperationAnimationThenReStart(mData.mCharacterOpenEyes.AnimName));
+                    StartCoroutine(PlayOperationAnimationThenReStart(mData.mCharacterOpenEyes.AnimName));
                     isNozzleResMoving = false;
 
                     mNozzleParticle.Stop();
@@ -1224,11 +1224,11 @@ public class GameSpaSceneManager : GameSceneManagerBase
                     {
                         if (mDelataMoveY >= 0f)
                         {
-                            StartCoroutine(PalyOperationAnimation(mData.mCharacterReLookUp));
+                            StartCoroutine(PlayOperationAnimation(mData.mCharacterReLookUp));
                         }
                         else
                         {
-                            StartCoroutine(PalyOperationAnimation(mData.mCharacterReBow));
+                            StartCoroutine(PlayOperationAnimation(mData.mCharacterReBow));
                         }
                     }
 
@@ -1712,7 +1712,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         {
             if (tCategory == mData.GetCategoryName(GameDressSubCategory.cleanser) || (tCategory == mData.GetCategoryName(GameDressSubCategory.mask) && !mLeftCuke && !mRightCuke) || tCategory == mData.GetCategoryName(GameDressSubCategory.pouch))
             {
-                StartCoroutine(PalyOperationAnimationThenReStart(mData.mCharacterOpenEyes.AnimName));
+                StartCoroutine(PlayOperationAnimationThenReStart(mData.mCharacterOpenEyes.AnimName));
             }
             if (pGo.audio.isPlaying)
             {
@@ -2327,7 +2327,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
     }
 
     //角色动画实现
-    private IEnumerator PalyOperationAnimation(TallenorRoleIdleAnimData pRoleIdleAnimData)
+    private IEnumerator PlayOperationAnimation(TallenorRoleIdleAnimData pRoleIdleAnimData)
     {
         mCharacterAnimationPlayer.enabled = false;
         AnimationClip tAnimationClip = mStoogeTrans.animation.GetClip(pRoleIdleAnimData.AnimName);
@@ -2343,7 +2343,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         mCharacterAnimationPlayer.SwitchAnimation(true);
     }
 
-    private void PalyOperationAnimationWithLoopStatus(TallenorRoleIdleAnimData pRoleIdleAnimData, bool pLoop = false)
+    private void PlayOperationAnimationWithLoopStatus(TallenorRoleIdleAnimData pRoleIdleAnimData, bool pLoop = false)
     {
         if (pLoop)
         {
@@ -2360,7 +2360,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         }
     }
 
-    private void PalyOperationAnimationWithAfterStatus(TallenorRoleIdleAnimData pRoleIdleAnimData, bool isPause)
+    private void PlayOperationAnimationWithAfterStatus(TallenorRoleIdleAnimData pRoleIdleAnimData, bool isPause)
     {
         if (isPause)
         {
@@ -2374,11 +2374,11 @@ public class GameSpaSceneManager : GameSceneManagerBase
         }
     }
     /// <summary>
-    /// This is set while a pause animation plays, and checked by PalyOperationAnimationThenReStart.
+    /// This is set while a pause animation plays, and checked by PlayOperationAnimationThenReStart.
     /// </summary>
     bool isAnimationThenPauseing;
     //播放动画后暂停在某一帧，结束请改一下isAnimationThenPauseing
-    private IEnumerator PalyOperationAnimationThenPause(string pAnimationName)
+    private IEnumerator PlayOperationAnimationThenPause(string pAnimationName)
     {
         isAnimationThenPauseing = true;
         mCharacterAnimationPlayer.StopAnimation();
@@ -2390,7 +2390,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         isAnimationThenPauseing = false;
     }
 
-    private IEnumerator PalyOperationAnimationThenReStart(string pAnimationName)
+    private IEnumerator PlayOperationAnimationThenReStart(string pAnimationName)
     {
         mStoogeTrans.animation.Play(pAnimationName);
         AnimationClip tAnimationClip = mStoogeTrans.animation.GetClip(pAnimationName);
@@ -2406,7 +2406,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
 
     }
     //连续播放上下睁眼动画的方法，弃用
-    private IEnumerator PalyOperationsAnimationThenPause(string pAnimationName1, string pAnimationName2)
+    private IEnumerator PlayOperationsAnimationThenPause(string pAnimationName1, string pAnimationName2)
     {
         isAnimationThenPauseing = true;
         mCharacterAnimationPlayer.StopAnimation();
@@ -2423,7 +2423,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
     {
     }
 
-    private IEnumerator StopPalyOperationAnimation(string pAnimationName)
+    private IEnumerator StopPlayOperationAnimation(string pAnimationName)
     {
         mCharacterAnimationPlayer.StopAnimation();
         mCharacterAnimationPlayer.enabled = false;
@@ -2690,7 +2690,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         // Erase mode is turned off, so the next category starts in paint mode.
         MakeupKit.IsEraseMode = false;
         mUiDressIconTransition.Disappear();
-        StartCoroutine(PalyOperationAnimationThenReStart(mData.mCharacterOpenEyes.AnimName));
+        StartCoroutine(PlayOperationAnimationThenReStart(mData.mCharacterOpenEyes.AnimName));
 
         if (mCurrUIPlayTween == null)
         {
@@ -2946,7 +2946,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         }
         if (tCategory == mData.GetCategoryName(GameDressSubCategory.cleanser) || (tCategory == mData.GetCategoryName(GameDressSubCategory.mask) && !mLeftCuke && !mRightCuke) || tCategory == mData.GetCategoryName(GameDressSubCategory.pouch))
         {
-            StartCoroutine(PalyOperationAnimationThenPause(mData.mCharacterClosedEyes.AnimName));
+            StartCoroutine(PlayOperationAnimationThenPause(mData.mCharacterClosedEyes.AnimName));
         }
     }
 
@@ -3036,7 +3036,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                         // animation.
                         if (mRingProgressBar.GetComponentInChildren<RingProgressBar>().mStartNum == 3)
                         {
-                            StartCoroutine(PalyOperationAnimation(mData.mCharacterSmell));
+                            StartCoroutine(PlayOperationAnimation(mData.mCharacterSmell));
                         }
                         pGameUIDragButton.gameObject.audio.loop = false;
                         if (TallenorGlobalDefs.Settings_MusicIsOn)
@@ -3121,11 +3121,11 @@ public class GameSpaSceneManager : GameSceneManagerBase
             case "steam":
                 if (isStart)
                 {
-                    PalyOperationAnimationWithAfterStatus(mData.mCharacterCloseEyeAfterSteam, isStart);
+                    PlayOperationAnimationWithAfterStatus(mData.mCharacterCloseEyeAfterSteam, isStart);
                 }
                 else
                 {
-                    PalyOperationAnimationWithAfterStatus(mData.mCharacterOpenEyeAfterSteam, isStart);
+                    PlayOperationAnimationWithAfterStatus(mData.mCharacterOpenEyeAfterSteam, isStart);
                 }
                 break;
         }
@@ -3160,7 +3160,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                                 {
                                     tCategoryObject.audio.Play();
                                 }
-                                StartCoroutine(PalyOperationAnimation(mData.mCharacterPain));
+                                StartCoroutine(PlayOperationAnimation(mData.mCharacterPain));
                                 StartCoroutine(PlayPimpleParticle(i));
                                 // Pimples are finished only when both the smear and the scour
                                 // results have all their marks.

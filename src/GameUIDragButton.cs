@@ -209,11 +209,11 @@ public class GameUIDragButton : MonoBehaviour
 		// Follows the touch position rather than summing deltas, clamped so the sprite stays
 		// within the screen band.
 		Vector3	tCurrentTouch = UICamera.currentTouch.pos;
-		Vector2 pCurrentPosition = new Vector2(tCurrentTouch.x, tCurrentTouch.y);
-		// The cast leaves z at 0, so the point is mapped at the camera's own depth.
-		Vector3	pFinalPosition = (Vector3)LimitRange(pCurrentPosition);
-		Vector3 pFinalV3 = mUICamera.ScreenToWorldPoint(pFinalPosition);
-		propButtonAtlas.transform.position = pFinalV3;
+		Vector2 tCurrentPosition = new Vector2(tCurrentTouch.x, tCurrentTouch.y);
+		// The conversion leaves z at 0, so the point is mapped at the camera's own depth.
+		Vector3	tFinalPosition = LimitRange(tCurrentPosition);
+		Vector3 tFinalWorldPosition = mUICamera.ScreenToWorldPoint(tFinalPosition);
+		propButtonAtlas.transform.position = tFinalWorldPosition;
 		
 	}
 	

@@ -48,7 +48,7 @@ namespace Game.Tests
         private void Choose(GameSelectFaceType pFace)
         {
             GameData.SharedData.SelectedFaceType = pFace;
-            Face.ChanceFaceType = GameFaceController.PlayStatus.UpDate;
+            Face.ChangeFaceStatus = GameFaceController.PlayStatus.UpDate;
         }
         #endregion
 
@@ -57,7 +57,7 @@ namespace Game.Tests
         {
             Transform tCharacter = TestHost.Find("CharacterRoot/Character").transform;
             mHost.Host.Frames(1);
-            Assert.Equal(GameFaceController.PlayStatus.None, Face.ChanceFaceType);
+            Assert.Equal(GameFaceController.PlayStatus.None, Face.ChangeFaceStatus);
             Assert.False(Dress.AllBasicDressPrepareIsReady);
             Assert.False(Dress.AllWillAddedStyleItemsIsReady);
             Assert.Null(Worn(tCharacter, "body"));
@@ -104,7 +104,7 @@ namespace Game.Tests
             tBody.material.color = tRed;
             Choose(GameSelectFaceType.Face2);
             mHost.Host.Frames(1);
-            Assert.Equal(GameFaceController.PlayStatus.None, Face.ChanceFaceType);
+            Assert.Equal(GameFaceController.PlayStatus.None, Face.ChangeFaceStatus);
             Assert.Equal(tRed, tBody.material.color);
         }
 
