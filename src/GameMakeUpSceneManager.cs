@@ -89,7 +89,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
 
     private TallenorUITransitionPlayer mMakeUpBGPanelTransition;
 
-    private List<SkinnedMeshRenderer> mHideCategorys;
+    private List<SkinnedMeshRenderer> mHiddenRenderers;
 
     private MeshCollider mMeshCollider;
 
@@ -233,7 +233,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
         }
         mMakeupController.SetMakeupTarget(megaMorph.transform);
         mCharacterAnimationPlayer.UpdateAnimationDatas(mData.CharacterMakeupPoseAnimPlayerData);
-        mHideCategorys = new List<SkinnedMeshRenderer>();
+        mHiddenRenderers = new List<SkinnedMeshRenderer>();
 
         // Keeps each hidden renderer so CleanContent can turn it back on. Categories with no
         // dressed renderer are skipped.
@@ -241,14 +241,14 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
             SkinnedMeshRenderer hidenRender = FindCurDressedStyleMeshRenderer(hideCategory);
             if (hidenRender != null) {
                 hidenRender.gameObject.SetActive(false);
-                mHideCategorys.Add(hidenRender);
+                mHiddenRenderers.Add(hidenRender);
             }
         }
         // Fixed framing for the makeup view. FocusSceneContent later changes y and scale but keeps
         // this x.
-        mCharacterRootTrans.transform.position = new Vector3(0.05f, -3.17f, 0);
-        mCharacterRootTrans.transform.localScale = new Vector3(6, 6, 6);
-        mCharacterTrans.transform.localEulerAngles = Vector3.zero;
+        mCharacterRootTrans.position = new Vector3(0.05f, -3.17f, 0);
+        mCharacterRootTrans.localScale = new Vector3(6, 6, 6);
+        mCharacterTrans.localEulerAngles = Vector3.zero;
 
 
         // Reapplies the painting from the previous visit, which is stored as category name mapped
@@ -264,7 +264,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
     private IEnumerator addLastPainting() {
         mDressController.PrepareDesignStyleItems(mData.lastMakeupPainting);
 
-        while (!(mDressController.AllWillAddedStyleItemsIsReady)) {
+        while (!mDressController.AllWillAddedStyleItemsIsReady) {
             yield return new WaitForEndOfFrame();
         }
 
@@ -293,9 +293,9 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
 
         // Turns back on the renderers hidden in InitContent. The null check covers renderers that
         // were already destroyed.
-        foreach (SkinnedMeshRenderer hideCategory in mHideCategorys) {
-            if (hideCategory != null) {
-                hideCategory.gameObject.SetActive(true);
+        foreach (SkinnedMeshRenderer tHiddenRenderer in mHiddenRenderers) {
+            if (tHiddenRenderer != null) {
+                tHiddenRenderer.gameObject.SetActive(true);
             }
         }
         if (mCharacterTrans != null) {
@@ -330,9 +330,9 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
         mNeedMatchedUIAtlas = TallenorPlatformSpecialSettings.LoadResourceMatchDevice<UIAtlas>(needMatchedUIAtlasResourceName);
 
         // Only sprites with no atlas get the matched atlas. Sprites that already have one keep it.
-        UISprite[] tAtlases = mUiRootTrans.GetComponentsInChildren<UISprite>(true);
-        if (tAtlases != null && tAtlases.Length > 0) {
-            foreach (UISprite tSprite in tAtlases) {
+        UISprite[] tSprites = mUiRootTrans.GetComponentsInChildren<UISprite>(true);
+        if (tSprites != null && tSprites.Length > 0) {
+            foreach (UISprite tSprite in tSprites) {
                 if (tSprite.atlas == null) {
                     tSprite.atlas = mNeedMatchedUIAtlas;
                 }
@@ -680,7 +680,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
             if (tIsDressed) {
                 mDressController.PrepareRemoveStyleItem(tItemDataName, tItemData);
             } else {
-                mDressAssetManager.DressStylePackCancelNewUnlockFlag((TallenorDressStylePackInfo)tItemData.linkedIconPackBundleData.IconPackInfo, tItemData.StyleItemInfo.id);
+                mDressAssetManager.DressStylePackCancelNewUnlockFlag(tItemData.linkedIconPackBundleData.IconPackInfo, tItemData.StyleItemInfo.id);
                 iconItem.IsNew = false;
                 mDressController.PrepareAddStyleItem(tItemDataName, tItemData);
             }
@@ -732,7 +732,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
             return;
         }
 
-        if (!(mUiDressIconTransition.IsShowed)) {
+        if (!mUiDressIconTransition.IsShowed) {
             return;
         }
         if (pItem is GameUIDressIconSpriteButton) {
@@ -752,7 +752,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
         if (!AllowUITouch) {
             return;
         }
-        if (!(mUiDressIconTransition.IsShowed)) {
+        if (!mUiDressIconTransition.IsShowed) {
             return;
         }
 
@@ -802,8 +802,8 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
         }
     }
 
-    private void resetCharacterPos(string tCategory) {
-        TallenorDressGlobalCatetoryInfo tDataInfo = mDressAssetManager.GetDressCategoryInfo(tCategory);
+    private void resetCharacterPos(string pCategory) {
+        TallenorDressGlobalCatetoryInfo tDataInfo = mDressAssetManager.GetDressCategoryInfo(pCategory);
         StartCoroutine(FocusSceneContent(tDataInfo.focusPos, Vector3.one * tDataInfo.focusScale, tDataInfo.focusAngle, -1));
     }
 
@@ -812,7 +812,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
             return;
         }
 
-        if (!(mUiDressIconTransition.IsShowed)) {
+        if (!mUiDressIconTransition.IsShowed) {
             return;
         }
         if (pItem is GameUIDressIconSpriteButton) {
@@ -828,7 +828,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
         if (!AllowUITouch) {
             return;
         }
-        if (!(mUiDressIconTransition.IsShowed)) {
+        if (!mUiDressIconTransition.IsShowed) {
             return;
         }
         mDressController.PrepareRemoveStyleItemsByUICategory(mCurrUICategoryData);
@@ -989,13 +989,13 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 }
             }
             tTextures = null;
-            UISprite[] tAtlases = tPanelObject.GetComponentsInChildren<UISprite>();
-            for (int i = 0; i < tAtlases.Length; i++) {
-                if (tAtlases[i].atlas != null && tAtlases[i].atlas.texture != null) {
-                    Resources.UnloadAsset(tAtlases[i].atlas.texture);
+            UISprite[] tSprites = tPanelObject.GetComponentsInChildren<UISprite>();
+            for (int i = 0; i < tSprites.Length; i++) {
+                if (tSprites[i].atlas != null && tSprites[i].atlas.texture != null) {
+                    Resources.UnloadAsset(tSprites[i].atlas.texture);
                 }
             }
-            tAtlases = null;
+            tSprites = null;
         }
         List<TallenorAssetBundleRefData> tUsedIconPacks = new List<TallenorAssetBundleRefData>();
         GameUIDressIconSpriteButton[] tOldButtons = tUiGrid.GetComponentsInChildren<GameUIDressIconSpriteButton>();
@@ -1017,8 +1017,8 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 GameUIDressIconSpriteButton tIconItemClearSpriteButton = tIconItemClear.GetComponent<GameUIDressIconSpriteButton>();
                 // This modifies a local copy of the position and never assigns it back, so it has
                 // no effect.
-                Vector3 uiLocalPos = tIconItemClear.transform.position;
-                uiLocalPos.y = 50;
+                Vector3 tClearPosition = tIconItemClear.transform.position;
+                tClearPosition.y = 50;
                 tIconItemClearSpriteButton.onWidgetClicked += OnDressIconClearItemClicked;
                 tIconItemClearSpriteButton.onWidgetPressed += OnDressIconClearItemPressed;
                 UIPlaySound tPlaySound = tIconItemClearSpriteButton.GetComponent<UIPlaySound>();
@@ -1069,11 +1069,11 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 }
 
                 BoxCollider tCollider = tSpriteButton.gameObject.GetComponent<BoxCollider>();
-                tCollider.center = new Vector3(0, 0, 0);
+                tCollider.center = Vector3.zero;
                 tCollider.size = new Vector3(200, 114, 0);
-                UIPlaySound tmp = tSpriteButton.GetComponent<UIPlaySound>();
-                if (tmp != null) {
-                    tmp.enabled = tMusicIsOn;
+                UIPlaySound tPlaySound = tSpriteButton.GetComponent<UIPlaySound>();
+                if (tPlaySound != null) {
+                    tPlaySound.enabled = tMusicIsOn;
                 }
             }
 
@@ -1090,15 +1090,14 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
             // The grid layout comes from the Init tables. A category that is not in them throws
             // here.
             tUiGrid.cellWidth = mCategoryUiGridCellWidth[tCategoryName];
-            tUiGrid.gameObject.transform.localPosition = mCategoryUiGridPosition[tCategoryName];
+            tUiGrid.transform.localPosition = mCategoryUiGridPosition[tCategoryName];
 
             BoxCollider[] tBoxColliders = tUiGrid.GetComponentsInChildren<BoxCollider>();
-            foreach (var i in tBoxColliders) {
-                UISprite uiSprite = i.gameObject.GetComponent<UISprite>();
-                var _boxCollider = i.size;
+            foreach (BoxCollider tBoxCollider in tBoxColliders) {
+                UISprite uiSprite = tBoxCollider.gameObject.GetComponent<UISprite>();
                 // Colliders are widened to the cell width, so each icon's tap area covers its
                 // whole cell.
-                i.size = new Vector3(mCategoryUiGridCellWidth[tCategoryName], uiSprite.localSize.y, _boxCollider.z);
+                tBoxCollider.size = new Vector3(mCategoryUiGridCellWidth[tCategoryName], uiSprite.localSize.y, tBoxCollider.size.z);
             }
 
 
@@ -1132,77 +1131,77 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
     /// </summary>
     private bool CreateSigns(string pCategoryName) {
         if (pCategoryName == mData.GetCategoryName(GameDressSubCategory.eyeliner) && !mEyelineCourse) {
-            mEyelineAni = this.AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@yanxian") as GameObject)).gameObject;
+            mEyelineAni = AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@yanxian") as GameObject)).gameObject;
             mCharacterAnimationPlayer.enabled = false;
-            mEyelineAni.gameObject.transform.localEulerAngles = new Vector3(-90, 0, 0);
-            mEyelineAni.gameObject.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
+            mEyelineAni.transform.localEulerAngles = new Vector3(-90, 0, 0);
+            mEyelineAni.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
             return true;
         } else if (pCategoryName == mData.GetCategoryName(GameDressSubCategory.eyeshadow) && !mEyeshadowCourse) {
-            mEyeshadowAni = this.AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@yanying") as GameObject)).gameObject;
+            mEyeshadowAni = AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@yanying") as GameObject)).gameObject;
             mCharacterAnimationPlayer.enabled = false;
-            mEyeshadowAni.gameObject.transform.localEulerAngles = new Vector3(-90, 0, 0);
-            mEyeshadowAni.gameObject.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
+            mEyeshadowAni.transform.localEulerAngles = new Vector3(-90, 0, 0);
+            mEyeshadowAni.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
             return true;
         } else if (pCategoryName == mData.GetCategoryName(GameDressSubCategory.cheek) && !mRougeCourse) {
-            mRougeAni = this.AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@saihong") as GameObject)).gameObject;
+            mRougeAni = AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@saihong") as GameObject)).gameObject;
             mCharacterAnimationPlayer.enabled = false;
-            mRougeAni.gameObject.transform.localEulerAngles = new Vector3(-90, 0, 0);
-            mRougeAni.gameObject.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
+            mRougeAni.transform.localEulerAngles = new Vector3(-90, 0, 0);
+            mRougeAni.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
             return true;
         } else if (pCategoryName == mData.GetCategoryName(GameDressSubCategory.lipstick) && !mLipStickCourse) {
-            mLipStickAni = this.AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@zuichun") as GameObject)).gameObject;
+            mLipStickAni = AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@zuichun") as GameObject)).gameObject;
             mCharacterAnimationPlayer.enabled = false;
-            mLipStickAni.gameObject.transform.localEulerAngles = new Vector3(-90, 0, 0);
-            mLipStickAni.gameObject.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
+            mLipStickAni.transform.localEulerAngles = new Vector3(-90, 0, 0);
+            mLipStickAni.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
             return true;
         } else if (pCategoryName == mData.GetCategoryName(GameDressSubCategory.lip_gloss) && !mLipGlossCourse) {
-            mLipGlossAni = this.AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@zuichun") as GameObject)).gameObject;
+            mLipGlossAni = AddDynamicChildObject<Transform>(mCharacterTrans.gameObject, (Resources.Load("Prop/spa@zuichun") as GameObject)).gameObject;
             mCharacterAnimationPlayer.enabled = false;
-            mLipGlossAni.gameObject.transform.localEulerAngles = new Vector3(-90, 0, 0);
-            mLipGlossAni.gameObject.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
+            mLipGlossAni.transform.localEulerAngles = new Vector3(-90, 0, 0);
+            mLipGlossAni.transform.localScale = new Vector3(25.36f, 25.36f, 25.36f);
             return true;
         }
         return false;
     }
 
     /// <summary>
-    /// Only the first active hint is removed on each call. When pStatus is true, that category's
+    /// Only the first active hint is removed on each call. When pMarkCourseDone is true, that category's
     /// tutorial is marked done so its hint is not spawned again.
     /// </summary>
-    private void CleanSigns(bool pStatus = false) {
+    private void CleanSigns(bool pMarkCourseDone = false) {
         if (mEyelineAni != null) {
             GameObject.Destroy(mEyelineAni);
             mCharacterAnimationPlayer.enabled = true;
             mEyelineAni = null;
-            if (pStatus) {
+            if (pMarkCourseDone) {
                 mEyelineCourse = true;
             }
         } else if (mEyeshadowAni != null) {
             GameObject.Destroy(mEyeshadowAni);
             mCharacterAnimationPlayer.enabled = true;
             mEyeshadowAni = null;
-            if (pStatus) {
+            if (pMarkCourseDone) {
                 mEyeshadowCourse = true;
             }
         } else if (mRougeAni != null) {
             GameObject.Destroy(mRougeAni);
             mCharacterAnimationPlayer.enabled = true;
             mRougeAni = null;
-            if (pStatus) {
+            if (pMarkCourseDone) {
                 mRougeCourse = true;
             }
         } else if (mLipStickAni != null) {
             GameObject.Destroy(mLipStickAni);
             mCharacterAnimationPlayer.enabled = true;
             mLipStickAni = null;
-            if (pStatus) {
+            if (pMarkCourseDone) {
                 mLipStickCourse = true;
             }
         } else if (mLipGlossAni != null) {
             GameObject.Destroy(mLipGlossAni);
             mCharacterAnimationPlayer.enabled = true;
             mLipGlossAni = null;
-            if (pStatus) {
+            if (pMarkCourseDone) {
                 mLipGlossCourse = true;
             }
         }
@@ -1212,9 +1211,9 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
     /// Maps a category name to its icon prefab. Unknown names log an error and return null, and
     /// AddChild then gets a null prefab.
     /// </summary>
-    private GameObject GetCategoryIconItemPrefab(string pItemDataName) {
+    private GameObject GetCategoryIconItemPrefab(string pCategoryName) {
         GameObject tPrefab = null;
-        switch (pItemDataName) {
+        switch (pCategoryName) {
             case "eyebrow":
                 tPrefab = uiIconItemObjectPrefab_eyebrows_shap;
                 break;
@@ -1243,7 +1242,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 tPrefab = uiIconItemObjectPrefab_rouge;
                 break;
             default:
-                Debug.LogError("[Makeup] UI Prefab is null : " + pItemDataName);
+                Debug.LogError("[Makeup] UI Prefab is null : " + pCategoryName);
                 break;
         }
         return tPrefab;
@@ -1405,28 +1404,28 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
     /// of 9 gives 5. Rouge uses the full width.
     /// </summary>
     private float GetMakeUpBrushSize(MakeupStepType pType) {
-        float MakeUpBrushSize = 0;
+        float tBrushSize = 0;
         switch (pType) {
             case MakeupStepType.LipGloss:
-                MakeUpBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth + 1) / 2;
+                tBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth + 1) / 2;
                 break;
             case MakeupStepType.Rouge:
-                MakeUpBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth);
+                tBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth);
                 break;
             case MakeupStepType.EyeShadow:
-                MakeUpBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth + 1) / 2;
+                tBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth + 1) / 2;
                 break;
             case MakeupStepType.LipStick:
-                MakeUpBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth + 1) / 2;
+                tBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth + 1) / 2;
                 break;
             case MakeupStepType.EyeLine:
-                MakeUpBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth + 1) / 2;
+                tBrushSize = (mMakeupController.MakeupKit.CurrentBrush.MaskWidth + 1) / 2;
                 break;
             default:
                 Debug.LogError("[Makeup] Error Makeup Type : " + pType);
                 break;
         }
-        return MakeUpBrushSize;
+        return tBrushSize;
     }
 
     /// <summary>
@@ -1444,8 +1443,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 tMakeUpStepData.canvasMask = Resources.Load("Makeup/lipstick_mask") as Texture2D;
                 TallenorDressModelPackBundleRefData tRefData0 = pItemData.linkedModelPackBundleData;
                 TallenorDressMaterialInfo tMaterialInfo0 = pItemData.linkedModelItemInfo.materialInfos[0];
-                Texture2D tMakeUpTexture0 = (Texture2D)tRefData0.UseTexture(tMaterialInfo0.commonPropertyInfo.textures[0]);
-                tMakeUpStepData.patternMask = tMakeUpTexture0;
+                tMakeUpStepData.patternMask = (Texture2D)tRefData0.UseTexture(tMaterialInfo0.commonPropertyInfo.textures[0]);
                 tMakeUpStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
             case MakeupStepType.LipStick:
@@ -1456,8 +1454,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 tMakeUpStepData.canvasMask = Resources.Load("Makeup/lipstick_mask") as Texture2D;
                 TallenorDressModelPackBundleRefData tRefData1 = pItemData.linkedModelPackBundleData;
                 TallenorDressMaterialInfo tMaterialInfo1 = pItemData.linkedModelItemInfo.materialInfos[0];
-                Texture2D tMakeUpTexture1 = (Texture2D)tRefData1.UseTexture(tMaterialInfo1.commonPropertyInfo.textures[0]);
-                tMakeUpStepData.patternMask = tMakeUpTexture1;
+                tMakeUpStepData.patternMask = (Texture2D)tRefData1.UseTexture(tMaterialInfo1.commonPropertyInfo.textures[0]);
                 tMakeUpStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
             case MakeupStepType.Rouge:
@@ -1468,8 +1465,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 tMakeUpStepData.canvasMask = Resources.Load("Makeup/cheek_mask") as Texture2D;
                 TallenorDressModelPackBundleRefData tRefData2 = pItemData.linkedModelPackBundleData;
                 TallenorDressMaterialInfo tMaterialInfo2 = pItemData.linkedModelItemInfo.materialInfos[0];
-                Texture2D tMakeUpTexture2 = (Texture2D)tRefData2.UseTexture(tMaterialInfo2.commonPropertyInfo.textures[0]);
-                tMakeUpStepData.patternMask = tMakeUpTexture2;
+                tMakeUpStepData.patternMask = (Texture2D)tRefData2.UseTexture(tMaterialInfo2.commonPropertyInfo.textures[0]);
                 tMakeUpStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
             case MakeupStepType.EyeShadow:
@@ -1480,8 +1476,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 tMakeUpStepData.canvasMask = Resources.Load("Makeup/eyeshadow_mask") as Texture2D;
                 TallenorDressModelPackBundleRefData tRefData3 = pItemData.linkedModelPackBundleData;
                 TallenorDressMaterialInfo tMaterialInfo3 = pItemData.linkedModelItemInfo.materialInfos[0];
-                Texture2D tMakeUpTexture3 = (Texture2D)tRefData3.UseTexture(tMaterialInfo3.commonPropertyInfo.textures[0]);
-                tMakeUpStepData.patternMask = tMakeUpTexture3;
+                tMakeUpStepData.patternMask = (Texture2D)tRefData3.UseTexture(tMaterialInfo3.commonPropertyInfo.textures[0]);
                 tMakeUpStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
             case MakeupStepType.EyeLine:
@@ -1492,8 +1487,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
                 tMakeUpStepData.canvasMask = Resources.Load("Makeup/eyeline_mask") as Texture2D;
                 TallenorDressModelPackBundleRefData tRefData4 = pItemData.linkedModelPackBundleData;
                 TallenorDressMaterialInfo tMaterialInfo4 = pItemData.linkedModelItemInfo.materialInfos[0];
-                Texture2D tMakeUpTexture4 = (Texture2D)tRefData4.UseTexture(tMaterialInfo4.commonPropertyInfo.textures[0]);
-                tMakeUpStepData.patternMask = tMakeUpTexture4;
+                tMakeUpStepData.patternMask = (Texture2D)tRefData4.UseTexture(tMaterialInfo4.commonPropertyInfo.textures[0]);
                 tMakeUpStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
         }
@@ -1549,7 +1543,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
     private IEnumerator ResetEyelashAndEyeMorph() {
         if (mFaceMegaMorphVal == null) {
             GameObject tFaceObj = FindCurDressedStyleMeshRenderer("face").gameObject;
-            MegaMorph tFaceMegaMorph = (MegaMorph)tFaceObj.GetComponent<MegaMorph>();
+            MegaMorph tFaceMegaMorph = tFaceObj.GetComponent<MegaMorph>();
             mFaceMegaMorphVal = new float[3];
             for (int i = 0; i < mFaceMegaMorphVal.Length; i++) {
                 mFaceMegaMorphVal[i] = tFaceMegaMorph.GetPercent(i);
@@ -1562,9 +1556,9 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
         SkinnedMeshRenderer tEyeRenderer = FindCurDressedStyleMeshRenderer(mData.GetCategoryName(GameDressSubCategory.eyecolor));
         SkinnedMeshRenderer tEyelashRenderer = FindCurDressedStyleMeshRenderer(mData.GetCategoryName(GameDressSubCategory.eyelash));
         SkinnedMeshRenderer tEyebrowRenderer = FindCurDressedStyleMeshRenderer(mData.GetCategoryName(GameDressSubCategory.eyebrow));
-        MegaMorph tEyeMegaMorph = tEyeRenderer != null ? (MegaMorph)tEyeRenderer.GetComponent<MegaMorph>() : null;
-        MegaMorph tEyelashMegaMorph = tEyelashRenderer != null ? (MegaMorph)tEyelashRenderer.GetComponent<MegaMorph>() : null;
-        MegaMorph tEyebrowMegaMorph = tEyebrowRenderer != null ? (MegaMorph)tEyebrowRenderer.GetComponent<MegaMorph>() : null;
+        MegaMorph tEyeMegaMorph = tEyeRenderer != null ? tEyeRenderer.GetComponent<MegaMorph>() : null;
+        MegaMorph tEyelashMegaMorph = tEyelashRenderer != null ? tEyelashRenderer.GetComponent<MegaMorph>() : null;
+        MegaMorph tEyebrowMegaMorph = tEyebrowRenderer != null ? tEyebrowRenderer.GetComponent<MegaMorph>() : null;
 
         for (int i = 0; i < mFaceMegaMorphVal.Length; i++) {
             if (tEyeMegaMorph != null) tEyeMegaMorph.SetPercent(i, mFaceMegaMorphVal[i]);
@@ -1584,7 +1578,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
 
         TallenorDressStyleCategoryItemData itemData = (TallenorDressStyleCategoryItemData)iconItem.ItemData;
         mDressController.PrepareAddStyleItem(iconItem.name, itemData);
-        while (!(mDressController.AllWillAddedStyleItemsIsReady)) {
+        while (!mDressController.AllWillAddedStyleItemsIsReady) {
             yield return new WaitForEndOfFrame();
         }
         // A short wait after loading before the makeup data is set up.
@@ -1718,11 +1712,11 @@ public class GameMakeUpSceneManager : GameSceneManagerBase {
         }
     }
 
-    private UnityEngine.GameObject mEyelineAni;
-    private UnityEngine.GameObject mEyeshadowAni;
-    private UnityEngine.GameObject mRougeAni;
-    private UnityEngine.GameObject mLipStickAni;
-    private UnityEngine.GameObject mLipGlossAni;
+    private GameObject mEyelineAni;
+    private GameObject mEyeshadowAni;
+    private GameObject mRougeAni;
+    private GameObject mLipStickAni;
+    private GameObject mLipGlossAni;
     private bool mEyelineCourse = false;
     private bool mEyeshadowCourse = false;
     private bool mRougeCourse = false;
