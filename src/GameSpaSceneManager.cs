@@ -61,7 +61,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
     private MakeupStepData mCurrMakeupStepData;
     private int mCurrMakeupStepIndex = -1;
     private GameObject resTarget;
-    private List<SpaItemPropModel> resTargets;
+    private List<SpaItemPropModel> mTrayItemModels;
     private GameObject mNozzleRes;
     private TweenScale mNozzleResTweenScale;
     private ParticleSystem mNozzleParticle;
@@ -98,7 +98,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
     private GameObject mPerfumeParticleSystemClone;
     public GameObject FaceEffectObject;
     public GameObject RingProgressBar;
-    private bool mIsCurrentMaskFinished;
+    private bool mIsCurrentOperationFinished;
     public Dictionary<string, bool> mOperationsResults;
     private GameScoreManager mScore;
     private MarksResult mCleanserSmearResult;
@@ -299,7 +299,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         base.CleanBackground();
     }
 
-    private GameObject roleTemp;
+    private GameObject mDoll;
     private float mNozzleTargetOffestX;
     private float mNozzleTargetOffestY;
 
@@ -313,9 +313,9 @@ public class GameSpaSceneManager : GameSceneManagerBase
             yield return new WaitForEndOfFrame();
         }
 
-        roleTemp.transform.parent = mCharacterRootTrans;
-        roleTemp.tag = "Player";
-        mStoogeTrans = roleTemp.transform;
+        mDoll.transform.parent = mCharacterRootTrans;
+        mDoll.tag = "Player";
+        mStoogeTrans = mDoll.transform;
         
         
         mDressController.StopCharacterIdleAnimation(false);
@@ -347,7 +347,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
 
         mDressController.UpdateStyleItems(false, false, true);
 
-        mCharacterAnimationPlayer = roleTemp.GetComponent<TallenorRoleIdleAnimationPlayer>();
+        mCharacterAnimationPlayer = mDoll.GetComponent<TallenorRoleIdleAnimationPlayer>();
 
         MegaMorph[] tMegaMorphs = mCharacterAnimationPlayer.transform.GetComponentsInChildren<MegaMorph>();
         foreach (MegaMorph tMegaMorph in tMegaMorphs)
@@ -370,7 +370,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         mDetailTexMakeupKit = new TallenorMakeupPaintKit(makeupTarget, "_DetailTex1");
 
         mTargetCollider = makeupTarget.GetComponent<MeshCollider>();
-        mNozzleLookAtGameObject = TallenorGlobalDefs.AddChild(roleTemp, "nozzleLookAt", null);
+        mNozzleLookAtGameObject = TallenorGlobalDefs.AddChild(mDoll, "nozzleLookAt", null);
         mNozzleLookAtGameObject.transform.localPosition = new Vector3(0.0f, 0.5732f, -0.05f);
 
         mSteamParticleSystemClone = TallenorGlobalDefs.AddChild(mPropRootTrans.gameObject, SteamParticleSystem);
@@ -441,46 +441,46 @@ public class GameSpaSceneManager : GameSceneManagerBase
         // Init set this flag to false. It turns true only once the doll, kits and nozzle exist.
         mGameMainController.CopyDressStartPrepared = true;
 
-        SkinnedMeshRenderer mHairSkinRenderer = FindCurDressedStyleMeshRenderer("hair");
-        if (mHairSkinRenderer != null)
+        SkinnedMeshRenderer tHairSkinRenderer = FindCurDressedStyleMeshRenderer("hair");
+        if (tHairSkinRenderer != null)
         {
-            mHairSkinRenderer.material.SetColor("_Graycolor", mHairColor);
+            tHairSkinRenderer.material.SetColor("_Graycolor", mHairColor);
         }
 
-        SkinnedMeshRenderer mBodySkinRenderer = FindCurDressedStyleMeshRenderer("body");
-        if (mBodySkinRenderer != null)
+        SkinnedMeshRenderer tBodySkinRenderer = FindCurDressedStyleMeshRenderer("body");
+        if (tBodySkinRenderer != null)
         {
-            mBodySkinRenderer.material.color = mFaceColor;
+            tBodySkinRenderer.material.color = mFaceColor;
         }
 
-        SkinnedMeshRenderer mFaceSkinRenderer = FindCurDressedStyleMeshRenderer("face");
-        if (mFaceSkinRenderer != null)
+        SkinnedMeshRenderer tFaceSkinRenderer = FindCurDressedStyleMeshRenderer("face");
+        if (tFaceSkinRenderer != null)
         {
-            mFaceSkinRenderer.material.color = mFaceColor;
+            tFaceSkinRenderer.material.color = mFaceColor;
             for (int i = 0; i < mMegaMorphs.Length; i++)
             {
-                mFaceSkinRenderer.gameObject.GetComponent<MegaMorph>().SetPercent(i, mMegaMorphs[i]);
+                tFaceSkinRenderer.gameObject.GetComponent<MegaMorph>().SetPercent(i, mMegaMorphs[i]);
             }
         }
 
-        SkinnedMeshRenderer mEyelashSkinRenderer = FindCurDressedStyleMeshRenderer("eyelash");
+        SkinnedMeshRenderer tEyelashSkinRenderer = FindCurDressedStyleMeshRenderer("eyelash");
         // Unlike hair, body and face, these renderers are used without a null check, so the
         // eyelash, eye colour and eyebrow items must be dressed.
-        MegaMorph tEyelashMegaMorph = mEyelashSkinRenderer.gameObject.GetComponent<MegaMorph>();
+        MegaMorph tEyelashMegaMorph = tEyelashSkinRenderer.gameObject.GetComponent<MegaMorph>();
         for (int i = 0; i < mMegaMorphs.Length; i++)
         {
             tEyelashMegaMorph.SetPercent(i, mMegaMorphs[i]);
         }
 
-        SkinnedMeshRenderer mEyecolorSkinRenderer = FindCurDressedStyleMeshRenderer("eyecolor");
-        MegaMorph tEyecolorMegaMorph = mEyecolorSkinRenderer.gameObject.GetComponent<MegaMorph>();
+        SkinnedMeshRenderer tEyecolorSkinRenderer = FindCurDressedStyleMeshRenderer("eyecolor");
+        MegaMorph tEyecolorMegaMorph = tEyecolorSkinRenderer.gameObject.GetComponent<MegaMorph>();
         for (int i = 0; i < mMegaMorphs.Length; i++)
         {
             tEyecolorMegaMorph.SetPercent(i, mMegaMorphs[i]);
         }
 
-        SkinnedMeshRenderer mEyeBrowSkinRenderer = FindCurDressedStyleMeshRenderer("eyebrow");
-        MegaMorph tEyeBrowMegaMorph = mEyeBrowSkinRenderer.gameObject.GetComponent<MegaMorph>();
+        SkinnedMeshRenderer tEyeBrowSkinRenderer = FindCurDressedStyleMeshRenderer("eyebrow");
+        MegaMorph tEyeBrowMegaMorph = tEyeBrowSkinRenderer.gameObject.GetComponent<MegaMorph>();
         for (int i = 0; i < mMegaMorphs.Length; i++)
         {
             tEyeBrowMegaMorph.SetPercent(i, mMegaMorphs[i]);
@@ -494,20 +494,20 @@ public class GameSpaSceneManager : GameSceneManagerBase
         mDressController.UpdateStyleItems(true, true, true);
         mDressController.StopCharacterIdleAnimation(false);
         //获取需要的东西，hair颜色，BodyColor，
-        SkinnedMeshRenderer mHairSkinRenderer = FindCurDressedStyleMeshRenderer("hair");
-        if (mHairSkinRenderer != null)
+        SkinnedMeshRenderer tHairSkinRenderer = FindCurDressedStyleMeshRenderer("hair");
+        if (tHairSkinRenderer != null)
         {
-            mHairColor = mHairSkinRenderer.material.GetColor("_Graycolor");
+            mHairColor = tHairSkinRenderer.material.GetColor("_Graycolor");
         }
-        SkinnedMeshRenderer mFaceSkinRenderer = FindCurDressedStyleMeshRenderer("face");
-        if (mFaceSkinRenderer != null)
+        SkinnedMeshRenderer tFaceSkinRenderer = FindCurDressedStyleMeshRenderer("face");
+        if (tFaceSkinRenderer != null)
         {
-            mFaceColor = mFaceSkinRenderer.material.color;
+            mFaceColor = tFaceSkinRenderer.material.color;
         }
         // The three morph percentages are read from the dressed character before it is hidden.
         // createCharacter copies them onto the doll's face, eyelashes, eyes and brows.
-        MegaMorph tMegaMorph = mFaceSkinRenderer.gameObject.GetComponent<MegaMorph>();
-        for (int i = 0; i < 3; i++)
+        MegaMorph tMegaMorph = tFaceSkinRenderer.gameObject.GetComponent<MegaMorph>();
+        for (int i = 0; i < mMegaMorphs.Length; i++)
         {
             mMegaMorphs[i] = tMegaMorph.GetPercent(i);
         }
@@ -515,10 +515,10 @@ public class GameSpaSceneManager : GameSceneManagerBase
         // The dressed character is hidden and a fresh doll is made from the prefab. All spa
         // painting happens on the doll, which CleanContent destroys.
         mCharacterTrans.gameObject.SetActive(false);
-        roleTemp = Instantiate(mDollPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-        roleTemp.name = "stooge";
-        roleTemp.AddComponent<TallenorRoleIdleAnimationPlayer>();
-        mAnimRole = new TallenorAnimationFlowRole(roleTemp, mData.CharacterRootBoneName);
+        mDoll = Instantiate(mDollPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        mDoll.name = "stooge";
+        mDoll.AddComponent<TallenorRoleIdleAnimationPlayer>();
+        mAnimRole = new TallenorAnimationFlowRole(mDoll, mData.CharacterRootBoneName);
         mDressController.SetDressCharacter(mAnimRole.RoleObject.transform, mData.CharacterRootBoneName);
         mDressController.PrepareBasicDress();
 
@@ -582,7 +582,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
     {
         if (mScore != null)
         {
-            int mScore_SpaNum = 0;
+            int tSpaScore = 0;
             foreach (KeyValuePair<string, bool> kvp in mOperationsResults)
             {
                 Debug.LogWarning(kvp.Key + " : " + kvp.Value);
@@ -590,13 +590,13 @@ public class GameSpaSceneManager : GameSceneManagerBase
                 {
                     // Each finished operation is worth 10 points. With all eight entries true the
                     // total is 80. Zero points records nothing, and FromSpa stays unchanged.
-                    mScore_SpaNum += 10;
+                    tSpaScore += 10;
                 }
             }
 
-            if (mScore_SpaNum > 0)
+            if (tSpaScore > 0)
             {
-                mScore.setModelWithoutItem(GameSceneNames.SPA, mScore_SpaNum);
+                mScore.setModelWithoutItem(GameSceneNames.SPA, tSpaScore);
                 mData.FromSpa = true;
             }
         }
@@ -604,10 +604,10 @@ public class GameSpaSceneManager : GameSceneManagerBase
         if (mPropRootTrans != null)
         {
 
-            ParticleSystem[] tNodesC = mPropRootTrans.GetComponentsInChildren<ParticleSystem>();
-            for (int i = 0; i < tNodesC.Length; i++)
+            ParticleSystem[] tParticleSystems = mPropRootTrans.GetComponentsInChildren<ParticleSystem>();
+            for (int i = 0; i < tParticleSystems.Length; i++)
             {
-                Destroy(tNodesC[i].gameObject);
+                Destroy(tParticleSystems[i].gameObject);
             }
             if (resTarget != null)
             {
@@ -636,17 +636,16 @@ public class GameSpaSceneManager : GameSceneManagerBase
         }
         if (mCharacterRootTrans != null)
         {
-            mCharacterRootTrans.transform.position = Vector3.zero;
-            mCharacterRootTrans.transform.localScale = new Vector3(1f, 1f, 1f);
+            mCharacterRootTrans.position = Vector3.zero;
+            mCharacterRootTrans.localScale = new Vector3(1f, 1f, 1f);
             mCharacterRootTrans.gameObject.SetActive(false);
         }
-        if (roleTemp != null)
+        if (mDoll != null)
         {
-            TallenorRoleIdleAnimationPlayer tmp = roleTemp.GetComponent<TallenorRoleIdleAnimationPlayer>();
-            Destroy(tmp);
-            roleTemp.transform.parent = null;
-            Destroy(roleTemp);
-            roleTemp = null;
+            Destroy(mDoll.GetComponent<TallenorRoleIdleAnimationPlayer>());
+            mDoll.transform.parent = null;
+            Destroy(mDoll);
+            mDoll = null;
         }
         if (mUsedCukeObject != null)
         {
@@ -692,15 +691,15 @@ public class GameSpaSceneManager : GameSceneManagerBase
         {
             mWrinkleTallenorMakeupPattern = null;
         }
-        if (resTargets != null)
+        if (mTrayItemModels != null)
         {
-            for (int i = 0; i < resTargets.Count; i++)
+            for (int i = 0; i < mTrayItemModels.Count; i++)
             {
-                Destroy(resTargets[i].Instance);
-                resTargets[i].DestoryPaintKit();
-                resTargets[i] = null;
+                Destroy(mTrayItemModels[i].Instance);
+                mTrayItemModels[i].DestoryPaintKit();
+                mTrayItemModels[i] = null;
             }
-            resTargets = null;
+            mTrayItemModels = null;
             Resources.UnloadUnusedAssets();
         }
         MakeupKit = null;
@@ -710,9 +709,9 @@ public class GameSpaSceneManager : GameSceneManagerBase
 
         if (mCukeObjs != null)
         {
-            foreach (GameObject mcuke in mCukeObjs)
+            foreach (GameObject tCuke in mCukeObjs)
             {
-                Destroy(mcuke);
+                Destroy(tCuke);
             }
             mCukeObjs = null;
         }
@@ -725,35 +724,35 @@ public class GameSpaSceneManager : GameSceneManagerBase
         mPimple002 = null;
         if (mSpaCategoryPropModels != null)
         {
-            foreach (SpaCategoryPropModel mSCPM in mSpaCategoryPropModels)
+            foreach (SpaCategoryPropModel tSCPM in mSpaCategoryPropModels)
             {
-                foreach (SpaItemPropModel mSIPM in mSCPM.mItems)
+                foreach (SpaItemPropModel tSIPM in tSCPM.mItems)
                 {
-                    if (mSIPM.Instance != null)
+                    if (tSIPM.Instance != null)
                     {
-                        UITexture[] tmp = mSIPM.Instance.GetComponentsInChildren<UITexture>();
-                        for (int i = 0; i < tmp.Length; i++)
+                        UITexture[] tUITextures = tSIPM.Instance.GetComponentsInChildren<UITexture>();
+                        for (int i = 0; i < tUITextures.Length; i++)
                         {
-                            if (tmp[i].mainTexture != null)
+                            if (tUITextures[i].mainTexture != null)
                             {
-                                Resources.UnloadAsset(tmp[i].mainTexture);
+                                Resources.UnloadAsset(tUITextures[i].mainTexture);
                             }
                         }
-                        tmp = null;
-                        UISprite[] tmp1 = mSIPM.Instance.GetComponentsInChildren<UISprite>();
-                        for (int j = 0; j < tmp1.Length; j++)
+                        tUITextures = null;
+                        UISprite[] tUISprites = tSIPM.Instance.GetComponentsInChildren<UISprite>();
+                        for (int j = 0; j < tUISprites.Length; j++)
                         {
-                            if (tmp1[j].atlas != null && tmp1[j].atlas.texture != null)
+                            if (tUISprites[j].atlas != null && tUISprites[j].atlas.texture != null)
                             {
-                                Resources.UnloadAsset(tmp1[j].atlas.texture);
+                                Resources.UnloadAsset(tUISprites[j].atlas.texture);
                             }
                         }
-                        tmp1 = null;
+                        tUISprites = null;
                     }
-                    Destroy(mSIPM.Instance);
-                    mSIPM.Instance = null;
+                    Destroy(tSIPM.Instance);
+                    tSIPM.Instance = null;
                     //数据销毁
-                    mSIPM.DestoryPaintKit();
+                    tSIPM.DestoryPaintKit();
                 }
             }
             mSpaCategoryPropModels = null;
@@ -862,9 +861,9 @@ public class GameSpaSceneManager : GameSceneManagerBase
         //清除标示
         if (mSignObj.Count > 0)
         {
-            foreach (GameObject nObj in mSignObj)
+            foreach (GameObject tSignObj in mSignObj)
             {
-                Destroy(nObj);
+                Destroy(tSignObj);
             }
             mSignObj = null;
         }
@@ -1125,7 +1124,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                         {
                             // Water and the dust or scar clean-up start only when the dragged
                             // item's layer matches the first item of the current tray.
-                            if (mSpaItemPropModel.mSpaCategoryPropModel.layer == resTargets[0].mSpaCategoryPropModel.layer)
+                            if (mSpaItemPropModel.mSpaCategoryPropModel.layer == mTrayItemModels[0].mSpaCategoryPropModel.layer)
                             {
                                 mWaterUsed = true;
                                 CleanDust();
@@ -1173,7 +1172,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
 					if (mIsDragRotating) {
 						// The doll turns by half a degree for every pixel of horizontal drag, in
 						// the opposite direction to the finger.
-						roleTemp.transform.Rotate (0f, -pDragGesture.DeltaMove.x / 2f, 0f);
+						mDoll.transform.Rotate (0f, -pDragGesture.DeltaMove.x / 2f, 0f);
 					} else {
 						if (!mAniPlayed) {
 							if (mDelataMoveY >= 0f) {
@@ -1338,7 +1337,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
 
     private void OnDressIconPanelDisappeared(TallenorUITransitionPlayer pPanel = null)
     {
-        mIsCurrentMaskFinished = false;
+        mIsCurrentOperationFinished = false;
         // The panel is shown again only for a category switch. After an operation finishes,
         // OnSomeOperationFinished decides whether it reappears.
         if (mIsClickSwitchCategory)
@@ -1440,14 +1439,14 @@ public class GameSpaSceneManager : GameSceneManagerBase
             mCurrItemDataName = mCurrSelectedCategoryButton.ItemData.Name;
         }
         // The previous tray buttons are destroyed before the new ones are built.
-        if (resTargets != null)
+        if (mTrayItemModels != null)
         {
-            for (int i = 0; i < resTargets.Count; i++)
+            for (int i = 0; i < mTrayItemModels.Count; i++)
             {
-                Destroy(resTargets[i].Instance);
-                resTargets[i] = null;
+                Destroy(mTrayItemModels[i].Instance);
+                mTrayItemModels[i] = null;
             }
-            resTargets = null;
+            mTrayItemModels = null;
             Resources.UnloadUnusedAssets();
         }
         isNoseStriping = false;
@@ -1495,7 +1494,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                 break;
             }
         }
-        resTargets = tCurrentSpaItemPropModels;
+        mTrayItemModels = tCurrentSpaItemPropModels;
 
         TallenorDressGlobalCatetoryInfo tDressPlayCategoryInfo = mDressAssetManager.GetDressCategoryInfo(mCurrItemDataName);
         StartCoroutine(FocusSceneContent(tDressPlayCategoryInfo.focusPos, Vector3.one * tDressPlayCategoryInfo.focusScale, tDressPlayCategoryInfo.focusAngle, 0.3f));
@@ -1681,31 +1680,31 @@ public class GameSpaSceneManager : GameSceneManagerBase
             {
                 tNoseStrip = nosestrip3;
             }
-            UISprite mUiNoseStrip = AddDynamicChildObject<UISprite>(PanelSpaItemParent, tNoseStrip);
-            mUiNoseStrip.transform.position = tGameUIDragButton.propButtonAtlas.transform.position;
+            UISprite tUiNoseStrip = AddDynamicChildObject<UISprite>(PanelSpaItemParent, tNoseStrip);
+            tUiNoseStrip.transform.position = tGameUIDragButton.propButtonAtlas.transform.position;
             mCharacterAnimationPlayer.enabled = false;
             if (TallenorGlobalDefs.Settings_MusicIsOn)
             {
                 pGo.audio.Play();
-                mUiNoseStrip.gameObject.AddComponent<AudioSource>();
-                mUiNoseStrip.gameObject.audio.loop = false;
-                mUiNoseStrip.gameObject.audio.clip = Resources.Load("2.6") as AudioClip;
+                tUiNoseStrip.gameObject.AddComponent<AudioSource>();
+                tUiNoseStrip.gameObject.audio.loop = false;
+                tUiNoseStrip.gameObject.audio.clip = Resources.Load("2.6") as AudioClip;
 
             }
             isNoseStriping = true;
-            UIEventListener.Get(mUiNoseStrip.gameObject).onDragStart = OnNosestripDragStart;
-            UIEventListener.Get(mUiNoseStrip.gameObject).onDragEnd = OnNosestripDragEnd;
+            UIEventListener.Get(tUiNoseStrip.gameObject).onDragStart = OnNosestripDragStart;
+            UIEventListener.Get(tUiNoseStrip.gameObject).onDragEnd = OnNosestripDragEnd;
             // The strip slides into place over 0.3 s, matching the delay in CleanNoseStrip.
-            iTween.MoveTo(mUiNoseStrip.gameObject, iTween.Hash("position", mNoseStripObjectPos, "islocal", true, "time", 0.3f));
+            iTween.MoveTo(tUiNoseStrip.gameObject, iTween.Hash("position", mNoseStripObjectPos, "islocal", true, "time", 0.3f));
             StartCoroutine(CleanNoseStrip());
-            UISprite[] uiAtlasProps = PanelSpaItemParent.GetComponentsInChildren<UISprite>();
-            for (int i = 0; i < uiAtlasProps.Length; i++)
+            UISprite[] tTraySprites = PanelSpaItemParent.GetComponentsInChildren<UISprite>();
+            for (int i = 0; i < tTraySprites.Length; i++)
             {
                 // Every other tray sprite is hidden, so only the strip remains while the nose
                 // strip is on the face.
-                if (uiAtlasProps[i] == mUiNoseStrip)
+                if (tTraySprites[i] == tUiNoseStrip)
                     continue;
-                uiAtlasProps[i].enabled = false;
+                tTraySprites[i].enabled = false;
             }
         }
         else
@@ -1743,9 +1742,9 @@ public class GameSpaSceneManager : GameSceneManagerBase
             switchCategory();
         }
 
-        if (mIsCurrentMaskFinished)
+        if (mIsCurrentOperationFinished)
         {
-            StartCoroutine(mCurrentDragFinishedSome(tGameUIDragButton));
+            StartCoroutine(FinishOperationAfterDrag(tGameUIDragButton));
         }
     }
 
@@ -1759,16 +1758,16 @@ public class GameSpaSceneManager : GameSceneManagerBase
 
     private void OnNosestripDragEnd(GameObject pGo)
     {
-        mIsCurrentMaskFinished = true;
+        mIsCurrentOperationFinished = true;
         FaceEffectShow();
         iTween.MoveTo(pGo, iTween.Hash("position", new Vector3(-100f, pGo.transform.localPosition.y, 0), "islocal", true, "time", 0.3f));
         isNoseStriping = false;
         // The finishing step needs some tray button to read the category, so the first
         // GameUIDragButton under the tray is used.
-        StartCoroutine(mCurrentDragFinishedSome(PanelSpaItemParent.GetComponentInChildren<GameUIDragButton>()));
+        StartCoroutine(FinishOperationAfterDrag(PanelSpaItemParent.GetComponentInChildren<GameUIDragButton>()));
     }
 
-    private IEnumerator mCurrentDragFinishedSome(GameUIDragButton pGameUIDragButton)
+    private IEnumerator FinishOperationAfterDrag(GameUIDragButton pGameUIDragButton)
     {
         if (pGameUIDragButton.ItemData.mSpaCategoryPropModel.category == mData.GetCategoryName(GameDressSubCategory.pouch))
         {
@@ -1797,47 +1796,47 @@ public class GameSpaSceneManager : GameSceneManagerBase
             ||
             pGameUIDragButton.ItemData.mSpaCategoryPropModel.category == mData.GetCategoryName(GameDressSubCategory.nosestrip))
         {
-            mIsCurrentMaskFinished = false;
+            mIsCurrentOperationFinished = false;
             OnOperationFinlshed();
         }
     }
 
     private IEnumerator MoveCukeToPosition(GameObject pGo, GameUIDragButton pGameUIDragButton)
     {
-        Vector3 pPos = Vector3.zero;
-        Vector3 CukePos = pGo.transform.localPosition;
+        Vector3 tToPos = Vector3.zero;
+        Vector3 tCukePos = pGo.transform.localPosition;
             
         // The dropped slice goes to whichever eye position is nearer. If that slot is already
         // taken, it goes to the other one, so two drops always fill both slots.
-        if (Vector3.Distance(CukePos, LeftCukePos) <= Vector3.Distance(CukePos, RightCukePos))
+        if (Vector3.Distance(tCukePos, LeftCukePos) <= Vector3.Distance(tCukePos, RightCukePos))
         {
             if (!mLeftCuke)
             {
-                pPos = LeftCukePos;
+                tToPos = LeftCukePos;
             }
             else
             {
-                pPos = RightCukePos;
+                tToPos = RightCukePos;
             }
         }
         else
         {
             if (!mRightCuke)
             {
-                pPos = RightCukePos;
+                tToPos = RightCukePos;
             }
             else
             {
-                pPos = LeftCukePos;
+                tToPos = LeftCukePos;
             }
         }
         // The slot flags are set right away, before the 0.3 s move ends. This lets a second drop
         // during the tween see that the first slot is already taken.
-        if (pPos == LeftCukePos)
+        if (tToPos == LeftCukePos)
         {
             mLeftCuke = true;
         }
-        if (pPos == RightCukePos)
+        if (tToPos == RightCukePos)
         {
             mRightCuke = true;
         }
@@ -1847,16 +1846,16 @@ public class GameSpaSceneManager : GameSceneManagerBase
         }
         mCukeObjs.Add(pGo);
 
-        iTween.MoveTo(pGo, iTween.Hash("position", pPos, "islocal", true, "time", 0.3f));
+        iTween.MoveTo(pGo, iTween.Hash("position", tToPos, "islocal", true, "time", 0.3f));
         // The tray sprite shows how many slices are used. Once the first slice is placed, Count is
         // 1 and entry 1 is picked; the second slice gives Count 2 and entry 2. OnDragEndPropItem
         // only calls this while at least one eye slot is free, so Count stays at 1 or 2 here.
         pGameUIDragButton.uiButtonAtlas.spriteName = mCukes[mCukeObjs.Count];
         yield return new WaitForSeconds(0.3f);
-        pGameUIDragButton.transform.gameObject.audio.loop = false;
+        pGameUIDragButton.gameObject.audio.loop = false;
         if (TallenorGlobalDefs.Settings_MusicIsOn)
         {
-            pGameUIDragButton.transform.gameObject.audio.Play();
+            pGameUIDragButton.gameObject.audio.Play();
         }
         pGameUIDragButton.gameObject.GetComponent<UISprite>().enabled = true;
 
@@ -1938,7 +1937,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         {
             yield return new WaitForEndOfFrame();
 
-            time += UnityEngine.Time.deltaTime;
+            time += Time.deltaTime;
             pPosition.x = mCharacterRootTrans.localPosition.x;
             // Each frame lerps from the current value rather than the start value, with a growing
             // t, so the motion eases out. The assignments after the loop snap to the exact target
@@ -2256,14 +2255,14 @@ public class GameSpaSceneManager : GameSceneManagerBase
             mMakeupKit.Paint(tHit.textureCoord);
             mMakeupKit.PaintEnd();
             // A scour mark hit counts toward completion on every collision. The operation is
-            // flagged done only once the smear stage has set mIsCurrentMaskFinished, and only once
+            // flagged done only once the smear stage has set mIsCurrentOperationFinished, and only once
             // per scour, because isCollisionFinished is reset only when the nozzle drag ends.
             if (CheckScourIsOver(mSpaItemPropModel, tHit.textureCoord))
             {
-                if (!isCollisionFinished && mIsCurrentMaskFinished)
+                if (!isCollisionFinished && mIsCurrentOperationFinished)
                 {
                     isCollisionFinished = true;
-					mIsCurrentMaskFinished = false;
+					mIsCurrentOperationFinished = false;
                     FaceEffectShow();
                     CleanMask();
                 }
@@ -2491,11 +2490,11 @@ public class GameSpaSceneManager : GameSceneManagerBase
         }
         if (mMakeupKit.CurrentBrush != null)
         {
-            foreach (SpaItemPropModel tSCPM in resTargets)
+            foreach (SpaItemPropModel tSIPM in mTrayItemModels)
             {
                 // The mask layer is erased in full once, using the first item's mask and pattern,
                 // as soon as any item is not in update mode.
-                if (tSCPM.operateMode != OperateMode.update)
+                if (tSIPM.operateMode != OperateMode.update)
                 {
                     mMakeupKit.IsEraseMode = true;
                     // 县转换图层，再设置被擦除的图层
@@ -2649,7 +2648,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         UISprite[] tChildItems = PanelSpaItemParent.GetComponentsInChildren<UISprite>();
         for (int i = 0; i < tChildItems.Length; i++)
         {
-            Destroy(tChildItems[i].transform.gameObject);
+            Destroy(tChildItems[i].gameObject);
         }
         mLeftCuke = false;
         mRightCuke = false;
@@ -2657,14 +2656,14 @@ public class GameSpaSceneManager : GameSceneManagerBase
     }
 
     private int mCurrentCukeNums = 0;
-	GameObject tNewCukeDesh;
+	GameObject mNewCukeDesh;
     private void CleanCukes()
     {
         // The cucumber sprite is reset only when the count is non-zero.
         if (mCurrentCukeNums != 0)
         {
 			mCurrentCukeNums = 0;
-			tNewCukeDesh = null;
+			mNewCukeDesh = null;
             foreach (SpaCategoryPropModel tSCPM in mSpaCategoryPropModels)
             {
                 if (tSCPM.category == "mask")
@@ -2718,19 +2717,19 @@ public class GameSpaSceneManager : GameSceneManagerBase
         string tNextOperation = NextOperation(mCurrItemDataName);
         for (int i = 0; i < tGameUIDressCategoryFrameSpriteButton.Length; i++)
         {
-            GameUIDressCategoryFrameSpriteButton pGameUIDressCategoryFrameSpriteButton = tGameUIDressCategoryFrameSpriteButton[i];
+            GameUIDressCategoryFrameSpriteButton tCategoryButton = tGameUIDressCategoryFrameSpriteButton[i];
             // Buttons are matched by name against the next unfinished step.
-            if (pGameUIDressCategoryFrameSpriteButton.ItemData.Name == tNextOperation)
+            if (tCategoryButton.ItemData.Name == tNextOperation)
             {
                 tHasNext = true;
-				mCurrUIPlayTween = pGameUIDressCategoryFrameSpriteButton.gameObject.GetComponentInChildren<UIPlayTween>();
-                SwitchUICategoryButton(pGameUIDressCategoryFrameSpriteButton);
-                mCurrSelectedCategoryButton = pGameUIDressCategoryFrameSpriteButton;
+				mCurrUIPlayTween = tCategoryButton.gameObject.GetComponentInChildren<UIPlayTween>();
+                SwitchUICategoryButton(tCategoryButton);
+                mCurrSelectedCategoryButton = tCategoryButton;
                 mCurrItemDataName = mCurrSelectedCategoryButton.ItemData.Name;
                 UpdateDressPanel(false);
                 mPlayStatus = PlayStatus.DressIconPrepare;
                 Vector3 tCategoryPanelObjPos = tCategoryPanelObj.transform.localPosition;
-                Vector3 tGameUIDressCategoryFrameSpriteButtonPos = pGameUIDressCategoryFrameSpriteButton.gameObject.transform.localPosition;
+                Vector3 tGameUIDressCategoryFrameSpriteButtonPos = tCategoryButton.gameObject.transform.localPosition;
                 // The panel scrolls only when the next button sits below local y -500 relative to
                 // the panel. Buttons already in view leave the panel where it is.
                 if (tGameUIDressCategoryFrameSpriteButtonPos.y + tCategoryPanelObjPos.y < -500)
@@ -2835,25 +2834,25 @@ public class GameSpaSceneManager : GameSceneManagerBase
     #region 操作方法
     private void FaceEffectShow()
     {
-        SkinnedMeshRenderer mFaceMeshRenderer = FindCurDressedStyleMeshRenderer("face");
-        GameObject tFaceObj = mFaceMeshRenderer.gameObject;
-        GameObject mFaceEffectObj = TallenorGlobalDefs.AddChild(tFaceObj, FaceEffectObject);
-        mFaceEffectObj.transform.localPosition = new Vector3(0, -0.024f, 0.5752f);
-        mFaceEffectObj.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
-        mFaceEffectObj.transform.localScale = new Vector3(0.13f, 0.13f, 0.16f);
+        SkinnedMeshRenderer tFaceMeshRenderer = FindCurDressedStyleMeshRenderer("face");
+        GameObject tFaceObj = tFaceMeshRenderer.gameObject;
+        GameObject tFaceEffectObj = TallenorGlobalDefs.AddChild(tFaceObj, FaceEffectObject);
+        tFaceEffectObj.transform.localPosition = new Vector3(0, -0.024f, 0.5752f);
+        tFaceEffectObj.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
+        tFaceEffectObj.transform.localScale = new Vector3(0.13f, 0.13f, 0.16f);
         if (TallenorGlobalDefs.Settings_MusicIsOn)
         {
-            mFaceEffectObj.audio.Play();
+            tFaceEffectObj.audio.Play();
         }
     }
 
     private IEnumerator CleanUsedCukeObject()
     {
-        foreach (GameObject pGo in mCukeObjs)
+        foreach (GameObject tCuke in mCukeObjs)
         {
-            Vector3 tCurrentCukePos = pGo.transform.localPosition;
+            Vector3 tCurrentCukePos = tCuke.transform.localPosition;
             Vector3 tCurrentCukeToPos = new Vector3(-1000, tCurrentCukePos.y, tCurrentCukePos.z);
-            iTween.MoveTo(pGo, iTween.Hash("position", tCurrentCukeToPos, "movetopath", false, "islocal", true, "time", 0.3f));
+            iTween.MoveTo(tCuke, iTween.Hash("position", tCurrentCukeToPos, "movetopath", false, "islocal", true, "time", 0.3f));
         }
         // Both slices must have been placed for the cucumber step to count. CheckScourIsOver
         // requires this before mask scour marks register.
@@ -2865,9 +2864,9 @@ public class GameSpaSceneManager : GameSceneManagerBase
             }
         }
         yield return new WaitForSeconds(0.3f);
-        foreach (GameObject pGo in mCukeObjs)
+        foreach (GameObject tCuke in mCukeObjs)
         {
-            Destroy(pGo);
+            Destroy(tCuke);
             mCukeObjs = new List<GameObject>();
         }
         mLeftCuke = false;
@@ -2899,7 +2898,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         return true;
     }
 
-    private Transform mResPointTrans;
+    private Transform mPropPointTrans;
     private bool mWaterUsed;
     Vector3 mItemOriginPosition;
 
@@ -2912,7 +2911,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         {
             if (TallenorGlobalDefs.Settings_MusicIsOn)
             {
-                pGameUIDragButton.transform.gameObject.audio.Play();
+                pGameUIDragButton.gameObject.audio.Play();
             }
         }
     }
@@ -2925,7 +2924,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         {
             PlayAnimationWithStatus(tSpaItemPropModel, true);
         }
-        mResPointTrans = pGameUIDragButton.propPoint.transform;
+        mPropPointTrans = pGameUIDragButton.propPoint.transform;
         if (pGameUIDragButton.ItemData.mSpaCategoryPropModel.category == mData.GetCategoryName(GameDressSubCategory.pimple))
         {
             if (pGameUIDragButton.ItemData.name == "spa_01_pimple_01")
@@ -2958,7 +2957,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
             PaintSomething(pGameUIDragButton);
         }
         Camera tCamera = NGUITools.FindCameraForLayer(pGameUIDragButton.gameObject.layer);
-        Vector3 tPointPos = tCamera.WorldToScreenPoint(mResPointTrans.position);
+        Vector3 tPointPos = tCamera.WorldToScreenPoint(mPropPointTrans.position);
         if (tSpaItemPropModel.operateMode == OperateMode.select)
         {
             if (tSpaItemPropModel.mSpaCategoryPropModel.category == "steam")
@@ -2989,11 +2988,11 @@ public class GameSpaSceneManager : GameSceneManagerBase
                     {
                         mRingProgressBar.GetComponentInChildren<RingProgressBar>().Status = global::RingProgressBar.RingStatus.Work;
                     }
-                    if (!pGameUIDragButton.transform.gameObject.audio.isPlaying)
+                    if (!pGameUIDragButton.gameObject.audio.isPlaying)
                     {
                         if (TallenorGlobalDefs.Settings_MusicIsOn)
                         {
-                            pGameUIDragButton.transform.gameObject.audio.Play();
+                            pGameUIDragButton.gameObject.audio.Play();
                         }
                     }
                 }
@@ -3007,9 +3006,9 @@ public class GameSpaSceneManager : GameSceneManagerBase
                     {
                         mRingProgressBar.GetComponentInChildren<RingProgressBar>().Status = global::RingProgressBar.RingStatus.Stop;
                     }
-                    if (pGameUIDragButton.transform.gameObject.audio.isPlaying)
+                    if (pGameUIDragButton.gameObject.audio.isPlaying)
                     {
-                        pGameUIDragButton.transform.gameObject.audio.Stop();
+                        pGameUIDragButton.gameObject.audio.Stop();
                     }
 
                 }
@@ -3078,16 +3077,16 @@ public class GameSpaSceneManager : GameSceneManagerBase
         {
             // Steam counts time while over the face, and perfume counts sprays. Both call
             // OnRingProgressBarFinlshed when done.
-            mRingProgressBar = TallenorGlobalDefs.AddChild(pGameUIDragButton.transform.gameObject, RingProgressBar);
-            RingProgressBar tmp = mRingProgressBar.GetComponentInChildren<RingProgressBar>();
-            tmp.Status = global::RingProgressBar.RingStatus.Stop;
-            tmp.RingProgressBarFinlshed += OnRingProgressBarFinlshed;
-            tmp.mType = global::RingProgressBar.CountType.TimeCount;
+            mRingProgressBar = TallenorGlobalDefs.AddChild(pGameUIDragButton.gameObject, RingProgressBar);
+            RingProgressBar tRingProgressBar = mRingProgressBar.GetComponentInChildren<RingProgressBar>();
+            tRingProgressBar.Status = global::RingProgressBar.RingStatus.Stop;
+            tRingProgressBar.RingProgressBarFinlshed += OnRingProgressBarFinlshed;
+            tRingProgressBar.mType = global::RingProgressBar.CountType.TimeCount;
             mRingProgressBar.transform.localPosition = new Vector3(60f, 130f, 0);
         }
         if (tSpaItemPropModel.mSpaCategoryPropModel.category == "perfume")
         {
-            mRingProgressBar = TallenorGlobalDefs.AddChild(pGameUIDragButton.transform.gameObject, RingProgressBar);
+            mRingProgressBar = TallenorGlobalDefs.AddChild(pGameUIDragButton.gameObject, RingProgressBar);
             mRingProgressBar.GetComponentInChildren<RingProgressBar>().RingProgressBarFinlshed += OnRingProgressBarFinlshed;
             mRingProgressBar.transform.localPosition = new Vector3(60f, 130f, 0);
             mRingProgressBar.GetComponentInChildren<RingProgressBar>().mType = global::RingProgressBar.CountType.NumCount;
@@ -3096,11 +3095,11 @@ public class GameSpaSceneManager : GameSceneManagerBase
 
     /// <summary>
     /// Only the flag and the face effect are set here. The operation completes in
-    /// mCurrentDragFinishedSome when the drag ends.
+    /// FinishOperationAfterDrag when the drag ends.
     /// </summary>
     private void OnRingProgressBarFinlshed()
     {
-        mIsCurrentMaskFinished = true;
+        mIsCurrentOperationFinished = true;
         FaceEffectShow();
     }
 
@@ -3133,10 +3132,10 @@ public class GameSpaSceneManager : GameSceneManagerBase
 
     private void PaintSomething(GameUIDragButton pGameUIDragButton)
     {
-        GameObject tCategoryObject = pGameUIDragButton.transform.gameObject;
+        GameObject tCategoryObject = pGameUIDragButton.gameObject;
         SpaItemPropModel tSpaItemPropModel = pGameUIDragButton.ItemData;
         Camera tCamera = NGUITools.FindCameraForLayer(tCategoryObject.layer);
-        Vector3 tPointPos = tCamera.WorldToScreenPoint(mResPointTrans.position);
+        Vector3 tPointPos = tCamera.WorldToScreenPoint(mPropPointTrans.position);
 
         Ray tRay = Camera.main.ScreenPointToRay(new Vector3(tPointPos.x, tPointPos.y, 0));
         if (mMeshCollider.Raycast(tRay, out hit, float.PositiveInfinity))
@@ -3166,7 +3165,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                                 // results have all their marks.
                                 if (mPimpleScourResult.AllFinished(false) && mPimpleSmearResult.AllFinished(false))
                                 {
-                                    mIsCurrentMaskFinished = true;
+                                    mIsCurrentOperationFinished = true;
                                 }
                                 if (mPimpleSmearResult.AllFinished(false))
                                 {
@@ -3191,7 +3190,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                                 StartCoroutine(PlayPimpleParticle(i));
                                 if (mPimpleScourResult.AllFinished(false) && mPimpleSmearResult.AllFinished(false))
                                 {
-                                    mIsCurrentMaskFinished = true;
+                                    mIsCurrentOperationFinished = true;
                                 }
                                 if (mPimpleScourResult.AllFinished(false))
                                 {
@@ -3219,7 +3218,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                 // uses 20 because its marks are closer together.
                 float HitSize = 45f;
                 float HitSize_pouch = 20f;
-                if (mSpaItemPropModel.mSpaCategoryPropModel.category == "cleanser" && !mIsCurrentMaskFinished)
+                if (mSpaItemPropModel.mSpaCategoryPropModel.category == "cleanser" && !mIsCurrentOperationFinished)
                 {
                     for (int i = 0; i < mCleanserSmearResult.marksResults.Length; i++)
                     {
@@ -3228,12 +3227,12 @@ public class GameSpaSceneManager : GameSceneManagerBase
                             mCleanserSmearResult.SomeFinished(i);
                             if (mCleanserSmearResult.AllFinished(true))
                             {
-                                mIsCurrentMaskFinished = true;
+                                mIsCurrentOperationFinished = true;
                             }
                         }
                     }
                 }
-                if (mSpaItemPropModel.mSpaCategoryPropModel.category == "corneum" && !mIsCurrentMaskFinished)
+                if (mSpaItemPropModel.mSpaCategoryPropModel.category == "corneum" && !mIsCurrentOperationFinished)
                 {
                     for (int i = 0; i < mCorneumSmearResult.marksResults.Length; i++)
                     {
@@ -3242,12 +3241,12 @@ public class GameSpaSceneManager : GameSceneManagerBase
                             mCorneumSmearResult.SomeFinished(i);
                             if (mCorneumSmearResult.AllFinished(true))
                             {
-                                mIsCurrentMaskFinished = true;
+                                mIsCurrentOperationFinished = true;
                             }
                         }
                     }
                 }
-                if (mSpaItemPropModel.mSpaCategoryPropModel.category == "mask" && !mIsCurrentMaskFinished)
+                if (mSpaItemPropModel.mSpaCategoryPropModel.category == "mask" && !mIsCurrentOperationFinished)
                 {
                     for (int i = 0; i < mMaskSmearResult.marksResults.Length; i++)
                     {
@@ -3256,7 +3255,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                             mMaskSmearResult.SomeFinished(i);
                             if (mMaskSmearResult.AllFinished(true))
                             {
-                                mIsCurrentMaskFinished = true;
+                                mIsCurrentOperationFinished = true;
                             }
                         }
                     }
@@ -3271,15 +3270,15 @@ public class GameSpaSceneManager : GameSceneManagerBase
                             mPouchSmearResult.SomeFinished(i);
                             if (mPouchSmearResult.AllFinished(true))
                             {
-                                mIsCurrentMaskFinished = true;
+                                mIsCurrentOperationFinished = true;
                                 FaceEffectShow();
                                 // The brush size is saved, widened to cover the whole canvas for
                                 // one centre stamp, then restored for the next drag.
-                                float tIndexSize = tSpaItemPropModel.PaintKit.CurrentBrush.Size;
+                                float tSavedBrushSize = tSpaItemPropModel.PaintKit.CurrentBrush.Size;
                                 tSpaItemPropModel.PaintKit.CurrentBrush.Size = Screen.width * 2;
                                 mMainMakeupKit.Paint(new Vector2(0.5f, 0.5f));
                                 tSpaItemPropModel.PaintKit.PaintEnd();
-                                tSpaItemPropModel.PaintKit.CurrentBrush.Size = tIndexSize;
+                                tSpaItemPropModel.PaintKit.CurrentBrush.Size = tSavedBrushSize;
                             }
                         }
                     }
@@ -3298,7 +3297,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
                                 MakeupKit.Paint(new Vector2(0.5f, 0.5f));
                                 MakeupKit.PaintEnd();
 
-                                mIsCurrentMaskFinished = true;
+                                mIsCurrentOperationFinished = true;
                                 FaceEffectShow();
                             }
                         }
@@ -3359,7 +3358,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
         tPimpleParticleSystem.Play();
     }
 
-    public void ShowPimpleSign(MarksResult pMarksResult, MarksResult ppMarksResult = null)
+    public void ShowPimpleSign(MarksResult pMarksResult, MarksResult pDoneMarksResult = null)
     {
         bool[] tpimpleResult = pMarksResult.marksResults;
         for (int i = 0; i < tpimpleResult.Length; i++)
@@ -3368,7 +3367,7 @@ public class GameSpaSceneManager : GameSceneManagerBase
             {
                 // If a second result is given, a sign appears only where that result's mark is
                 // already done.
-                if (ppMarksResult != null && ppMarksResult.marksResults[i] == false)
+                if (pDoneMarksResult != null && !pDoneMarksResult.marksResults[i])
                 {
                     continue;
                 }
@@ -3383,9 +3382,9 @@ public class GameSpaSceneManager : GameSceneManagerBase
     {
         if (mSignObj.Count > 0)
         {
-            foreach (GameObject mObj in mSignObj)
+            foreach (GameObject tSignObj in mSignObj)
             {
-                Destroy(mObj);
+                Destroy(tSignObj);
             }
             // A new list is created, so the destroyed objects are no longer referenced.
             mSignObj = new List<GameObject>();
