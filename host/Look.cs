@@ -82,7 +82,7 @@ namespace GameHost
                 + (tMorph == null ? "" : " morph " + F(tMorph.GetPercent(0)) + "/" + F(tMorph.GetPercent(1)) + "/" + F(tMorph.GetPercent(2)));
         }
 
-        /// <summary>The game's figures that the jobs change.</summary>
+        /// <summary>The game's figures that play changes.</summary>
         private static void Game(GameData pData, StringBuilder pText)
         {
             pText.AppendLine("game: first run " + pData.isFristOpenGame + ", record version " + PlayerPrefs.GetInt("record_version")

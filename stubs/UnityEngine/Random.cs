@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public sealed class Random
     {
-        private static int mSeed = Environment.TickCount;
-        private static System.Random mGenerator = new System.Random(mSeed);
+        private static int sSeed = Environment.TickCount;
+        private static System.Random sGenerator = new System.Random(sSeed);
 
         #region Numbers
         // The upper bound is excluded; with pMin > pMax the result lies in (pMax, pMin].
@@ -27,9 +27,9 @@ namespace UnityEngine
         {
             if (pCount <= int.MaxValue)
             {
-                return mGenerator.Next((int)pCount);
+                return sGenerator.Next((int)pCount);
             }
-            return (long)(mGenerator.NextDouble() * pCount);
+            return (long)(sGenerator.NextDouble() * pCount);
         }
         #endregion
     }

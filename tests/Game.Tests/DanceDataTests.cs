@@ -73,7 +73,7 @@ namespace Game.Tests
         // The prefab built as an asset, then added under the panel as the scene adds it.
         private GameObject AddButton(Func<GameObject> pPrefab)
         {
-            GameObject tClone = (GameObject)UnityEngine.Object.Instantiate(PlayerLoop.Build(pPrefab, true));
+            GameObject tClone = UnityEngine.Object.Instantiate(PlayerLoop.Build(pPrefab, true));
             tClone.transform.parent = mButtonPanel.transform;
             return tClone;
         }

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs G28-G31: the dance, entered from the map as the host joins it. dance_normal.json has 20 beats, so the
+    // The dance, entered from the map as the host joins it. dance_normal.json has 20 beats, so the
     // best total is 50 + 50 + 50 (spa, makeup, dressup) + 3 x 20.
     public class DanceTests : SceneTest
     {
@@ -114,7 +114,7 @@ namespace Game.Tests
         #endregion
 
         [Fact]
-        public void G28_TheFirstRunDressesTwoRivalsPlaysTheEntranceAndAsksTheDifficultyWithTheTutorial()
+        public void TheFirstRunDressesTwoRivalsPlaysTheEntranceAndAsksTheDifficultyWithTheTutorial()
         {
             EnterDance(true);
             string tScreen = MapTests.Look(mHost);
@@ -138,7 +138,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G29_G31_BeginnerStartsTheDanceTapsScoreMissesAngerTheDancerShowTimeComesAndLeavingEndsTheFirstRun()
+        public void BeginnerStartsTheDanceTapsScoreMissesAngerTheDancerShowTimeComesAndLeavingEndsTheFirstRun()
         {
             EnterDance(true);
             Assert.True(WaitFor("UI Panel - Popup DanceHardSelect_Tutorial", 5f));
@@ -204,7 +204,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G30_G31_AWinShowsTotalsRanksStarsAndTheKeptHighScoreThenThePhotoAndTheMap()
+        public void AWinShowsTotalsRanksStarsAndTheKeptHighScoreThenThePhotoAndTheMap()
         {
             EnterDance(false, () =>
             {
@@ -247,7 +247,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G31_PauseHoldsTheDanceALossOffersTryAgainWhichTheRefusedVideoKeepsShutThenTheMap()
+        public void PauseHoldsTheDanceALossOffersTryAgainWhichTheRefusedVideoKeepsShutThenTheMap()
         {
             EnterDance(false);
             Assert.True(WaitFor("UI Panel - Popup DanceHardSelect", 5f));

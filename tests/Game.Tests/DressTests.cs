@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The dressing parts of C13 and D19: the main character as the host starts the game, in its basic dress,
+    // The main character's dress: as the host starts the game, in its basic dress,
     // and in a face preset by the face controller's cycle through the dress controller.
     public class DressTests
     {
@@ -53,7 +53,7 @@ namespace Game.Tests
         #endregion
 
         [Fact]
-        public void C13_TheStartDressesTheMainCharacterInItsBasicDressOnceItIsLoaded()
+        public void TheStartDressesTheMainCharacterInItsBasicDressOnceItIsLoaded()
         {
             Transform tCharacter = TestHost.Find("CharacterRoot/Character").transform;
             mHost.Host.Frames(1);
@@ -71,7 +71,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C13_TheMainCharacterBreathesThenPosesWithItsVoice()
+        public void TheMainCharacterBreathesThenPosesWithItsVoice()
         {
             Transform tCharacter = TestHost.Find("CharacterRoot/Character").transform;
             mHost.Run("wait 2.4");
@@ -85,7 +85,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void D19_TheFaceControllerAppliesAPresetOnce()
+        public void TheFaceControllerAppliesAPresetOnce()
         {
             mHost.Run("wait 0.3");
             GameObject tOldEyebrow = Dress.mDressedSytleItemLinkedRenderers["eyebrow_001"].gameObject;
@@ -109,7 +109,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G28_ARivalIsDressedAtRandomFromFreePacks()
+        public void ARivalIsDressedAtRandomFromFreePacks()
         {
             mHost.Run("wait 0.3");
             GameObject tRival = Host.NewObject("stooge 1", null);

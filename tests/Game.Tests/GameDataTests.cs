@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game's records (jobs B8-B12), through GameData as the main controller boots it. A start is a
+/// The game's records, through GameData as the main controller boots it. A start is a
 /// new GameMainController over the saved preferences; a restart saves them first, as the player
 /// does on quit.
 /// </summary>
@@ -53,7 +53,7 @@ public class GameDataTests : IDisposable
     }
 
     [Fact]
-    public void B8_FirstStartWritesRecordsAndLaterStartReadsThem()
+    public void FirstStartWritesRecordsAndLaterStartReadsThem()
     {
         GameData tData = Start();
         Assert.True(tData.RecordIsNewInstalled);
@@ -74,7 +74,7 @@ public class GameDataTests : IDisposable
     }
 
     [Fact]
-    public void B8_ValueEditedWithoutItsCheckValueIsIgnored()
+    public void ValueEditedWithoutItsCheckValueIsIgnored()
     {
         GameData tData = Start();
         tData.InvitationAddRemainingTimes(1);
@@ -94,7 +94,7 @@ public class GameDataTests : IDisposable
     }
 
     [Fact]
-    public void B9_ScenesLockedAndDanceDayOpenOnFirstRunOrDuePresent()
+    public void ScenesLockedAndDanceDayOpenOnFirstRunOrDuePresent()
     {
         GameData tData = Start();
         Assert.True(tData.IsSceneAllowEnter(GameSceneId.DanceDay));
@@ -139,7 +139,7 @@ public class GameDataTests : IDisposable
 
     [Theory]
     [InlineData(GameStoreProductId.Unlock_All, "Spa Photo DanceDay DanceNight packs invitations ads")]
-    public void B10_PurchaseAppliesItsContentsAndSurvivesRestart(GameStoreProductId pProductId, string pEffects)
+    public void PurchaseAppliesItsContentsAndSurvivesRestart(GameStoreProductId pProductId, string pEffects)
     {
         GameData tData = Start();
         string tBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(pProductId);
@@ -160,7 +160,7 @@ public class GameDataTests : IDisposable
     }
 
     [Fact]
-    public void B11_MessagesComeByPriority()
+    public void MessagesComeByPriority()
     {
         GameData tData = Start();
         tData.FromSpa = true;
@@ -187,7 +187,7 @@ public class GameDataTests : IDisposable
     }
 
     [Fact]
-    public void B11_DanceResultPresentDatesAndInvitationCount()
+    public void DanceResultPresentDatesAndInvitationCount()
     {
         GameData tData = Start();
         tData.FirstFromCover = false;
@@ -214,7 +214,7 @@ public class GameDataTests : IDisposable
     }
 
     [Fact]
-    public void B12_FacePresetsCategoriesColourMusicAndGestureIcons()
+    public void FacePresetsCategoriesColourMusicAndGestureIcons()
     {
         GameData tData = Start();
         Assert.Equal("hair_002", tData.SelectFaceModes(GameSelectFaceType.Face2).designDresses["hair"]);

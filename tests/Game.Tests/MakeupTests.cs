@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs E21-E26: the makeup scene entered from the map's Makeup button and played through the host's commands.
+    // The makeup scene entered from the map's Makeup button and played through the host's commands.
     public class MakeupTests : SceneTest
     {
         #region Helpers
@@ -47,7 +47,7 @@ namespace Game.Tests
         #endregion
 
         [Fact]
-        public void E21_EnteringShowsTheCategoriesTheFirstCategorysIconsAndAPaintableCategorysHint()
+        public void EnteringShowsTheCategoriesTheFirstCategorysIconsAndAPaintableCategorysHint()
         {
             Enter();
             string tScreen = Look();
@@ -66,7 +66,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E22_TappingAnEyebrowIconDressesItWithTheFacesMorphAndTappingAgainTakesItOff()
+        public void TappingAnEyebrowIconDressesItWithTheFacesMorphAndTappingAgainTakesItOff()
         {
             Enter();
             TestHost.Find("character_face").GetComponent<MegaMorph>().SetPercent(0, 40f);
@@ -90,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E23_DraggingALipstickOverTheFacePaintsInsideTheLipMaskOnly()
+        public void DraggingALipstickOverTheFacePaintsInsideTheLipMaskOnly()
         {
             Enter();
             Assert.Equal("face paint: 0 pixels changed; inside masks: lipstick 0, cheek 0, eyeshadow 0, eyeline 0", Line("face paint:"));
@@ -108,7 +108,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E24_DraggingTheCharacterTurnsItAndNoCategoryShowsTheClearButton()
+        public void DraggingTheCharacterTurnsItAndNoCategoryShowsTheClearButton()
         {
             Enter();
             mHost.Run("tap \"Category - painting\"", "wait 1");
@@ -124,7 +124,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E25_ALockedIconOffersTheMiniStoreOrTheRewardVideoBothRefused()
+        public void ALockedIconOffersTheMiniStoreOrTheRewardVideoBothRefused()
         {
             RewardVideoStandIn.IsReady = false;
             Enter();
@@ -148,7 +148,7 @@ namespace Game.Tests
         [Theory]
         [InlineData("tap \"Button - Next\"", "Photo Scene")]
         [InlineData("tap \"Button - Back\"", "DressUp Scene")]
-        public void E26_LeavingStoresTenAUsedCategoryAndRaisesTheMakeupMessage(string pLeave, string pLevel)
+        public void LeavingStoresTenAUsedCategoryAndRaisesTheMakeupMessage(string pLeave, string pLevel)
         {
             Enter();
             Assert.Contains("news False", Look());

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs C13-C18: the host starts the game, the main controller enters the map, and the map is played
+    // The map: the host starts the game, the main controller enters the map, and the map is played
     // through the host's commands.
     public class MapTests : SceneTest
     {
@@ -58,7 +58,7 @@ namespace Game.Tests
         #endregion
 
         [Fact]
-        public void C13_TheStartEntersTheMapWithMusicCharacterAndTheSelectRoleTutorial()
+        public void TheStartEntersTheMapWithMusicCharacterAndTheSelectRoleTutorial()
         {
             mHost = StartGame(true);
             string tScreen = Look(mHost);
@@ -77,7 +77,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C13_WithAFaceChosenTheFirstRunTutorialShowsThePhoneAndItsInvitation()
+        public void WithAFaceChosenTheFirstRunTutorialShowsThePhoneAndItsInvitation()
         {
             mHost = StartGame(true, () => GameData.SharedData.SelectedFaceType = GameSelectFaceType.Face2);
             string tScreen = Look(mHost);
@@ -98,7 +98,7 @@ namespace Game.Tests
         [InlineData("Button - Photo", "Photo Scene")]
         [InlineData("Button - Role", "Tallenor's Home Scene")]
         [InlineData("Button - Store", "Store Scene")]
-        public void C14_EachBuildingZoomsInThenSwitchesToItsLevel(string pButton, string pLevel)
+        public void EachBuildingZoomsInThenSwitchesToItsLevel(string pButton, string pLevel)
         {
             mHost = StartGame(false);
             string tTap = "tap \"" + pButton + "\"";
@@ -114,7 +114,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C14_LockLabelsPhoneParentalGateAndBack()
+        public void LockLabelsPhoneParentalGateAndBack()
         {
             mHost = StartGame(false);
             string tScreen = Look(mHost);
@@ -144,7 +144,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C15_DragAndPinchMoveAndZoomTheMapWithinItsClamps()
+        public void DragAndPinchMoveAndZoomTheMapWithinItsClamps()
         {
             mHost = StartGame(false);
             // The map follows the finger from where the drag is recognized (20 pixels on).
@@ -179,7 +179,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C16_IdleTimeRaisesTheNewsAndTheRatingPromptShowsOnceAfterADance()
+        public void IdleTimeRaisesTheNewsAndTheRatingPromptShowsOnceAfterADance()
         {
             mHost = StartGame(false, () => GameData.SharedData.canShowRateUsPopup = true);
             Assert.Contains("Phone - No News", Look(mHost));
@@ -199,7 +199,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C17_TheDayDanceBuildingShowsTheCardOrTheTimeLeft()
+        public void TheDayDanceBuildingShowsTheCardOrTheTimeLeft()
         {
             mHost = StartGame(false);
             Assert.Contains("Invitation Card", Look(mHost));
@@ -214,7 +214,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C17_TheDailyPresentAndAnAcceptedInvitation()
+        public void TheDailyPresentAndAnAcceptedInvitation()
         {
             // The last visit was yesterday: this visit gives the daily present, one more invitation.
             mHost = StartGame(false, () =>
@@ -239,7 +239,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C18_TheLockedScenesMiniStorePurchaseIsRefusedAndTheSceneLearnsOfIt()
+        public void TheLockedScenesMiniStorePurchaseIsRefusedAndTheSceneLearnsOfIt()
         {
             mHost = StartGame(false);
             Application.RegisterLevel("Spa Scene", FrameworkTests.BuildTestLevel);

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs D19-D20: the role scene entered from the map's Role button, and the select-face button.
+    // The role scene entered from the map's Role button, and the select-face button.
     public class RoleTests : SceneTest
     {
         private const string RoleLevel = "Tallenor's Home Scene";
@@ -37,7 +37,7 @@ namespace Game.Tests
         #endregion
 
         [Fact]
-        public void D19_FourDressedRolesTheTappedOneIsSelectedAndConfirmDressesTheMainCharacter()
+        public void FourDressedRolesTheTappedOneIsSelectedAndConfirmDressesTheMainCharacter()
         {
             EnterRole(GameSelectFaceType.Default);
             string tScreen = MapTests.Look(mHost);
@@ -69,7 +69,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void D20_SelectFaceButtonSwapsItsBackgroundTexture()
+        public void SelectFaceButtonSwapsItsBackgroundTexture()
         {
             TestHost tHost = new TestHost().Run("new Face", "add Face UITexture", "add Face SelectFaceButton",
                 "set Face SelectFaceButton bgUiTexture Face", "set Face SelectFaceButton unSelectBgTexture face_bg",

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The rules under the spa steps (job F27) that the scene's parts hold: an item's paint settings, the marks
+    /// The rules under the spa steps that the scene's parts hold: an item's paint settings, the marks
     /// a step must work, and the steam and perfume ring.
     /// </summary>
     public class SpaPartsTests : IDisposable

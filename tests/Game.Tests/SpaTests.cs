@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job F27: the spa from the map's Spa button. It is locked until bought; the tests reach its steps through a
+    // The spa from the map's Spa button. It is locked until bought; the tests reach its steps through a
     // purchase of their own (the billing stand-in pays only then) and work them with the tray items and the nozzle.
     public class SpaTests : SceneTest
     {
@@ -128,7 +128,7 @@ namespace Game.Tests
         #endregion
 
         [Fact]
-        public void F27_FromTheMapTheSpaLoadsLockedWithItsMiniStoreAndTheRefusedPurchaseKeepsItLocked()
+        public void FromTheMapTheSpaLoadsLockedWithItsMiniStoreAndTheRefusedPurchaseKeepsItLocked()
         {
             mHost = MapTests.StartGame(false);
             Assert.Equal("Spa Scene", MapTests.LevelAfter(mHost, "tap \"Button - Spa\""));
@@ -156,7 +156,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F27_BehindItsPurchaseTheEightStepsRunInOrderAndLeavingScoresThem()
+        public void BehindItsPurchaseTheEightStepsRunInOrderAndLeavingScoresThem()
         {
             EnterBoughtSpa();
             GameData tData = GameData.SharedData;
@@ -251,7 +251,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F27_AMarkIsWorkedOnlyWithinItsReachAndARinseCountsOnlyAfterTheSmear()
+        public void AMarkIsWorkedOnlyWithinItsReachAndARinseCountsOnlyAfterTheSmear()
         {
             EnterBoughtSpa();
             GameData tData = GameData.SharedData;
@@ -277,7 +277,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F27_TheSteamRingFillsOnlyOverTheFaceAndAFinishedStepSelectsTheNextUnfinishedOneAndScoresTen()
+        public void TheSteamRingFillsOnlyOverTheFaceAndAFinishedStepSelectsTheNextUnfinishedOneAndScoresTen()
         {
             EnterBoughtSpa();
             mHost.Run("tap \"Category - steam\"", "wait 1");
